@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Single is zero, so an unset LaneType field means Single.
+/// </summary>
+public enum LaneType
+{
+    Single,
+    Double
+}

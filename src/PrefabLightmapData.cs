@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+
+[Serializable]
+[ExecuteInEditMode]
+public class PrefabLightmapData
+{
+    [SerializeField] private RendererInfo[] m_RendererInfo;
+ 
+    [SerializeField] private Texture2D[] m_Lightmaps;
+
+    [Serializable]
+    private struct RendererInfo
+    {
+        public Renderer renderer;
+        public int lightmapIndex;
+        public Vector4 lightmapOffsetScale;
+    }
+
+    public static void SetLightMap(PrefabLightmapData obj, GameObject scr)
+    {
+        // Nothing was baked for this prefab, so scene lightmaps stay untouched.
+        if (obj.m_RendererInfo == null || obj.m_RendererInfo.Length == 0)
+            return;
+
+        // Merge light maps.
+        var lightmaps = LightmapSettings.lightmaps;
+        // Prefab lightmaps are appended after the scene's existing ones, so their indices shift by
+        // the current count.
+        var combinedLightmaps = new LightmapData[lightmaps.Length + obj.m_Lightmaps.Length];
+
+        lightmaps.CopyTo(combinedLightmaps, 0);
+        for (int i = 0; i < obj.m_Lightmaps.Length; i++)
+        {
+            combinedLightmaps[i + lightmaps.Length] = new LightmapData();
+            combinedLightmaps[i + lightmaps.Length].lightmapColor = obj.m_Lightmaps[i];
+        }
+
+        // Apply big lightmaps to the prefab.
+        ApplyRendererInfo(obj.m_RendererInfo, lightmaps.Length, scr);
+        LightmapSettings.lightmaps = combinedLightmaps;
+    }
+
+    static void ApplyRendererInfo(RendererInfo[] infos, int lightmapOffsetIndex, GameObject scr)
+    {
+        // Renderers are matched to stored infos by order; the hierarchy must yield them in the
+        // same order and at least as many as stored.
+        Renderer[] o = scr.GetComponentsInChildren<Renderer>();
+        for (int i = 0; i < infos.Length; i++)
+        {
+            var info = infos[i];
+            o[i].lightmapIndex = info.lightmapIndex + lightmapOffsetIndex;
+
+            o[i].lightmapScaleOffset = info.lightmapOffsetScale;
+        }
+    }
+
+    public static void GenerateLightmapInfo(PrefabLightmapData instance, GameObject obj)
+    {
+        var root = obj;
+        var rendererInfos = new List<RendererInfo>();
+        var lightmaps = new List<Texture2D>();
+        GenerateLightmapInfo(root, rendererInfos, lightmaps);
+        instance.m_RendererInfo = rendererInfos.ToArray();
+        instance.m_Lightmaps = lightmaps.ToArray();
+    }
+
+
+    /// <summary>
+    /// Records each lightmapped mesh renderer with an index into a deduplicated list of lightmap
+    /// textures.
+    /// </summary>
+    static void GenerateLightmapInfo(GameObject root, List<RendererInfo> rendererInfos, List<Texture2D> lightmaps)
+    {
+        var renderers = root.GetComponentsInChildren<MeshRenderer>();
+        foreach (MeshRenderer renderer in renderers)
+        {
+            // Index -1 means the renderer uses no lightmap.
+            if (renderer.lightmapIndex != -1)
+            {
+                RendererInfo info = new RendererInfo();
+                info.renderer = renderer;
+                info.lightmapOffsetScale = renderer.lightmapScaleOffset;
+
+                Texture2D lightmap = LightmapSettings.lightmaps[renderer.lightmapIndex].lightmapColor;
+                info.lightmapIndex = lightmaps.IndexOf(lightmap);
+                if (info.lightmapIndex == -1)
+                {
+                    info.lightmapIndex = lightmaps.Count;
+                    lightmaps.Add(lightmap);
+                }
+
+                rendererInfos.Add(info);
+            }
+        }
+    }
+}
