@@ -1,0 +1,62 @@
+// Stand-in for UnityEngine's yield instructions (Unity is not available here): Coroutine, WaitForSeconds & co., AsyncOperation, WWW.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class YieldInstruction
+	{
+	}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal IEnumerator routine;
+		internal string methodName;
+		internal bool done;
+		internal object wait;
+		internal int yieldFrame;
+		internal double resumeAt;
+		internal readonly List<Coroutine> waiters = new List<Coroutine>();
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public class WaitForSecondsRealtime : YieldInstruction
+	{
+		internal float seconds;
+		public WaitForSecondsRealtime(float time) { seconds = time; }
+	}
+
+	public sealed class WaitForFixedUpdate : YieldInstruction
+	{
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		internal string sceneName;
+
+		public bool allowSceneActivation { get; set; } = true;
+		public float progress { get; internal set; }
+		public bool isDone { get; internal set; }
+	}
+
+	public class WWW : YieldInstruction
+	{
+		private Texture2D tex;
+
+		public WWW(string url) { this.url = url; }
+
+		public string url { get; }
+		public bool isDone { get { return true; } }
+		public Texture2D texture { get { return tex ??= new Texture2D(2, 2); } }
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.Vector4 (Unity is not available here): plain 4D vector with Unity's conversions to/from Vector3.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Vector4
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+
+		public static Vector4 zero => new Vector4(0f, 0f, 0f, 0f);
+
+		public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0f);
+		public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
+
+		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+	}
+}
