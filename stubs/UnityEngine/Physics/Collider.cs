@@ -3,8 +3,11 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
+		[SerializeField] bool m_Enabled = true;
+		[SerializeField] bool m_IsTrigger;
+
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 
 		public Rigidbody attachedRigidbody
 		{
@@ -28,8 +31,11 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; } = Vector3.zero;
-		public Vector3 size { get; set; } = Vector3.one;
+		[SerializeField] Vector3 m_Center = Vector3.zero;
+		[SerializeField] Vector3 m_Size = Vector3.one;
+
+		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
 
 		internal override bool GetWorldBox(out Vector3 min, out Vector3 max)
 		{
