@@ -276,7 +276,7 @@ public class AIController : MonoBehaviour
 			{
 				if (aiTransform.position.x > playerTransform.position.x)
 				{
-					if (ApplicationController.passType == PassType.DistanceInTime || ApplicationController.passType == PassType.TravelingDistanceInTime)
+					if (ApplicationController.passType == PassType.ArriveInTime || ApplicationController.passType == PassType.TravelingDistanceInTime)
 					{
 						GameController.PlayerMadeNearPassInChapterMode(1f);
 					}
@@ -285,7 +285,7 @@ public class AIController : MonoBehaviour
 						GameController.playerMadeNearPass(1f);
 					}
 				}
-				else if (ApplicationController.passType == PassType.DistanceInTime || ApplicationController.passType == PassType.TravelingDistanceInTime)
+				else if (ApplicationController.passType == PassType.ArriveInTime || ApplicationController.passType == PassType.TravelingDistanceInTime)
 				{
 					GameController.PlayerMadeNearPassInChapterMode(-1f);
 				}

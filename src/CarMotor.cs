@@ -294,9 +294,9 @@ public class CarMotor : MonoBehaviour
 		InputController.instance.anima.SetAccelOff();
 		isN2O = false;
 		isStartN2 = false;
-		// Outside Story mode no props are spent and the fuel, shield and boost set-up below is
+		// Outside endless mode no props are spent and the fuel, shield and boost set-up below is
 		// skipped.
-		if (ApplicationController.gameType != GameModeType.Story)
+		if (ApplicationController.gameType != GameType.TIME_ATTACK)
 		{
 			return;
 		}
@@ -522,7 +522,7 @@ public class CarMotor : MonoBehaviour
 		{
 			moveSpeed = Mathf.Lerp(moveSpeed, baseMoveSpeed, Time.fixedDeltaTime);
 		}
-		if (ApplicationController.gameType == GameModeType.Story && GameController.gameStatus == GameStatus.INGAME && (Input.touchCount == 1 || Input.GetMouseButton(0)) && !isSlide)
+		if (ApplicationController.gameType == GameType.TIME_ATTACK && GameController.gameStatus == GameStatus.INGAME && (Input.touchCount == 1 || Input.GetMouseButton(0)) && !isSlide)
 		{
 			startPos = Input.GetTouch(0).position;
 			StartCoroutine("Slide");

@@ -238,7 +238,7 @@ public class DataController : MonoBehaviour {
 
 	public AccelerationMode accelerationMode {
 		get {
-			return (AccelerationMode) PlayerPrefs.GetInt("accelerationMode", (int) AccelerationMode.Hold);
+			return (AccelerationMode) PlayerPrefs.GetInt("accelerationMode", (int) AccelerationMode.MANUEL);
 		}
 
 		set {
@@ -251,7 +251,7 @@ public class DataController : MonoBehaviour {
 
 	public CameraMode cameraMode {
 		get {
-			return (CameraMode) PlayerPrefs.GetInt("cameraMode", (int) CameraMode.ThirdPerson);
+			return (CameraMode) PlayerPrefs.GetInt("cameraMode", (int) CameraMode.BACK);
 		}
 
 		set {

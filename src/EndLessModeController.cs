@@ -262,7 +262,7 @@ public class EndLessModeController : MonoBehaviour
         MenuController.menuState = MenuState.EndlessMode;
         gameObject.SetActive(true);
         ApplicationController.isPreferences = false;
-        ApplicationController.gameType = GameType.ENDLESS;
+        ApplicationController.gameType = GameType.TIME_ATTACK;
 
         //随机车道
         if (UnityEngine.Random.Range(0, 2) == 0)

@@ -166,7 +166,7 @@ public class GameController : MonoBehaviour
 			} else {
 				FreeModeSettingsController.instance.hide ();
 			}
-		} else if (InputController.instance.controlMode == ControlMode.CURVED_SWIPE
+		} else if (InputController.instance.controlMode == ControlMode.GYRO
 		         && DataController.instance.shouldDisplayTutorialForControls) {
 			Time.timeScale = 0.0f;
 			TutorialController.displayControls ();

@@ -432,6 +432,7 @@ public class RepariController : MonoBehaviour {
         }
     }
     public void HideMaintainIcon() {
+        maintainAnima.gameObject.SetActive(false);
     }
 
     public void CheckeRepairState() {

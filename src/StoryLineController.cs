@@ -461,7 +461,7 @@ public class StoryLineController : MonoBehaviour, MsgMediator
     {
         switch (msgId)
         {
-            case MsgType.StoryLine:
+            case MsgType.backToNormalGarage:
                 Debug.Log("back");
                 break;
         }

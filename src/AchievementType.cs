@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public enum AchievementType
+{
+    CarCollection,
+    HighScoreInEndless,
+    Maxdistance,
+    MaxOvertake,
+    OvertakeTotal,
+    PassLevelTotal,
+    MaxPassLevel,
+    ContinueFinishDaily,
+    RepairTotal,
+    WatchVideoTotal
+}

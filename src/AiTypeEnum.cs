@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum AiType
+{
+	Normal,
+	SmartAI,
+	Police
+}

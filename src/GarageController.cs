@@ -1,0 +1,151 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The garage: shows the bike at currentCarIndex and the garage panels. Coming back from a race it
+/// reopens the panel the race was started from (ApplicationController's is…Panel flags).
+/// </summary>
+public class GarageController : MonoBehaviour
+{
+	public static GarageController instance;
+	public static PopupState popupState;
+
+	public Selected chapterSelectedPanel;
+	public int endlessModeUnlockNum;
+	public Button endlessModeButton;
+	public GameObject nextButtonGO;
+	public GameObject nextCarButton;
+	public GameObject previousCarButton;
+	public GameObject upgradeExitButtonGO;
+
+	public GameObject garageContainer;
+	public GameObject bottomButtons;
+	public GameObject cardataPanel;
+	public GameObject topPanel;
+	public GameObject upgradePanel;
+	public Transform carPosition;
+	public Text carNameText;
+	public Text carPriceText;
+
+	public CarController currentCar;
+	public int currentCarIndex;
+
+	void Awake ()
+	{
+		instance = this;
+	}
+
+	void Start ()
+	{
+		currentCarIndex = PlayerPrefs.GetInt ("selectedCarCurrent", 0);
+		displaySelectedCar ();
+		chapterSelectedPanel.InitChapter ();
+		// The first unlock goes through the endless tutorial (Selected.OnBackButtonClick); once
+		// that is done the button stays open.
+		if (PlayerPrefs.HasKey (StoryLineController.GarageTutorialType.Endless.ToString ())) {
+			endlessModeButton.interactable = true;
+			endlessModeButton.transform.Find ("LockBtn").gameObject.SetActive (false);
+		}
+		MenuController.menuState = MenuState.CarSelect;
+		if (ApplicationController.isChapterPanel) {
+			// Selected.Start reopens the section and clears the flag.
+			HidebBottomButtons ();
+			HideCardataPanel ();
+			GarageCameraController.instance.GaussBlur (true);
+			MenuController.menuState = MenuState.ChapterSelect;
+			chapterSelectedPanel.gameObject.SetActive (true);
+		} else if (ApplicationController.isEndelssPanel) {
+			ApplicationController.isEndelssPanel = false;
+			EndLessModeController.instance.OnEndlessButtonClick ();
+		} else if (ApplicationController.isUpgradePanel) {
+			ApplicationController.isUpgradePanel = false;
+			nextCarButton.SetActive (false);
+			previousCarButton.SetActive (false);
+			ShowUpgradePanel ();
+			upgradeExitButtonGO.SetActive (true);
+		} else {
+			RepariController.instance.CheckeRepairState ();
+			DailyBonusController.instance.CheckDailyBonusState ();
+		}
+		StoryLineController.instance.CheckStoryLineInGarage (PlayerPrefs.GetInt ("lockNum", 0));
+	}
+
+	/// <summary>
+	/// Replaces the shown bike with the garage prefab at currentCarIndex (CarSelect.CarPrefab, in
+	/// the order of ApplicationController.cars), painted in its saved colour.
+	/// </summary>
+	public void displaySelectedCar ()
+	{
+		if (currentCar != null) {
+			Destroy (currentCar.gameObject);
+		}
+		currentCar = Instantiate (CarSelect.Instance.CarPrefab [currentCarIndex], carPosition).GetComponent<CarController> ();
+		CarData carData = currentCar.carData;
+		currentCar.SetColor (carData.CarColor);
+		carNameText.text = carData.name;
+		if (carData.isPurchased) {
+			carPriceText.gameObject.SetActive (false);
+		} else {
+			carPriceText.text = carData.diamondsPrice > 0 ? carData.diamondsPrice + " diamonds" : carData.price + " coins";
+			carPriceText.gameObject.SetActive (true);
+		}
+	}
+
+	public void display ()
+	{
+		garageContainer.SetActive (true);
+	}
+
+	public void ShowBottomButtons ()
+	{
+		bottomButtons.SetActive (true);
+		DailyBonusController.instance.ShowIcon ();
+		// Brings back the icon that RepariController.HideMaintainIcon hid for the task panel.
+		RepariController.instance.maintainAnima.gameObject.SetActive (true);
+	}
+
+	public void HidebBottomButtons ()
+	{
+		bottomButtons.SetActive (false);
+		DailyBonusController.instance.HideIcon ();
+	}
+
+	public void ShowCardataPanel ()
+	{
+		cardataPanel.SetActive (true);
+	}
+
+	public void HideCardataPanel ()
+	{
+		cardataPanel.SetActive (false);
+	}
+
+	public void ShowTop ()
+	{
+		topPanel.SetActive (true);
+	}
+
+	public void HideTop ()
+	{
+		topPanel.SetActive (false);
+	}
+
+	public void ShowUpgradePanel ()
+	{
+		upgradePanel.SetActive (true);
+	}
+
+	/// <summary>
+	/// restore also undoes what Selected.UpgradeButtonClick set up: the bike switch buttons come
+	/// back and the upgrade exit button goes.
+	/// </summary>
+	public void HideUpgradePanel (bool restore)
+	{
+		upgradePanel.SetActive (false);
+		if (restore) {
+			nextCarButton.SetActive (true);
+			previousCarButton.SetActive (true);
+			upgradeExitButtonGO.SetActive (false);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public abstract class GarageItem
+{
+	public int index;
+
+	public abstract string type { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum RewardAdType
+{
+    Revive = 1
+}
