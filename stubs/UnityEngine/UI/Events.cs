@@ -49,7 +49,7 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		[SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-		private List<Delegate> calls;
+		internal List<Delegate> calls;
 
 		public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
 

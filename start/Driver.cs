@@ -1,0 +1,302 @@
+// The start's driver: the small API over the engine loop and the device that the typed input and the tests use.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Start
+{
+	public static class Driver
+	{
+		static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+		static string shownScene;
+
+		public static void Boot(string scene)
+		{
+			EngineLoop.Reset();
+			PlayerPrefs.Reload();
+			Application.quitRequested = false;
+			RiseSdk.rewardReady = true;
+			Input.ClearTouches();
+			Scenes.RegisterAll();
+			Console.WriteLine("[start] scene " + scene);
+			EngineLoop.LoadScene(scene);
+			shownScene = EngineLoop.activeScene;
+		}
+
+		// Runs frames (0.02 s each) for that much real time; says when the scene changes; stops early on Application.Quit.
+		public static void Wait(float seconds)
+		{
+			int frames = (int)Math.Ceiling(seconds / 0.02 - 1e-6);
+			for (int i = 0; i < frames && !Application.quitRequested; i++)
+			{
+				EngineLoop.Frame();
+				if (EngineLoop.activeScene != shownScene)
+				{
+					shownScene = EngineLoop.activeScene;
+					Console.WriteLine("[start] scene " + shownScene);
+				}
+			}
+		}
+
+		public static string Click(string path)
+		{
+			GameObject go = Find(path);
+			if (go == null) return "not found: " + path;
+			if (!go.activeInHierarchy) return "inactive: " + path;
+			Button button = go.GetComponent<Button>();
+			Toggle toggle = go.GetComponent<Toggle>();
+			if (button == null && toggle == null) return "no Button or Toggle: " + path;
+			Selectable s = button != null ? (Selectable)button : toggle;
+			if (!s.enabled || !s.interactable) return "not interactable: " + path;
+			if (button != null && !Wired(button.onClick)) return "nothing wired: " + path;
+			try
+			{
+				if (button != null) button.onClick.Invoke();
+				else toggle.isOn = !toggle.isOn;
+			}
+			catch (Exception e) { Report(e); }
+			return "";
+		}
+
+		public static string Slide(string path, float value)
+		{
+			GameObject go = Find(path);
+			if (go == null) return "not found: " + path;
+			if (!go.activeInHierarchy) return "inactive: " + path;
+			Slider slider = go.GetComponent<Slider>();
+			if (slider == null) return "no Slider: " + path;
+			if (!slider.enabled || !slider.interactable) return "not interactable: " + path;
+			try { slider.value = value; }
+			catch (Exception e) { Report(e); }
+			return "";
+		}
+
+		public static void Key(KeyCode key, bool down) { Input.SetKey(key, down); }
+
+		// A phone touch also moves the mouse (button 0), as Unity simulates it.
+		public static void Touch(float x, float y)
+		{
+			Input.SetTouch(new Vector2(x, y));
+			Input.SetMouse(0, true, new Vector3(x, y, 0f));
+		}
+
+		public static void Drag(float x, float y)
+		{
+			Input.MoveTouch(new Vector2(x, y));
+			Input.SetMouse(0, true, new Vector3(x, y, 0f));
+		}
+
+		public static void Untouch()
+		{
+			Input.ClearTouches();
+			Input.SetMouse(0, false, Input.mousePosition);
+		}
+
+		public static void Tilt(float x, float y) { Input.SetAcceleration(new Vector3(x, y, -1f)); }
+
+		public static void Ads(bool on) { RiseSdk.rewardReady = on; }
+
+		public static string Text(string path)
+		{
+			GameObject go = Find(path);
+			if (go == null) return "not found: " + path;
+			Text t = go.GetComponent<Text>();
+			return t == null ? "no Text: " + path : t.text;
+		}
+
+		// The words on screen: every active, enabled, non-empty Text under path (or in every scene), as "path: text".
+		public static string Texts(string path = null)
+		{
+			List<string> lines = new List<string>();
+			if (path != null && Find(path) == null) return "not found: " + path;
+			foreach (Transform root in Starts(path)) CollectTexts(root, lines);
+			return string.Join("\n", lines);
+		}
+
+		static void CollectTexts(Transform t, List<string> lines)
+		{
+			if (!t.gameObject.activeInHierarchy) return;
+			Text text = t.GetComponent<Text>();
+			if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
+				lines.Add(PathOf(t) + ": " + text.text.Replace("\r", "").Replace("\n", "\\n"));
+			for (int i = 0; i < t.childCount; i++) CollectTexts(t.GetChild(i), lines);
+		}
+
+		// Active objects as an indented tree, each with its component type names ("(off)" for a disabled one).
+		public static string Tree(string path = null)
+		{
+			StringBuilder sb = new StringBuilder();
+			if (path == null)
+			{
+				foreach (Transform root in Roots())
+					if (root.gameObject.activeSelf) TreeLines(root, 0, sb);
+			}
+			else
+			{
+				GameObject go = Find(path);
+				if (go == null) return "not found: " + path;
+				TreeLines(go.transform, 0, sb);
+			}
+			return sb.ToString().TrimEnd('\n');
+		}
+
+		static void TreeLines(Transform t, int depth, StringBuilder sb)
+		{
+			sb.Append(' ', depth * 2).Append(t.name);
+			List<string> names = new List<string>();
+			foreach (Component c in Components(t.gameObject))
+				if (!(c is Transform)) names.Add(c.GetType().Name + (c is Behaviour b && !b.enabled ? "(off)" : ""));
+			if (names.Count > 0) sb.Append(" [").Append(string.Join(", ", names)).Append(']');
+			if (depth == 0 && !t.gameObject.activeInHierarchy) sb.Append(" (inactive)");
+			sb.Append('\n');
+			for (int i = 0; i < t.childCount; i++)
+				if (t.GetChild(i).gameObject.activeSelf) TreeLines(t.GetChild(i), depth + 1, sb);
+		}
+
+		public static string Prefs(string key = null)
+		{
+			SortedDictionary<string, object> all = PlayerPrefs.GetAll();
+			if (key != null)
+				return all.TryGetValue(key, out object v) ? key + " = " + Show(v) : key + ": no such key";
+			return all.Count == 0 ? "(no prefs)" : string.Join("\n", all.Select(kv => kv.Key + " = " + Show(kv.Value)));
+		}
+
+		// The editor's Add Component: a type by name from the game, else from the stand-in.
+		public static string AddComponent(string path, string typeName)
+		{
+			GameObject go = Find(path);
+			if (go == null) return "not found: " + path;
+			Type type = ComponentType(typeof(GameLoader).Assembly, typeName) ?? ComponentType(typeof(GameObject).Assembly, typeName);
+			if (type == null) return "no component type: " + typeName;
+			try { go.AddComponent(type); }
+			catch (Exception e) { Report(e); }
+			return "added " + type.Name + " to " + path;
+		}
+
+		// A GameObject by full path from a scene root (first segment: the root's name); inactive ones too.
+		public static GameObject Find(string path)
+		{
+			string[] parts = path.Trim('/').Split(new[] { '/' }, 2);
+			foreach (Transform root in Roots())
+			{
+				if (root.name != parts[0]) continue;
+				Transform t = parts.Length == 1 ? root : root.Find(parts[1]);
+				if (t != null) return t.gameObject;
+			}
+			return null;
+		}
+
+		public static string Command(string line)
+		{
+			string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) return "";
+			string rest = w.Length > 1 ? line.Trim().Substring(w[0].Length).Trim() : null;
+			float a, b;
+			switch (w[0])
+			{
+				case "wait":
+					if (w.Length != 2 || !Num(w[1], out a)) return "usage: wait SECONDS";
+					Wait(a);
+					return "";
+				case "click":
+					return rest == null ? "usage: click PATH" : Click(rest);
+				case "slide":
+					if (w.Length < 3 || !Num(w[w.Length - 1], out a)) return "usage: slide PATH VALUE";
+					return Slide(rest.Substring(0, rest.Length - w[w.Length - 1].Length).Trim(), a);
+				case "key":
+					KeyCode k;
+					if (w.Length != 3 || !Enum.TryParse(w[1], true, out k) || (w[2] != "down" && w[2] != "up")) return "usage: key KEYCODE down|up";
+					Key(k, w[2] == "down");
+					return "";
+				case "touch":
+				case "drag":
+				case "tilt":
+					if (w.Length != 3 || !Num(w[1], out a) || !Num(w[2], out b)) return "usage: " + w[0] + " X Y";
+					if (w[0] == "touch") Touch(a, b);
+					else if (w[0] == "drag") Drag(a, b);
+					else Tilt(a, b);
+					return "";
+				case "untouch":
+					Untouch();
+					return "";
+				case "ads":
+					if (w.Length != 2 || (w[1] != "on" && w[1] != "off")) return "usage: ads on|off";
+					Ads(w[1] == "on");
+					return "";
+				case "text":
+					return rest == null ? "usage: text PATH" : Text(rest);
+				case "texts":
+					return Texts(rest);
+				case "tree":
+					return Tree(rest);
+				case "prefs":
+					return Prefs(rest);
+				case "add":
+					if (w.Length < 3) return "usage: add PATH COMPONENT";
+					return AddComponent(rest.Substring(0, rest.Length - w[w.Length - 1].Length).Trim(), w[w.Length - 1]);
+				case "quit":
+					Application.quitRequested = true;
+					return "";
+				default:
+					return "unknown command: " + w[0];
+			}
+		}
+
+		// --- helpers ---
+
+		static bool Num(string s, out float v) { return float.TryParse(s, NumberStyles.Float, Inv, out v); }
+
+		static string Show(object v) { return v is float f ? f.ToString("R", Inv) : v is string s ? "\"" + s + "\"" : v.ToString(); }
+
+		static IEnumerable<Transform> Starts(string path)
+		{
+			if (path == null) return Roots();
+			GameObject go = Find(path);
+			return go == null ? new Transform[0] : new[] { go.transform };
+		}
+
+		static string PathOf(Transform t)
+		{
+			string p = t.name;
+			for (Transform x = t.parent; x != null; x = x.parent) p = x.name + "/" + p;
+			return p;
+		}
+
+		static Type ComponentType(Assembly asm, string name)
+		{
+			foreach (Type t in asm.GetTypes())
+				if ((t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract) return t;
+			return null;
+		}
+
+		// The stand-in's object list, component lists and exception report are internal to it and open to the start.
+		static IEnumerable<Transform> Roots()
+		{
+			List<Transform> roots = new List<Transform>();
+			foreach (GameObject go in EngineLoop.LiveObjects())
+				if (go.transform.parent == null) roots.Add(go.transform);
+			return roots;
+		}
+
+		static IEnumerable<Component> Components(GameObject go)
+		{
+			return go.components;
+		}
+
+		static bool Wired(UnityEventBase e)
+		{
+			return e.GetPersistentEventCount() > 0 || (e.calls != null && e.calls.Count > 0);
+		}
+
+		static void Report(Exception e)
+		{
+			EngineLoop.Report(e);
+		}
+	}
+}
