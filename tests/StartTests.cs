@@ -1,6 +1,4 @@
 // The start's test: boots the loading scene with fresh prefs, waits, and finds the garage.
-using System;
-using System.IO;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -14,11 +12,8 @@ namespace Tests
 		[Fact]
 		public void LoadingSceneLeadsToTheGarage()
 		{
-			string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
-			Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefs);
-			try
+			using (new Session("loading"))
 			{
-				Driver.Boot("loading");
 				Driver.Wait(12f);
 				Assert.Equal("mainmenu", EngineLoop.activeScene);
 				GameObject garage = Driver.Find("UI/MENU/garageContainer");
@@ -26,7 +21,6 @@ namespace Tests
 				Assert.True(garage.activeInHierarchy);
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
-			finally { File.Delete(prefs); }
 		}
 	}
 }
