@@ -22,7 +22,7 @@ namespace Start
 			PlayerPrefs.Reload();
 			Application.quitRequested = false;
 			RiseSdk.rewardReady = true;
-			Input.ClearTouches();
+			Input.Reset();
 			Scenes.RegisterAll();
 			Console.WriteLine("[start] scene " + scene);
 			EngineLoop.LoadScene(scene);
@@ -91,6 +91,11 @@ namespace Start
 			Input.MoveTouch(new Vector2(x, y));
 			Input.SetMouse(0, true, new Vector3(x, y, 0f));
 		}
+
+		// A second finger, put down beside the first or moved (a pinch).
+		public static void Touch2(float x, float y) { Input.AddTouch(new Vector2(x, y)); }
+
+		public static void Drag2(float x, float y) { Input.MoveTouch(new Vector2(x, y), 1); }
 
 		public static void Untouch()
 		{
@@ -217,10 +222,14 @@ namespace Start
 				case "touch":
 				case "drag":
 				case "tilt":
-					if (w.Length != 3 || !Num(w[1], out a) || !Num(w[2], out b)) return "usage: " + w[0] + " X Y";
+					float c = 0f, d = 0f;
+					bool two = w.Length == 5 && w[0] != "tilt" && Num(w[3], out c) && Num(w[4], out d);
+					if ((w.Length != 3 && !two) || !Num(w[1], out a) || !Num(w[2], out b)) return "usage: " + w[0] + " X Y" + (w[0] == "tilt" ? "" : " [X2 Y2]");
 					if (w[0] == "touch") Touch(a, b);
 					else if (w[0] == "drag") Drag(a, b);
 					else Tilt(a, b);
+					if (two && w[0] == "touch") Touch2(c, d);
+					else if (two) Drag2(c, d);
 					return "";
 				case "untouch":
 					Untouch();

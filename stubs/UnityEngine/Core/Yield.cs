@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine's yield instructions (Unity is not available here): Coroutine, WaitForSeconds & co., AsyncOperation, WWW.
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using StbImageSharp;
 
 namespace UnityEngine
 {
@@ -57,6 +59,19 @@ namespace UnityEngine
 
 		public string url { get; }
 		public bool isDone { get { return true; } }
-		public Texture2D texture { get { return tex ??= new Texture2D(2, 2); } }
+		public Texture2D texture { get { return tex ??= Load(url) ?? new Texture2D(2, 2); } }
+
+		// A file:// URL names a file (relative paths from the working directory); its image, rows bottom-up like Unity's.
+		static Texture2D Load(string url)
+		{
+			string path = url.StartsWith("file://") ? url.Substring(7) : null;
+			if (path == null || !File.Exists(path)) return null;
+			ImageResult image = ImageResult.FromMemory(File.ReadAllBytes(path), ColorComponents.RedGreenBlueAlpha);
+			Texture2D t = new Texture2D(image.Width, image.Height);
+			int row = image.Width * 4;
+			for (int y = 0; y < image.Height; y++)
+				System.Buffer.BlockCopy(image.Data, y * row, t.pixels, (image.Height - 1 - y) * row, row);
+			return t;
+		}
 	}
 }

@@ -53,23 +53,40 @@ namespace UnityEngine
 			touches.Add(new Touch { fingerId = 0, position = position, deltaPosition = Vector2.zero, phase = TouchPhase.Began });
 		}
 
-		public static void MoveTouch(Vector2 position)
+		// A second finger beside the first (a pinch).
+		public static void AddTouch(Vector2 position)
 		{
-			if (touches.Count == 0)
+			touches.Add(new Touch { fingerId = touches.Count, position = position, deltaPosition = Vector2.zero, phase = TouchPhase.Began });
+		}
+
+		public static void MoveTouch(Vector2 position, int index = 0)
+		{
+			if (touches.Count <= index)
 			{
-				SetTouch(position);
+				if (index == 0) SetTouch(position);
+				else AddTouch(position);
 				return;
 			}
-			Touch t = touches[0];
+			Touch t = touches[index];
 			t.deltaPosition = t.deltaPosition + (position - t.position);
 			t.position = position;
 			t.phase = TouchPhase.Moved;
-			touches[0] = t;
+			touches[index] = t;
 		}
 
 		public static void ClearTouches() { touches.Clear(); }
 
 		public static void SetAcceleration(Vector3 a) { acceleration = a; }
+
+		// A device at rest: no key, button or finger down, lying flat (a new run of the program).
+		public static void Reset()
+		{
+			keys.Clear();
+			Array.Clear(mouse, 0, 3);
+			touches.Clear();
+			acceleration = new Vector3(0f, 0f, -1f);
+			NextFrame();
+		}
 
 		public static void NextFrame()
 		{
