@@ -302,9 +302,7 @@ public class CarData
 		{
 			if (diamondsPrice > 0)
 			{
-				// The level term after the rounding uses accelerationUpgradeLevel here, unlike the
-				// coin branch.
-				return Mathf.FloorToInt((diamondsPrice * 1000 / 20 + brakingUpgradeLevel * diamondsPrice * 1000 / 100) / 100f) * 100 + accelerationUpgradeLevel * 500 + 700;
+				return Mathf.FloorToInt((diamondsPrice * 1000 / 20 + brakingUpgradeLevel * diamondsPrice * 1000 / 100) / 100f) * 100 + brakingUpgradeLevel * 500 + 700;
 			}
 			else
 			{
@@ -392,7 +390,7 @@ public class CarData
 		{
 			if (diamondsPrice > 0)
 			{
-				return Mathf.FloorToInt((diamondsPrice * 1000 / 20 + handlingUpgradeLevel * diamondsPrice * 1000 / 100) / 100f) * 100 + accelerationUpgradeLevel * 500 + 700;
+				return Mathf.FloorToInt((diamondsPrice * 1000 / 20 + handlingUpgradeLevel * diamondsPrice * 1000 / 100) / 100f) * 100 + handlingUpgradeLevel * 500 + 700;
 			}
 			else
 			{
@@ -407,7 +405,7 @@ public class CarData
 		{
 			if (diamondsPrice > 0)
 			{
-				return Mathf.FloorToInt((diamondsPrice * 1000 / 20 + maxSpeedUpgradeLevel * diamondsPrice * 1000 / 100) / 100f) * 100 + accelerationUpgradeLevel * 500 + 700;
+				return Mathf.FloorToInt((diamondsPrice * 1000 / 20 + maxSpeedUpgradeLevel * diamondsPrice * 1000 / 100) / 100f) * 100 + maxSpeedUpgradeLevel * 500 + 700;
 			}
 			else
 			{
