@@ -64,7 +64,14 @@ public class CarController : MonoBehaviour
 		if (instance == this)
 		{
 			currentSpeed = carMotor.currentSpeedForShow;
+			// The run's high-speed time is its longest stretch at 80 or more.
+			GameController.finalHighspeedDuration = Mathf.Max(GameController.finalHighspeedDuration, GameController.currentHighSpeedDuration);
 			LanIndex = NearestLane();
+			// Wrong-lane time: riding in the oncoming lanes (0 and 1) of a two-way road (LaneType.Single).
+			if (GameController.gameStatus == GameStatus.INGAME && ApplicationController.laneType == LaneType.Single && LanIndex < 2)
+			{
+				GameController.finalWrongLaneDuration += Time.deltaTime;
+			}
 		}
 	}
 
@@ -121,8 +128,24 @@ public class CarController : MonoBehaviour
 		GameController.extraTimeRoadEnded();
 	}
 
+	// A shield bought for an endless race takes the first hit and breaks.
+	private bool ShieldTakesHit()
+	{
+		if (!carMotor.shield)
+		{
+			return false;
+		}
+		carMotor.shield = false;
+		carMotor.BrokeShiled();
+		return true;
+	}
+
 	public void Shake()
 	{
+		if (ShieldTakesHit())
+		{
+			return;
+		}
 		// A slow hit costs speed and health; the next hit counts after half a second.
 		GameController.instance.collisionNum++;
 		GameController.carStatus = CarStatus.SMALL_HIT;
@@ -140,6 +163,10 @@ public class CarController : MonoBehaviour
 
 	public void Rollover(bool stop, bool die)
 	{
+		if (ShieldTakesHit())
+		{
+			return;
+		}
 		GameController.instance.collisionNum++;
 		if (stop)
 		{

@@ -65,6 +65,12 @@ public class GarageController : MonoBehaviour
 			upgradeExitButtonGO.SetActive (true);
 		} else {
 			RepariController.instance.CheckeRepairState ();
+			// Garage tutorials come before the daily bonus, which waits while one plays; one plays at a time.
+			StoryLineController.instance.CheckGarageTutorial (StoryLineController.GarageTutorialType.FirstOpen);
+			if (currentCar.carData.CurrentHealthValue < currentCar.carData.maxHealthValue)
+				StoryLineController.instance.CheckGarageTutorial (StoryLineController.GarageTutorialType.Repair);
+			if (PlayerPrefs.GetInt ("lockNum", 0) > 0)
+				StoryLineController.instance.CheckGarageTutorial (StoryLineController.GarageTutorialType.NextClick);
 			DailyBonusController.instance.CheckDailyBonusState ();
 		}
 		StoryLineController.instance.CheckStoryLineInGarage (PlayerPrefs.GetInt ("lockNum", 0));
@@ -89,6 +95,27 @@ public class GarageController : MonoBehaviour
 			carPriceText.text = carData.diamondsPrice > 0 ? carData.diamondsPrice + " diamonds" : carData.price + " coins";
 			carPriceText.gameObject.SetActive (true);
 		}
+	}
+
+	// Next (+1) and previous (-1): the bike beside the shown one, round the list; the choice is saved.
+	public void OnChangeCarButtonClick (int step)
+	{
+		currentCarIndex = (currentCarIndex + step + CarSelect.Instance.CarPrefab.Length) % CarSelect.Instance.CarPrefab.Length;
+		PlayerPrefs.SetInt ("selectedCarCurrent", currentCarIndex);
+		displaySelectedCar ();
+		RepariController.instance.CheckeRepairState ();
+		// The health locks (Play, Endless) hide for a bike not owned, so each is shown again before its check.
+		foreach (CarHealthLock healthLock in RepariController.instance.lockList) {
+			healthLock.gameObject.SetActive (true);
+			healthLock.Check ();
+		}
+	}
+
+	// The Play button: the chapter screen, with the state the task panel reads to come back to it.
+	public void ShowChapterSelectedPanel ()
+	{
+		MenuController.menuState = MenuState.ChapterSelect;
+		chapterSelectedPanel.gameObject.SetActive (true);
 	}
 
 	public void display ()

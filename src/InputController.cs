@@ -97,9 +97,10 @@ public class InputController : MonoBehaviour
 		float steer = 0f;
 		if (controlMode == ControlMode.GYRO)
 		{
-			// Tilt steers (small tilts are ignored); the screen's right half is the gas, its left
-			// half the brake.
-			steer = Mathf.Clamp(Input.acceleration.x * sensitivity * 0.5f, -1f, 1f);
+			// Tilt steers (small tilts are ignored), sharper while slow motion raises the strafe
+			// speed; the screen's right half is the gas, its left half the brake.
+			CarController car = CarController.instance;
+			steer = Mathf.Clamp(Input.acceleration.x * sensitivity * 0.5f * car.currentStrafeSpeed / car.cachedCarData.upgradedHandling, -1f, 1f);
 			if (Mathf.Abs(steer) < 0.1f)
 			{
 				steer = 0f;

@@ -7,9 +7,23 @@ public class LevelController : MonoBehaviour
 
 	public Transform lightZoneTransform;
 
+	// The level's extra-time roads, off until the racing bike is ready (GameController.carReady enables this).
+	public ExtraTime[] extraTimes = new ExtraTime[0];
+
 	private void Awake()
 	{
 		instance = this;
+	}
+
+	private void Start()
+	{
+		// A race starts outside any extra-time road, whatever the last race ended on.
+		resetLevel();
+		for (int i = 0; i < extraTimes.Length; i++)
+		{
+			extraTimes[i].changeSize(extraTimes[i].length);
+			extraTimes[i].enabled = true;
+		}
 	}
 
 	public void resetLevel()

@@ -124,7 +124,8 @@ public class TrafficController : MonoBehaviour
 	{
 		ai.gameObject.SetActive(true);
 		ai.aiMotor.SetLane(lane, z);
-		ai.setSameDirection(true);
+		// A two-way road (LaneType.Single) has oncoming traffic in lanes 0 and 1.
+		ai.setSameDirection(ApplicationController.laneType == LaneType.Double || lane > 1);
 		ai.canGiveScore = true;
 		ai.aiMotor.GO();
 		activeAI.Add(ai);

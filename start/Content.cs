@@ -56,7 +56,7 @@ namespace Start
 						Goal(StarGoalType.NoCollision), Goal(StarGoalType.HighSpeedTime, highSpeed: 15f)),
 					Chapter(PassType.Police, 2, 150f, Season.Summer, ClimateName.Sunny, LaneType.Single, 0f, 3000,
 						Goal(StarGoalType.SafeTime, safe: 30f), Goal(StarGoalType.WrongLaneTime, wrong: 10f)),
-					Chapter(PassType.Follow, 3, 170f, Season.Autumn, ClimateName.Sunny, LaneType.Double, 0f, 3000,
+					Chapter(PassType.Follow, 3, 175f, Season.Autumn, ClimateName.Sunny, LaneType.Double, 0f, 3000,
 						Goal(StarGoalType.PerfectFollow), Goal(StarGoalType.SafeTime, safe: 40f)),
 				} },
 			};
@@ -64,8 +64,9 @@ namespace Start
 			sections[0].chapterList[0].extraTimes = 10f;
 			sections[0].chapterList[1].overTake = 20;
 			sections[0].chapterList[3].contiousOverTake = 6;
-			sections[1].chapterList[0].aiPlayerList = new List<AIPlayerInfo> { Rider("Max", 55f), Rider("Lola", 50f), Rider("Ken", 45f) };
-			sections[1].chapterList[1].aiPlayerList = new List<AIPlayerInfo> { Rider("Ivy", 50f), Rider("Bo", 45f), Rider("Dex", 40f) };
+			// Rider speeds are world units a second (km/h / 3.6): the lead rival is just slower than a bike at the chapter's lowestSpeed.
+			sections[1].chapterList[0].aiPlayerList = new List<AIPlayerInfo> { Rider("Max", 35f), Rider("Lola", 32f), Rider("Ken", 29f) };
+			sections[1].chapterList[1].aiPlayerList = new List<AIPlayerInfo> { Rider("Ivy", 38f), Rider("Bo", 34f), Rider("Dex", 30f) };
 			sections[1].chapterList[2].aiPlayerList = new List<AIPlayerInfo> { new AIPlayerInfo { carType = PoliceType, aiName = "Police", aiType = AiType.Police, baseSpeed = 70f, switchWaitTime = 1f, accelRate = 15f, decelerateRate = 20f, overTakeCD = 2f } };
 			CustomPass follow = sections[1].chapterList[3];
 			follow.aiPlayerList = new List<AIPlayerInfo> { Rider("Shadow", 45f) };
@@ -180,13 +181,43 @@ namespace Start
 			};
 		}
 
-		// Played once the endless button unlocks (its stars are earned); a click on the dialogue ends it.
-		public static List<StoryLineController.GarageTutorialItem> GarageTutorials()
+		// Garage tutorials; ui finds a spotlit button under UI/MENU. A click on the dialogue ends a plain step; a spotlit
+		// step ends when its button (wired to StoryLineController.Resume) is pressed. Endless plays once its stars are earned.
+		public static List<StoryLineController.GarageTutorialItem> GarageTutorials(System.Func<string, UnityEngine.UI.Image> ui)
 		{
 			return new List<StoryLineController.GarageTutorialItem> {
+				Tutorial(StoryLineController.GarageTutorialType.FirstOpen, Say(CharacterType.HotWoman, "Hi, I'm Mia, your guide.", 0.5f),
+					Focus(ui("garageContainer/DailyIcon"), Say(CharacterType.HotWoman, "A bonus waits here every day. Tap it!", 0.2f))),
+				Tutorial(StoryLineController.GarageTutorialType.NextClick, Focus(ui("garageContainer/BottomButtons/NextBike"), Say(CharacterType.Handsome, "Tap > to look at the next bike.", 0.5f))),
+				Tutorial(StoryLineController.GarageTutorialType.Upgrade, Say(CharacterType.Handsome, "Too slow for a chapter? Upgrade the top speed of your bike.", 0.2f)),
+				Tutorial(StoryLineController.GarageTutorialType.Repair, Focus(ui("garageContainer/MaintainPicker/MaintainIcon"), Say(CharacterType.RepariWoman, "Races wear your bike. Tap the repair icon.", 0.5f)),
+					Focus(ui("garageContainer/MaintainPicker/RepairPanel/Bg/RepairBtn"), Say(CharacterType.RepariWoman, "This first repair is on me: tap Repair.", 0.2f))),
 				new StoryLineController.GarageTutorialItem { garageType = StoryLineController.GarageTutorialType.Endless,
 					itemList = new List<StoryLineController.Item> { Say(CharacterType.HotWoman, "Endless mode is open! Ride as far as you can with the props you buy.", 0.5f) } },
 			};
+		}
+
+		// In-race stories by section and chapter (1-based); the first lifts the race timer above the overlay.
+		public static List<StoryLineController.StoryItem> GameStories(Transform hud)
+		{
+			StoryLineController.Item timer = Say(CharacterType.Handsome, "Reach the finish before the timer runs out!", 0.5f);
+			timer.highlightUI = hud.Find("Timer");
+			return new List<StoryLineController.StoryItem> {
+				new StoryLineController.StoryItem { sectionID = 1, chapterID = 1, itemList = new List<StoryLineController.Item> {
+					timer, Say(CharacterType.HotWoman, "Overtake the traffic and keep clear of crashes.", 0.2f) } },
+			};
+		}
+
+		static StoryLineController.GarageTutorialItem Tutorial(StoryLineController.GarageTutorialType type, params StoryLineController.Item[] steps)
+		{
+			return new StoryLineController.GarageTutorialItem { garageType = type, itemList = new List<StoryLineController.Item>(steps) };
+		}
+
+		static StoryLineController.Item Focus(UnityEngine.UI.Image target, StoryLineController.Item step)
+		{
+			step.hasFocusUI = true;
+			step.posUI = target;
+			return step;
 		}
 
 		static StoryLineController.Item Say(CharacterType who, string words, float delay)

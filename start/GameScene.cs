@@ -23,6 +23,11 @@ namespace Start
 
 			Common.AppObjects();
 
+			// The chosen bike's full gas settles at its upgraded top speed (CarMotor's push from upgraded stats).
+			GameObject bike = Prefabs.RacingBikes[ApplicationController.curentcarindex];
+			CachedCarData stats = new CachedCarData(bike.GetComponent<CarController>().carData);
+			bike.GetComponent<CarMotor>().moveSpeed = Prefabs.MoveSpeed(stats.upgradedMaxSpeed, stats.upgradedAcceleration);
+
 			GameObject camera = B.Obj("Main Camera");
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
@@ -44,7 +49,18 @@ namespace Start
 				box.center = new Vector3(0f, 0.5f, 50000f);
 				box.size = new Vector3(1f, 1f, 100100f);
 			}
-			B.Add<LevelController>(level, l => l.lightZoneTransform = lightZone);
+			// Extra-time roads (ExtraTime), one every 1000 m from 500 m, lanes alternating; LevelController sizes them.
+			ExtraTime[] zones = new ExtraTime[10];
+			for (int k = 0; k < zones.Length; k++)
+			{
+				GameObject zone = B.Obj("ExtraTime" + k, road);
+				zone.transform.position = new Vector3(k % 2 == 0 ? 1.9f : -1.9f, 0f, 500f + 1000f * k);
+				zone.AddComponent<MeshFilter>();
+				zones[k] = zone.AddComponent<ExtraTime>();
+				zones[k].length = 100f;
+				zones[k].enabled = false;
+			}
+			B.Add<LevelController>(level, l => { l.lightZoneTransform = lightZone; l.extraTimes = zones; l.enabled = false; });
 
 			B.Obj("SoundController").AddComponent<SoundController>();
 			B.Obj("MenuSoundController").AddComponent<MenuSoundController>();
@@ -57,6 +73,7 @@ namespace Start
 
 			GameObject ui = B.Ui("UI", null, false);
 			ui.AddComponent<Canvas>();
+			((RectTransform)ui.transform).sizeDelta = new Vector2(1920f, 1080f); // a screen-space canvas is screen-sized
 			InGameController hud = ui.AddComponent<InGameController>();
 			Transform u = ui.transform;
 
@@ -189,7 +206,7 @@ namespace Start
 			storyLine.inGame = true;
 			storyLine.storyInGarageList = new List<StoryLineController.StoryItem>();
 			storyLine.garageTutorialList = new List<StoryLineController.GarageTutorialItem>();
-			story.AddComponent<StoryItemBox>().storyInGameList = new List<StoryLineController.StoryItem>();
+			story.AddComponent<StoryItemBox>().storyInGameList = Content.GameStories(h);
 			story.SetActive(true);
 
 			gameGO.SetActive(true);

@@ -19,7 +19,6 @@ namespace Start
 			StoryLineController story = B.Add<StoryLineController>(B.Obj("StoryLineController"), s => {
 				s.inGame = false;
 				s.storyInGarageList = Content.GarageStories();
-				s.garageTutorialList = Content.GarageTutorials();
 			});
 			B.Obj("DeliciousAD").AddComponent<DeliciousAD>();
 			GameObject menuGO = B.Obj("MenuController");
@@ -47,7 +46,7 @@ namespace Start
 			orbitCam.minDistance = 3f;
 			orbitCam.maxDistance = 8f;
 			orbitCam.cameraCanChange = orbitCam.canMove = orbitCam.canAuto = true;
-			orbitCam.carCanChange = orbitCam.carCanAuto = orbitCam.carCanMove = true;
+			orbitCam.carCanChange = orbitCam.carCanAuto = orbitCam.carCanMove = orbitCam.swayByGyro = true;
 			orbitCam.cameraAnimaList = new List<CameraAnima> {
 				new CameraAnima { startPosition = new Vector3(-3f, 0.5f, -3f), endPosition = new Vector3(-1.5f, 0.8f, -2.5f), carEulerAngle = new Vector3(0f, 30f, 0f) },
 				new CameraAnima { startPosition = new Vector3(2.5f, 1.5f, 2f), endPosition = new Vector3(1.5f, 0.6f, 2.5f), carEulerAngle = new Vector3(0f, 200f, 0f) },
@@ -56,6 +55,7 @@ namespace Start
 			// The canvas.
 			GameObject ui = B.Ui("UI");
 			ui.AddComponent<Canvas>();
+			((RectTransform)ui.transform).sizeDelta = new Vector2(1920f, 1080f); // a screen-space canvas is screen-sized
 			GameObject menu = B.Ui("MENU", ui.transform);
 			GarageController garage = menu.AddComponent<GarageController>();
 			Transform m = menu.transform;
@@ -64,11 +64,11 @@ namespace Start
 			GameObject container = B.Ui("garageContainer", m);
 			Transform gc = container.transform;
 			GameObject top = B.Ui("Top", gc);
-			Text coinsText = B.Text("Coins", top.transform, DataController.instance.coins.ToString());
+			Text coinsText = B.Text("Coins", top.transform);
 			B.Text("Label", coinsText.transform, "coins");
 			Text diamondsText = B.Text("Diamonds", top.transform);
 			B.Text("Label", diamondsText.transform, "diamonds");
-			top.AddComponent<SharedMenusController>().diamondsText = diamondsText;
+			B.Add<SharedMenusController>(top, s => { s.diamondsText = diamondsText; s.coinsText = coinsText; });
 			Button settingsBtn = Btn("SettingsBtn", top.transform, "Settings");
 			Btn("ShowBtn", top.transform, "Show bike", orbitCam.ShowTheCameraAnima);
 			Button quitBtn = Btn("QuitBtn", top.transform, "Quit");
@@ -79,8 +79,8 @@ namespace Start
 
 			GameObject bottom = B.Ui("BottomButtons", gc);
 			Transform bt = bottom.transform;
-			Button previousBike = Btn("PreviousBike", bt, "<");
-			Button nextBike = Btn("NextBike", bt, ">");
+			Button previousBike = Btn("PreviousBike", bt, "<", garage.OnChangeCarButtonClick, -1);
+			Button nextBike = Btn("NextBike", bt, ">", garage.OnChangeCarButtonClick, 1);
 			Button play = Btn("Play", bt, "Play");
 			CarHealthLock playLock = play.gameObject.AddComponent<CarHealthLock>();
 			Button endlessBtn = Btn("EndlessMode", bt, "Endless");
@@ -187,6 +187,7 @@ namespace Start
 			Text highOvertake = Labeled("HighestOverTake", rankContent.transform, "most overtakes");
 			Btn("StartBtn", et, "Start", endlessMode.OnEndlessStartButtonClick);
 			Btn("BackBtn", et, "Back", endlessMode.OnEndlessExitButtonClick);
+			Toggle endlessTask = LabeledToggle("TaskToggle", et, "Tasks");
 			endlessMode.propNum_MaxSpeed = num[0];
 			endlessMode.propNum_ExtraFuel = num[1];
 			endlessMode.propNum_TurboUP = num[2];
@@ -224,7 +225,7 @@ namespace Start
 			Selected selected = BuildChapterScreen(screen, Content.Chapters());
 			TaskToggleParts chapterTask = TaskToggle("TaskToggle", screen.transform);
 			selected.getBonusAnima = garageTask.hint.AddComponent<Animation>();
-			On(play, screen.SetActive, true);
+			On(play, garage.ShowChapterSelectedPanel);
 			On(play, garage.HidebBottomButtons);
 			On(play, garage.HideCardataPanel);
 			On(play, repair.HideRepariPanel);
@@ -373,7 +374,7 @@ namespace Start
 			orbitCam.mask = cinema;
 
 			// Task and achievement lists: GarageController's Awake before TaskController's, achievements loaded before tasks.
-			Toggle[] taskToggles = { garageTask.toggle, chapterTask.toggle };
+			Toggle[] taskToggles = { garageTask.toggle, chapterTask.toggle, endlessTask };
 			B.Add<AchievementController>(picker, a => {
 				a.achievementList = achievementList.transform;
 				a.achievementItemPrefab = Prefabs.AchievementItem;
@@ -432,6 +433,10 @@ namespace Start
 			On(upgradeExit, garage.ShowBottomButtons);
 			On(upgradeExit, garage.ShowCardataPanel);
 			On(upgradeExit, orbitCam.GaussBlur, false);
+
+			// Garage tutorials spotlight these buttons; pressing one lets the tutorial go on.
+			story.garageTutorialList = Content.GarageTutorials(path => m.Find(path).GetComponent<Image>());
+			foreach (Button b in new[] { dailyIcon, nextBike, maintainIcon, repairBtn }) On(b, story.Resume);
 		}
 
 		// The chapter screen: Selected with ten section tiles, ten chapter tiles, the detail page and its popups.
@@ -441,6 +446,11 @@ namespace Start
 			Transform t = screen.transform;
 			s.ChapterConfigInFo = config;
 			s.sectionAnima = screen.AddComponent<Animation>();
+			// Blank icons named for what they show: pass type (detail, then tile background) and lanes.
+			Func<string, Sprite> icon = n => new Sprite { name = n };
+			s.ArriveInTimeIcon = icon("ArriveInTime"); s.ChaseIcon = icon("Chase"); s.EliminationIcon = icon("Elimination"); s.PoliceIcon = icon("Police"); s.followIcon = icon("Follow");
+			s.ArriveInTimeIcon1 = icon("ArriveInTime1"); s.ChaseIcon1 = icon("Chase1"); s.EliminationIcon1 = icon("Elimination1"); s.PoliceIcon1 = icon("Police1"); s.followIcon1 = icon("Follow1");
+			s.twoWayIcon = icon("TwoWay"); s.fourWayIcon = icon("FourWay");
 			B.Text("Title", t, "Chapters");
 			GameObject sections = B.Ui("Sections", t);
 			GameObject sectionContent = B.Ui("Content", sections.transform);

@@ -31,7 +31,7 @@ namespace Start
 				Resources.Register("Cars/" + bikes[i].name, GarageBikes[i]);
 				Resources.Register("MotoIcon/" + bikes[i].name, new Sprite { name = bikes[i].name });
 			}
-			Resources.Register("Tires/" + new CarData().lowPolyTires.folder + "/model", Tire());
+			foreach (string tire in StudioScene.Tires) Resources.Register("Tires/" + tire + "/model", Tire());
 
 			TrafficCars = new[] { TrafficCar("TrafficCar", 1f, 2.2f), TrafficCar("TrafficTruck", 1.2f, 4f) };
 			Resources.Register("General/TrafficControllerLow", EngineLoop.Prefab("TrafficControllerLow", root =>
@@ -110,14 +110,10 @@ namespace Start
 				GameObject speedParticle = Build.Obj("SpeedParticle", root.transform, false);
 				speedParticle.AddComponent<ParticleSystem>();
 
-				// Speed: CarMotor pushes with (moveSpeed + speedFactor * acceleration / 30) per step and stops raising
-				// speedFactor at 6.5 * moveSpeed; moveSpeed is set so that full gas settles at the bike's top speed.
-				float accel = data.acceleration / 30f;
-				float pushPerVelocity = BikeMass * BikeDrag / (10f * Time.fixedDeltaTime);
 				CarMotor motor = root.AddComponent<CarMotor>();
 				motor.COM = com;
 				motor.carBody = bodyT;
-				motor.moveSpeed = pushPerVelocity * data.maxSpeed * 0.5f / (1f + 6.5f * Mathf.Max(accel, 0.1f));
+				motor.moveSpeed = MoveSpeed(data.maxSpeed, data.acceleration);
 				motor.motoLeanCurve = AnimationCurve.Linear(0f, 0.1f, 1f, 0.3f);
 				motor.cameraLeanCurve = AnimationCurve.Linear(0f, 0f, 1f, 0.05f);
 				motor.steerCurve = AnimationCurve.Linear(0f, 0f, 1f, 40f * BikeMass / 103200f);
@@ -144,6 +140,15 @@ namespace Start
 			});
 		}
 
+		// Speed: CarMotor pushes with (moveSpeed + speedFactor * acceleration / 30) per step and stops raising
+		// speedFactor at 6.5 * moveSpeed; moveSpeed is set so that full gas settles at this top speed.
+		// The race scene sets it from the bike's upgraded stats (GameScene).
+		public static float MoveSpeed(float maxSpeed, float acceleration)
+		{
+			float pushPerVelocity = BikeMass * BikeDrag / (10f * Time.fixedDeltaTime);
+			return pushPerVelocity * maxSpeed * 0.5f / (1f + 6.5f * Mathf.Max(acceleration / 30f, 0.1f));
+		}
+
 		// The same bike for display (garage, studio): no CarMotor, no body.
 		static GameObject GarageBike(CarData data)
 		{
@@ -153,6 +158,8 @@ namespace Start
 				CarController car = root.AddComponent<CarController>();
 				car.carData = data;
 				car.materialList = new List<Material> { new Material { name = data.name + "_paint" } };
+				// The root's renderer shows the paint (DecalTester puts its decal on this material).
+				root.AddComponent<MeshRenderer>().sharedMaterial = car.materialList[0];
 			});
 		}
 
@@ -215,6 +222,8 @@ namespace Start
 				motor.type = police ? AiType.Police : AiType.Normal;
 				motor.carName = carType;
 				motor.baseSpeed = 30f;
+				// Rivals keep the speed their chapter gives them (Init, SetBaseSpeed), not traffic's lane speeds.
+				motor.needArrangeSpeedWithPlayer = false;
 				ShowIcon icon = root.AddComponent<ShowIcon>();
 				icon.icon = Build.Obj("Icon", root.transform, false);
 				icon.icon.transform.localPosition = new Vector3(0f, 2.5f, 0f);

@@ -1,11 +1,15 @@
 // The tool scenes "studio" (Studio shows Cars/<name>) and "tirestudio" (TireStudio shows Tires/<name>/model): a main camera and "carPos".
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace Start
 {
 	public static class StudioScene
 	{
+		// The tire folders under Resources/Tires: the one CarData names, and one more.
+		public static readonly string[] Tires = { new CarData().lowPolyTires.folder, "1" };
+
 		public static void BuildStudio()
 		{
 			List<string> names = new List<string>();
@@ -15,8 +19,9 @@ namespace Start
 
 		public static void BuildTireStudio()
 		{
-			string[] tires = { new CarData().lowPolyTires.folder };
-			Start.Build.Add<TireStudio>(Stage(), s => s.cars = tires);
+			// The project's Assets/Resources/Tires/<name>/ folders (they hold the models) are where TireStudio writes each icon.
+			foreach (string tire in Tires) Directory.CreateDirectory("Assets/Resources/Tires/" + tire);
+			Start.Build.Add<TireStudio>(Stage(), s => s.cars = (string[])Tires.Clone());
 		}
 
 		// The camera (returned; the tool goes on it, where OnPostRender arrives) looking at "carPos".

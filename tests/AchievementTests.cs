@@ -1,0 +1,114 @@
+// Issues 5.5 and 5.6: achievements (AchievementController, AchievementItem) and the task/achievement panel over the garage, chapters and endless.
+using System;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class Job5AchievementTests
+	{
+		const string L = Job5.AchievementList;
+
+		[Fact]
+		public void CountsComeFromTheSavedStatsAndAFinishedOneHintsMovesUpAndPaysOnce()
+		{
+			using (new Session("mainmenu", () => {
+				Job5.Quiet();
+				PlayerPrefs.SetInt("HighScoreOfEndless", 12000);
+				PlayerPrefs.SetFloat("TotalDistance", 40.7f);
+				PlayerPrefs.SetInt("HighOverTake", 12);
+				PlayerPrefs.SetInt("OvertakeTotal", 80);
+				PlayerPrefs.SetInt("PassLevelTotal", 3);
+				PlayerPrefs.SetInt("lockNum", 2);
+				PlayerPrefs.SetInt("completeCountWatchVideoTotal", 4);
+				PlayerPrefs.SetInt("completeCountRepairTotal", 4);
+				PlayerPrefs.SetFloat("RookiecurrentHealthVaue", 50f);
+			}))
+			{
+				Driver.Wait(0.5f);
+				Driver.Click(Job5.DailyClose);
+				Assert.False(Job5.Shown(Job5.Hint));
+				string[] names = { "Collector", "High scorer", "Long rider", "Slalom", "Passer-by", "Finisher", "Explorer", "Viewer", "Careful" };
+				string[] counts = { "1/1", "10000/10000", "40/100", "12/30", "80/500", "3/20", "2/8", "4/5", "4/5" };
+				for (int i = 0; i < names.Length; i++) Assert.Equal(counts[i], Job5.Count(L, names[i]));
+				Assert.True(Job5.Index(L, "High scorer") < 2 && Job5.Index(L, "Collector") < 2);
+
+				Job5.Repair();
+				Assert.Equal("5/5", Job5.Count(L, "Careful"));
+				Assert.Equal(0, Job5.Index(L, "Careful"));
+				Driver.Wait(1.6f);
+				Assert.Equal("\"Careful\" is Completed", Driver.Text(Job5.Hint));
+				Driver.Wait(1.6f);
+				Assert.False(Job5.Shown(Job5.Hint));
+
+				int coins = DataController.instance.coins;
+				Assert.Equal("", Driver.Click(Job5.Tasks));
+				Assert.Equal("", Driver.Click(Job5.Picker + "/Tabs/Achievement"));
+				Assert.Equal("", Driver.Click(L + "/AchievementItem(Clone)/GetBtn"));
+				Assert.Equal(coins + 300, DataController.instance.coins);
+				Assert.Equal(Driver.Find(L).transform.childCount - 1, Job5.Index(L, "Careful"));
+				Assert.False(Job5.Item(L, "Careful").Find("GetBtn").gameObject.activeSelf);
+			}
+		}
+
+		[Fact]
+		public void TheDailyStreakResetsAfterAMissedDay()
+		{
+			foreach (int daysAgo in new[] { 1, 2 })
+				using (new Session("mainmenu", () => {
+					Job5.Quiet();
+					PlayerPrefs.SetString("lastTime", DateTime.Now.AddDays(-daysAgo).ToString());
+					PlayerPrefs.SetInt("completeCountContinueFinishDaily", 2);
+				}))
+				{
+					Driver.Wait(0.1f);
+					Assert.Equal(daysAgo == 1 ? 2 : 0, PlayerPrefs.GetInt("completeCountContinueFinishDaily"));
+				}
+		}
+	}
+
+	public class Job5TaskPanelTests
+	{
+		static void OpenAndClose(string toggle, string hidden)
+		{
+			Assert.Equal("", Driver.Click(toggle));
+			Assert.True(Job5.Shown(Job5.Picker));
+			Assert.False(Job5.Shown(hidden));
+			Assert.Equal("", Driver.Click(Job5.Picker + "/ExitBtn"));
+			Assert.False(Job5.Shown(Job5.Picker));
+			Assert.True(Job5.Shown(hidden));
+		}
+
+		[Fact]
+		public void ThePanelHidesAndRestoresTheGarageChaptersAndEndlessAndTheTabsSwitchLists()
+		{
+			using (new Session("mainmenu", Job5.Quiet))
+			{
+				Driver.Wait(0.5f);
+				Driver.Click(Job5.DailyClose);
+				Assert.Equal("", Driver.Click(Job5.Tasks));
+				Assert.False(Job5.Shown("UI/MENU/garageContainer/CarData"));
+				Assert.True(Job5.Shown(Job5.Picker));
+				Assert.Equal("", Driver.Click(Job5.Picker + "/Tabs/Achievement"));
+				Assert.True(Job5.Shown(Job5.AchievementList));
+				Assert.False(Job5.Shown(Job5.TaskList));
+				Assert.Equal("", Driver.Click(Job5.Picker + "/Tabs/Task"));
+				Assert.True(Job5.Shown(Job5.TaskList));
+				Assert.False(Job5.Shown(Job5.AchievementList));
+				Assert.Equal("", Driver.Click(Job5.Picker + "/ExitBtn"));
+				Assert.True(Job5.Shown("UI/MENU/garageContainer/CarData"));
+				Assert.True(Job5.Shown("UI/MENU/garageContainer/BottomButtons"));
+
+				Assert.Equal("", Driver.Click("UI/MENU/garageContainer/BottomButtons/Play"));
+				OpenAndClose("UI/MENU/ChapterScreen/TaskToggle", "UI/MENU/ChapterScreen");
+				Assert.Equal("", Driver.Click("UI/MENU/ChapterScreen/BackBtn"));
+				Driver.Wait(0.5f);
+
+				Assert.Equal("", Driver.Click("UI/MENU/garageContainer/BottomButtons/EndlessMode"));
+				OpenAndClose("UI/MENU/EndlessMode/TaskToggle", "UI/MENU/EndlessMode");
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+	}
+}

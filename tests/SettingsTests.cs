@@ -1,0 +1,56 @@
+// Issue 5.2: settings (SettingController2018): the first-launch device check, the saved volumes the sounds follow, the quality arrow.
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class Job5SettingsTests
+	{
+		const string S = "UI/MENU/Settings/";
+
+		static AudioSource[] Sounds() { return Driver.Find("MenuSound").GetComponentsInChildren<AudioSource>(); }
+
+		static void Open()
+		{
+			Driver.Wait(0.5f);
+			Driver.Click(Job5.DailyClose);
+			Assert.Equal("", Driver.Click("UI/MENU/garageContainer/Top/SettingsBtn"));
+			Driver.Wait(0.1f);
+		}
+
+		[Fact]
+		public void SlidersSaveTheVolumesAndTheArrowFlipsQualityAndResolution()
+		{
+			using (Session s = new Session("mainmenu", Job5.Quiet))
+			{
+				Open();
+				Assert.Equal("High", Driver.Text(S + "Quality"));
+				Assert.Equal(1920, PlayerPrefs.GetInt("Screen_Width"));
+				Assert.Equal("", Driver.Slide(S + "Music", 0.5f));
+				Assert.Equal("", Driver.Slide(S + "Sfx", 0.25f));
+				Assert.Equal(0.5f, PlayerPrefs.GetFloat("music"));
+				Assert.Equal(0.25f, PlayerPrefs.GetFloat("sfx"));
+				Assert.Equal(0.5f, Sounds()[0].volume);
+
+				Assert.Equal("", Driver.Click(S + "Quality/QualityArrow"));
+				Assert.Equal("Low", Driver.Text(S + "Quality"));
+				Assert.Equal(1536, Screen.width);
+				Assert.Equal(864, Screen.height);
+				Assert.Contains(Sounds(), a => a.volume == 0.25f);
+
+				// The garage built again in low quality (as after a race): 80% of the size saved first, not of the screen it finds.
+				s.Restart("mainmenu");
+				Open();
+				Assert.Equal("Low", Driver.Text(S + "Quality"));
+				Assert.Equal(1536, Screen.width);
+				Assert.Equal("", Driver.Click(S + "Quality/QualityArrow"));
+				Assert.Equal("High", Driver.Text(S + "Quality"));
+				Assert.Equal(1920, Screen.width);
+				Assert.Equal(1080, Screen.height);
+
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+	}
+}

@@ -1,0 +1,357 @@
+// Issue 8: garage tutorials, story in the garage and in a race, dialogue and mask, messages, the five-star and exit prompts.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Start;
+using UnityEngine;
+using Xunit;
+using Tut = StoryLineController.GarageTutorialType;
+
+namespace Tests
+{
+	static class Job8
+	{
+		public static string Say() { return Driver.Text("UI/MENU/DialoguePlayer/Text"); }
+		public static bool On(string path) { return Driver.Find(path).activeInHierarchy; }
+		public static void Click(string path) { Assert.Equal("", Driver.Click(path)); }
+		public static StoryLineController Story { get { return StoryLineController.instance; } }
+
+		// Prefs of a player who has seen the first-open tutorial and both garage stories.
+		public static void Seen()
+		{
+			PlayerPrefs.SetInt("FirstOpen", 1);
+			PlayerPrefs.SetInt("currentStoryInGarageIndex", 2);
+			GarageController.popupState = PopupState.None;
+		}
+
+		public static string Output(Action run)
+		{
+			TextWriter old = Console.Out;
+			StringWriter sw = new StringWriter();
+			Console.SetOut(sw);
+			try { run(); } finally { Console.SetOut(old); }
+			return sw.ToString();
+		}
+	}
+
+	public class Job8GarageTutorialTests
+	{
+		[Fact]
+		public void FirstLaunchPlaysTheFirstOpenTutorialOnce()
+		{
+			using (Session s = new Session("mainmenu"))
+			{
+				Driver.Wait(1f);
+				Assert.True(Job8.Story.isPlayingGarageTutorial);
+				Assert.True(Job8.On("UI/MENU/TutorialMask"));
+				Assert.False(Job8.On("UI/MENU/DailyBonus/Content"));
+				Assert.StartsWith("Hi", Job8.Say());
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Driver.Wait(1.5f);
+				Assert.Equal("A bonus waits here every day. Tap it!", Job8.Say());
+				Assert.True(Job8.On("UI/MENU/GameTutorialContainer/TutorialMask"));
+				Assert.Equal(Driver.Find("UI/MENU/garageContainer/DailyIcon").transform.position, Driver.Find("UI/MENU/GameTutorialContainer/Hand").transform.position);
+				Assert.Equal(0f, Time.timeScale);
+				Assert.Equal("FirstOpen: no such key", Driver.Prefs("FirstOpen"));
+				Job8.Click("UI/MENU/garageContainer/DailyIcon");
+				Driver.Wait(0.5f);
+				Assert.Equal("FirstOpen = 1", Driver.Prefs("FirstOpen"));
+				Assert.False(Job8.Story.isPlayingGarageTutorial);
+				Assert.False(Job8.On("UI/MENU/GameTutorialContainer/TutorialMask"));
+				Assert.False(Job8.On("UI/MENU/TutorialMask"));
+				Assert.Equal(0, EngineLoop.exceptions);
+
+				s.Restart("mainmenu");
+				Driver.Wait(1f);
+				Assert.False(Job8.Story.isPlayingGarageTutorial);
+				Assert.True(Job8.On("UI/MENU/DailyBonus/Content"));
+			}
+		}
+
+		// A damaged bike gets the (free) repair tutorial; the next-click one asked at the same time is dropped and
+		// comes on the next launch, chaining into upgrade; a fully upgraded bike marks upgrade done unplayed.
+		[Fact]
+		public void RepairThenNextClickChainsIntoUpgrade()
+		{
+			using (Session s = new Session("mainmenu", () => { Job8.Seen(); PlayerPrefs.SetFloat("RookiecurrentHealthVaue", 40f); PlayerPrefs.SetInt("lockNum", 1); }))
+			{
+				Driver.Wait(1f);
+				Assert.StartsWith("Races wear", Job8.Say());
+				Assert.False(Job8.Story.CheckGarageTutorial(Tut.NextClick));
+				int coins = DataController.instance.coins;
+				Job8.Click("UI/MENU/garageContainer/MaintainPicker/MaintainIcon");
+				Driver.Wait(1.5f);
+				Assert.Equal("This first repair is on me: tap Repair.", Job8.Say());
+				Job8.Click("UI/MENU/garageContainer/MaintainPicker/RepairPanel/Bg/RepairBtn");
+				Driver.Wait(1f);
+				Assert.Equal("Repair = 1", Driver.Prefs("Repair"));
+				Assert.Equal(coins, DataController.instance.coins);
+				Assert.Equal(100f, GarageController.instance.currentCar.carData.CurrentHealthValue);
+				Assert.False(PlayerPrefs.HasKey("NextClick"));
+
+				s.Restart("mainmenu");
+				Driver.Wait(1.5f);
+				Assert.Equal("Tap > to look at the next bike.", Job8.Say());
+				Job8.Click("UI/MENU/garageContainer/BottomButtons/NextBike");
+				Driver.Wait(1f);
+				Assert.True(PlayerPrefs.HasKey("NextClick"));
+				Assert.StartsWith("Too slow", Job8.Say());
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Driver.Wait(0.2f);
+				Assert.True(PlayerPrefs.HasKey("Upgrade"));
+				Assert.False(Job8.Story.isPlayingGarageTutorial);
+				Assert.Equal(1f, Time.timeScale);
+
+				PlayerPrefs.DeleteKey("Upgrade");
+				PlayerPrefs.SetInt("carMaxSpeed_" + GarageController.instance.currentCar.carData.model, 5);
+				Assert.False(Job8.Story.CheckGarageTutorial(Tut.Upgrade));
+				Assert.True(PlayerPrefs.HasKey("Upgrade"));
+				Assert.False(Job8.Story.isPlayingGarageTutorial);
+				Assert.False(Job8.Story.CheckGarageTutorial(Tut.Repair));
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
+		[Fact]
+		public void EarnedStarsPlayTheEndlessTutorialThenAskTheName()
+		{
+			using (new Session("mainmenu", () => { Job8.Seen(); foreach (string k in new[] { "", "_0", "_1" }) PlayerPrefs.SetInt("section1chapter1" + k, 1); }))
+			{
+				Driver.Wait(1f);
+				Job8.Click("UI/MENU/DailyBonus/Content/Bg/CloseBtn");
+				Job8.Click("UI/MENU/garageContainer/BottomButtons/Play");
+				Job8.Click("UI/MENU/ChapterScreen/BackBtn");
+				Driver.Wait(1.5f);
+				Assert.StartsWith("Endless mode is open!", Job8.Say());
+				Assert.False(Job8.On("UI/MENU/Rank/NameInput"));
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Driver.Wait(0.2f);
+				Assert.True(PlayerPrefs.HasKey("Endless"));
+				Assert.True(Job8.On("UI/MENU/Rank/NameInput"));
+				Assert.True(GarageController.instance.endlessModeButton.interactable);
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+	}
+
+	public class Job8StoryTests
+	{
+		// The first garage story plays on launch; quitting half way replays it; the index is saved after its last step.
+		[Fact]
+		public void GarageStoryAdvancesOnlyAfterItsLastStep()
+		{
+			using (Session s = new Session("mainmenu", () => PlayerPrefs.SetInt("FirstOpen", 1)))
+			{
+				Driver.Wait(2f);
+				Assert.StartsWith("Welcome to the garage!", Job8.Say());
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Driver.Wait(1.5f);
+				Assert.StartsWith("Open the chapters", Job8.Say());
+				s.Restart("mainmenu");
+				Driver.Wait(2f);
+				Assert.StartsWith("Welcome to the garage!", Job8.Say());
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Driver.Wait(1.5f);
+				Assert.Equal("currentStoryInGarageIndex: no such key", Driver.Prefs("currentStoryInGarageIndex"));
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Driver.Wait(0.2f);
+				Assert.Equal("currentStoryInGarageIndex = 1", Driver.Prefs("currentStoryInGarageIndex"));
+				Assert.False(Job8.Story.isPlayingStoryInGarage);
+				Assert.Equal(1f, Time.timeScale);
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
+		// A step that does not resume time waits for PlayNextTutorial; an auto-hide dialogue hides after its delay and resumes time.
+		[Fact]
+		public void StoryStepsWaitForNextOrHideByThemselves()
+		{
+			using (new Session("mainmenu", Job8.Seen))
+			{
+				Driver.Wait(0.1f);
+				StoryLineController story = Job8.Story;
+				story.storyInGarageList.Add(new StoryLineController.StoryItem { levelID = 5, itemList = new List<StoryLineController.Item> {
+					new StoryLineController.Item { resumeTimescale = false },
+					new StoryLineController.Item { hasDialogue = true, dialogue = "Bye", hideDialogue = true, hideDialogueAuto = true } } });
+				story.CheckStoryLineInGarage(4);
+				Assert.False(story.isPlayingStoryInGarage);
+				story.CheckStoryLineInGarage(5);
+				Driver.Wait(1f);
+				Assert.True(story.isPlayingStoryInGarage);
+				Assert.Equal(0f, Time.timeScale);
+				story.PlayNextTutorial();
+				Driver.Wait(0.3f);
+				Assert.True(Job8.On("UI/MENU/DialoguePlayer"));
+				Driver.Wait(0.5f);
+				Assert.False(Job8.On("UI/MENU/DialoguePlayer"));
+				Assert.Equal("Bye", Job8.Say());
+				Assert.False(story.isPlayingStoryInGarage);
+				Assert.Equal(1f, Time.timeScale);
+				Assert.Equal(3, PlayerPrefs.GetInt("currentStoryInGarageIndex"));
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
+		// The first chapter's story pauses the race for each step, lifts the timer above the overlay and puts it
+		// back, resumes, then opens the control guide once.
+		[Fact]
+		public void ChapterStoryPausesTheRaceThenOpensTheControlGuide()
+		{
+			try
+			{
+				using (new Session("mainmenu", Job8.Seen))
+				{
+					Driver.Wait(1f);
+					Job8.Click("UI/MENU/DailyBonus/Content/Bg/CloseBtn");
+					Job8.Click("UI/MENU/garageContainer/BottomButtons/Play");
+					Job8.Click("UI/MENU/ChapterScreen/Sections/Content/Section1");
+					Driver.Wait(1f);
+					Job8.Click("UI/MENU/ChapterScreen/Chapters/Content/Chapter1");
+					Driver.Wait(1f);
+					Job8.Click("UI/MENU/ChapterScreen/DetailPage/StartBtn");
+					Driver.Wait(5f);
+					Assert.Equal("game", EngineLoop.activeScene);
+					Assert.Equal("Reach the finish before the timer runs out!", Driver.Text("UI/DialoguePlayer/Text"));
+					Assert.NotNull(Driver.Find("UI/DialoguePlayer/Timer"));
+					Assert.Equal(0f, Time.timeScale);
+					Assert.Equal(GameStatus.STARTING, GameController.gameStatus);
+					Job8.Click("UI/DialoguePlayer");
+					Driver.Wait(0.1f);
+					Assert.NotNull(Driver.Find("UI/HUD/Timer"));
+					Driver.Wait(1f);
+					Assert.Equal(0f, Time.timeScale);
+					Assert.StartsWith("Overtake", Driver.Text("UI/DialoguePlayer/Text"));
+					Job8.Click("UI/DialoguePlayer");
+					Driver.Wait(0.2f);
+					Assert.Equal(GameStatus.INGAME, GameController.gameStatus);
+					Assert.True(Job8.On("UI/Control_Guide"));
+					Assert.Equal(1, PlayerPrefs.GetInt("currentStoryInGameIndex"));
+					Assert.Equal(0f, Time.timeScale);
+					string timer = Driver.Text("UI/HUD/Timer");
+					Job8.Click("UI/Control_Guide/CloseBtn");
+					Driver.Wait(1f);
+					Assert.NotEqual(timer, Driver.Text("UI/HUD/Timer"));
+					Job8.Story.CheckStoryInGame(1, 1);
+					Assert.False(Job8.Story.isPlayingStoryInGame);
+					Assert.True(PlayerPrefs.HasKey("Control_Guide"));
+					Assert.Equal(0, EngineLoop.exceptions);
+				}
+			}
+			finally
+			{
+				ApplicationController.isPreferences = false;
+				ApplicationController.leftTime = 0f;
+			}
+		}
+	}
+
+	public class Job8DialogueTests
+	{
+		// Types one character each 0.02 s of real time (time stands still), skip shows it all, a click hides it and
+		// the portrait; the spotlight opens over the canvas and shrinks to its diameter.
+		[Fact]
+		public void DialogueTypesSkipsAndHidesAndTheMaskShrinks()
+		{
+			using (new Session("mainmenu", () => PlayerPrefs.SetInt("FirstOpen", 1)))
+			{
+				Driver.Wait(1.5f);
+				int typed = Job8.Say().Length;
+				Driver.Wait(0.1f);
+				Assert.Equal(typed + 5, Job8.Say().Length);
+				Assert.Equal(0f, Time.timeScale);
+				Assert.True(Job8.On("UI/MENU/DialoguePlayer/Npc/Handsome"));
+				Job8.Click("UI/MENU/DialoguePlayer/SkipBtn");
+				Assert.Equal("Welcome to the garage! This bike is yours.", Job8.Say());
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Assert.False(Job8.On("UI/MENU/DialoguePlayer"));
+				Assert.False(Job8.On("UI/MENU/DialoguePlayer/Npc/Handsome"));
+				Assert.Equal(1f, Time.timeScale);
+
+				TutorialMask mask = TutorialMask.instance;
+				mask.Show(Driver.Find("UI/MENU/garageContainer/DailyIcon").GetComponent<UnityEngine.UI.Image>(), 80f);
+				float open = mask.current;
+				Assert.True(open > 1000f);
+				Driver.Wait(0.1f);
+				Assert.InRange(mask.current, 81f, open - 1f);
+				Driver.Wait(1.5f);
+				Assert.InRange(mask.current, 79f, 81f);
+				mask.Hide();
+				Assert.False(Job8.On("UI/MENU/GameTutorialContainer/Hand"));
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+	}
+
+	public class Job8MessageTests
+	{
+		[Fact]
+		public void MessagesReachTheStoryControllerUntilItIsDestroyed()
+		{
+			using (new Session("mainmenu", Job8.Seen))
+			{
+				Driver.Wait(0.1f);
+				Assert.Contains("back", Job8.Output(() => MsgFacade.sendMsg(MsgType.backToNormalGarage)));
+				UnityEngine.Object.Destroy(Job8.Story.gameObject);
+				Driver.Wait(0.1f);
+				Assert.DoesNotContain("back", Job8.Output(() => MsgFacade.sendMsg(MsgType.backToNormalGarage)));
+			}
+		}
+	}
+
+	public class Job8PromptTests
+	{
+		// Back from a chapter race after three chapters: the rating prompt shows once; never over a popup or a tutorial.
+		[Fact]
+		public void FiveStarPromptShowsOnceWhenNothingElseIsOpen()
+		{
+			using (Session s = new Session("mainmenu", () => { Job8.Seen(); PlayerPrefs.SetInt("lockNum", 3); ApplicationController.isChapterPanel = true; }))
+			{
+				Driver.Wait(0.5f);
+				Assert.True(Job8.On("UI/MENU/FiveStar/Panel"));
+				Assert.Contains("[ads] Rate", Job8.Output(() => Job8.Click("UI/MENU/FiveStar/Panel/RateBtn")));
+				Assert.False(Job8.On("UI/MENU/FiveStar/Panel"));
+				Assert.Equal(PopupState.None, GarageController.popupState);
+
+				ApplicationController.isChapterPanel = true;
+				s.Restart("mainmenu");
+				Driver.Wait(0.5f);
+				Assert.False(Job8.On("UI/MENU/FiveStar/Panel"));
+				FiveStarReviews five = MenuController.instance.fiveStarReviews;
+				PlayerPrefs.DeleteKey("fiveStar");
+				GarageController.popupState = PopupState.DailyBonus;
+				Assert.False(five.CheckFiveStarState());
+				GarageController.popupState = PopupState.None;
+				Assert.True(five.CheckFiveStarState());
+				Job8.Click("UI/MENU/FiveStar/Panel/CloseBtn");
+				Assert.False(Job8.On("UI/MENU/FiveStar/Panel"));
+				Assert.Equal(PopupState.None, GarageController.popupState);
+
+				PlayerPrefs.DeleteKey("fiveStar");
+				PlayerPrefs.DeleteKey("FirstOpen");
+				s.Restart("mainmenu");
+				Driver.Wait(1f);
+				GarageController.popupState = PopupState.None;
+				Assert.True(Job8.Story.isPlayingGarageTutorial);
+				Assert.False(MenuController.instance.fiveStarReviews.CheckFiveStarState());
+			}
+		}
+
+		[Fact]
+		public void ExitPopupStartsHiddenNoHidesYesQuits()
+		{
+			using (new Session("mainmenu", Job8.Seen))
+			{
+				Driver.Wait(0.1f);
+				Assert.False(Job8.On("UI/MENU/ExitPopup/Popup"));
+				Job8.Click("UI/MENU/garageContainer/Top/QuitBtn");
+				Assert.True(Job8.On("UI/MENU/ExitPopup/Popup"));
+				Job8.Click("UI/MENU/ExitPopup/Popup/NoBtn");
+				Assert.False(Job8.On("UI/MENU/ExitPopup/Popup"));
+				Assert.False(Application.quitRequested);
+				Job8.Click("UI/MENU/garageContainer/Top/QuitBtn");
+				Job8.Click("UI/MENU/ExitPopup/Popup/YesBtn");
+				Assert.True(Application.quitRequested);
+			}
+		}
+	}
+}

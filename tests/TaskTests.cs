@@ -1,0 +1,108 @@
+// Issue 5.4: daily tasks (TaskController, TaskItem): a repair finishes one, a race counts, the day resets, the all-complete task.
+using System;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class Job5TaskTests
+	{
+		const string TaskDot = Job5.Picker + "/Tabs/Task/RedPoint", First = Job5.TaskList + "/TaskItem(Clone)";
+
+		static void Progress(bool today, params (TaskType type, int n)[] counts)
+		{
+			Job5.Quiet();
+			PlayerPrefs.SetString("lastTime", (today ? DateTime.Now : DateTime.Now.AddDays(-1)).ToString());
+			foreach (var c in counts) PlayerPrefs.SetInt("completeCount" + c.type, c.n);
+		}
+
+		[Fact]
+		public void ARepairFinishesTheRepairTaskWhoseClaimPaysOnceAndMovesItDown()
+		{
+			using (new Session("mainmenu", () => { Job5.Quiet(); PlayerPrefs.SetFloat("RookiecurrentHealthVaue", 50f); }))
+			{
+				Driver.Wait(0.5f);
+				Driver.Click(Job5.DailyClose);
+				Assert.False(Driver.Find(TaskDot).activeSelf);
+				Job5.Repair();
+				Assert.Equal("\"Tune-up\" is Completed", Driver.Text(Job5.Hint));
+				Assert.True(Driver.Find(TaskDot).activeSelf);
+				Assert.True(Job5.Shown(Job5.Tasks + "/RedPoint"));
+				int coins = DataController.instance.coins;
+
+				Assert.Equal("", Driver.Click(Job5.Tasks));
+				Transform tuneUp = Job5.Item(Job5.TaskList, "Tune-up");
+				Assert.Equal(0, Job5.Index(Job5.TaskList, "Tune-up"));
+				Assert.Equal("1/1", Job5.Count(Job5.TaskList, "Tune-up"));
+				Assert.Equal("", Driver.Click(First + "/GetBtn"));
+				Assert.Equal(coins + 100, DataController.instance.coins);
+				Assert.Equal(tuneUp.parent.childCount - 1, Job5.Index(Job5.TaskList, "Tune-up"));
+				Assert.False(tuneUp.Find("GetBtn").gameObject.activeSelf);
+				Assert.False(Driver.Find(TaskDot).activeSelf);
+			}
+		}
+
+		[Fact]
+		public void TasksKeepTheirProgressWithinADayAndResetOnANewOne()
+		{
+			using (new Session("mainmenu", () => Progress(true, (TaskType.Overtake, 7))))
+			{
+				Driver.Wait(0.1f);
+				Assert.Equal("7/50", Job5.Count(Job5.TaskList, "Close call"));
+			}
+			using (new Session("mainmenu", () => Progress(false, (TaskType.Overtake, 7))))
+			{
+				Driver.Wait(0.1f);
+				Assert.Equal("0/50", Job5.Count(Job5.TaskList, "Close call"));
+				Assert.Equal(0, PlayerPrefs.GetInt("completeCountOvertake"));
+			}
+		}
+
+		// Near passes (as the rivals' near-miss check reports them) and the first chapter won, started from the chapter screen.
+		[Fact]
+		public void NearPassesAndAWonChapterCountTowardTheirTasks()
+		{
+			using (new Session("mainmenu", () => { Progress(true); PlayerPrefs.SetInt("currentStoryInGameIndex", 99); PlayerPrefs.SetInt("Control_Guide", 1); }))
+			{
+				Driver.Wait(0.5f);
+				Driver.Click(Job5.DailyClose);
+				foreach (string b in new[] { "garageContainer/BottomButtons/Play", "ChapterScreen/Sections/Content/Section1", "ChapterScreen/Chapters/Content/Chapter1", "ChapterScreen/DetailPage/StartBtn" })
+				{
+					Assert.Equal("", Driver.Click("UI/MENU/" + b));
+					Driver.Wait(1f);
+				}
+				Driver.Wait(3f);
+				Driver.Key(KeyCode.W, true);
+				GameController.PlayerMadeNearPassInChapterMode(1f);
+				GameController.PlayerMadeNearPassInChapterMode(-1f);
+				for (float t = 0f; t < 90f && GameController.gameStatus != GameStatus.GAMEOVER; t += 0.5f) Driver.Wait(0.5f);
+				Driver.Key(KeyCode.W, false);
+				Driver.Wait(3f);
+				Assert.Equal("", Driver.Click("UI/GoalPanel/LevelsBtn"));
+				Driver.Wait(3f);
+				Assert.Equal("1/3", Job5.Count(Job5.TaskList, "Racer"));
+				Assert.Equal("2/50", Job5.Count(Job5.TaskList, "Close call"));
+			}
+		}
+
+		[Fact]
+		public void WhenEveryTaskIsDoneTheAllCompleteTaskFillsAndItsClaimCountsTheStreak()
+		{
+			using (new Session("mainmenu", () => Progress(true, (TaskType.Chapter, 3), (TaskType.UpgradeCar, 1), (TaskType.Overtake, 50), (TaskType.ColorChange, 1))))
+			{
+				Driver.Wait(0.5f);
+				Driver.Click(Job5.DailyClose);
+				Assert.Equal("0/1", Job5.Count(Job5.TaskList, "All done"));
+				TaskController.instance.FinishTask(TaskType.RepairCar);
+				Assert.Equal("1/1", Job5.Count(Job5.TaskList, "All done"));
+				Assert.Equal(0, Job5.Index(Job5.TaskList, "All done"));
+				Assert.Equal("", Driver.Click(Job5.Tasks));
+				Assert.Equal("", Driver.Click(First + "/GetBtn"));
+				Assert.Equal(5, DataController.instance.diamonds);
+				Assert.Equal(1, PlayerPrefs.GetInt("completeCountContinueFinishDaily"));
+				Assert.Equal("1/3", Job5.Count(Job5.AchievementList, "Regular"));
+			}
+		}
+	}
+}
