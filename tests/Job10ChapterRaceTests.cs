@@ -395,5 +395,58 @@ namespace Tests
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
 		}
+
+		[Fact]
+		public void PoliceComeOutOfThePoolChaseAndAreRecycledOutOfRange()
+		{
+			using (Race(2, 3, c => c.leftDistance = 5000))
+			{
+				for (int i = 0; i < 600 && ActivePolice() == null; i++) Driver.Wait(0.02f);
+				AIMotorController police = ActivePolice();
+				Assert.InRange(police.transform.position.z - Z(), -31f, -28f);
+				// Ahead of the bike in the next lane: it steers into the bike's lane.
+				int lane = CarController.LanIndex;
+				police.SetLane(lane == 3 ? 2 : lane + 1, Z() + 40f);
+				for (int i = 0; i < 400 && police.currentLanIndex != lane; i++) Driver.Wait(0.02f);
+				Assert.Equal(lane, police.currentLanIndex);
+				// Over 100 behind or 258 ahead: back to the pool; the same car comes out again.
+				police.SetLane(lane, Z() - 110f);
+				Driver.Wait(0.04f);
+				Assert.False(police.gameObject.activeSelf);
+				for (int i = 0; i < 600 && !police.gameObject.activeSelf; i++) Driver.Wait(0.02f);
+				Assert.Same(police, ActivePolice());
+				police.SetLane(lane, Z() + 270f);
+				Driver.Wait(0.04f);
+				Assert.Null(ActivePolice());
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
+		[Fact]
+		public void ACarChangesLaneIntoAGapBlinkingAndSlowsTheCarBehind()
+		{
+			using (Race(1, 1))
+			{
+				Driver.Wait(1f);
+				List<AIController> all = TrafficController.instance.activeAI, same = all.FindAll(a => a.aiMotor.isSameDirection && !a.aiMotor.isAdjustPosition);
+				AIMotorController stopped = same[0].aiMotor, car = same[1].aiMotor, behind = same[2].aiMotor;
+				foreach (AIController a in all.ToArray()) if (!same.GetRange(0, 3).Contains(a)) TrafficController.instance.makeReusable(a);
+				// A car behind a stopped one in lane 3 goes left (lane 2) when it may.
+				stopped.isActive = false; stopped.currentSpeed = 0f;
+				stopped.SetLane(3, Z() + 60f); car.SetLane(3, Z() + 45f);
+				car.overTakeCD = 0f;
+				for (int i = 0; i < 150 && !car.isAdjustPosition; i++) Driver.Wait(0.02f);
+				// A faster car 13 behind in lane 2 (beyond its own sight) is slowed.
+				behind.SetLane(2, car.transform.position.z - car.halfLength - behind.halfLength - 13f);
+				float v = behind.currentSpeed;
+				Driver.Wait(0.1f);
+				Assert.True(behind.currentSpeed < v - 5f && car.transform.position.z - behind.transform.position.z - car.halfLength - behind.halfLength > 8f);
+				bool left = false;
+				for (int i = 0; i < 400 && car.isAdjustPosition; i++, Driver.Wait(0.02f)) left |= car.changLaneLeftLight.activeSelf;
+				Assert.True(left);
+				Assert.Equal(2, car.currentLanIndex);
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
 	}
 }
