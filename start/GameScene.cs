@@ -176,22 +176,7 @@ namespace Start
 			B.Text("Text", loading.transform, "LOADING...");
 
 			// Story and tutorial layers.
-			GameObject dialogue = B.Button("DialoguePlayer", u, null, false).gameObject;
-			DialoguePlayer player = dialogue.AddComponent<DialoguePlayer>();
-			UnityEventTools.AddPersistentListener(dialogue.GetComponent<Button>().onClick, player.OnDialoguePlayerClick);
-			player.text = B.Text("Text", dialogue.transform);
-			Transform npc = B.Ui("Npc", dialogue.transform).transform;
-			foreach (string who in new[] { "Handsome", "BareheadedMan", "HotWoman", "RepariWoman" })
-				B.Image(who, npc, false);
-			B.Text("Text", B.Button("SkipBtn", dialogue.transform, player.SkipDialogue).transform, "SKIP");
-
-			Transform tutorials = B.Ui("GameTutorialContainer", u).transform;
-			Image maskImage = B.Image("TutorialMask", tutorials, false);
-			maskImage.material = new Material();
-			TutorialMask mask = maskImage.gameObject.AddComponent<TutorialMask>();
-			mask.target = B.Image("Target", maskImage.transform);
-			mask.material = maskImage.material;
-			B.Image("Hand", tutorials, false);
+			Common.StoryLayers(u);
 
 			GameObject guide = B.Ui("Control_Guide", u, false);
 			ControlGuide controlGuide = guide.AddComponent<ControlGuide>();

@@ -352,24 +352,7 @@ namespace Start
 			On(quitBtn, exitPanel.SetActive, true);
 
 			// Story dialogue and the focus mask.
-			GameObject dialogue = B.Ui("DialoguePlayer", m, false);
-			dialogue.AddComponent<Image>();
-			DialoguePlayer dialoguePlayer = dialogue.AddComponent<DialoguePlayer>();
-			UnityEventTools.AddPersistentListener(dialogue.AddComponent<Button>().onClick, dialoguePlayer.OnDialoguePlayerClick);
-			dialoguePlayer.text = B.Text("Text", dialogue.transform);
-			Btn("SkipBtn", dialogue.transform, "Skip", dialoguePlayer.SkipDialogue);
-			Transform npc = B.Ui("Npc", dialogue.transform).transform;
-			B.Text("Handsome", npc, "Leo", false);
-			B.Text("BareheadedMan", npc, "Bruno", false);
-			B.Text("HotWoman", npc, "Mia", false);
-			B.Text("RepariWoman", npc, "Rita the mechanic", false);
-			Transform tutorials = B.Ui("GameTutorialContainer", m).transform;
-			Image maskImage = B.Image("TutorialMask", tutorials, false);
-			maskImage.material = new Material();
-			TutorialMask mask = maskImage.gameObject.AddComponent<TutorialMask>();
-			mask.target = B.Image("Target", maskImage.transform);
-			mask.material = maskImage.material;
-			B.Ui("Hand", tutorials, false);
+			Common.StoryLayers(m);
 			Image cinema = B.Image("CinemaMask", m, false);
 			orbitCam.mask = cinema;
 
