@@ -27,6 +27,18 @@ public class GarageController : MonoBehaviour
 	public Text carNameText;
 	public Text carPriceText;
 
+	// The upgrade panel: one row a stat (0 acceleration, 1 braking, 2 handling, 3 top speed) and "upgrade all".
+	public Text[] upgradeLevelTexts;
+	public Text[] upgradeValueTexts;
+	public Text[] upgradePriceTexts;
+	public Button[] upgradeButtons;
+	public Text allUpgradePriceText;
+	public Button allUpgradeButton;
+	// The garage camera's pose while the upgrade panel is open.
+	public Vector3 upgradeCameraPos;
+	public Vector3 upgradeCameraEuler;
+	public Vector3 upgradeCarEuler;
+
 	public CarController currentCar;
 	public int currentCarIndex;
 
@@ -38,14 +50,14 @@ public class GarageController : MonoBehaviour
 	void Start ()
 	{
 		currentCarIndex = PlayerPrefs.GetInt ("selectedCarCurrent", 0);
-		displaySelectedCar ();
-		chapterSelectedPanel.InitChapter ();
 		// The first unlock goes through the endless tutorial (Selected.OnBackButtonClick); once
-		// that is done the button stays open.
+		// that is done the button stays open, unless the shown bike's health lock closes it.
 		if (PlayerPrefs.HasKey (StoryLineController.GarageTutorialType.Endless.ToString ())) {
 			endlessModeButton.interactable = true;
 			endlessModeButton.transform.Find ("LockBtn").gameObject.SetActive (false);
 		}
+		displaySelectedCar ();
+		chapterSelectedPanel.InitChapter ();
 		MenuController.menuState = MenuState.CarSelect;
 		if (ApplicationController.isChapterPanel) {
 			// Selected.Start reopens the section and clears the flag.
@@ -95,6 +107,11 @@ public class GarageController : MonoBehaviour
 			carPriceText.text = carData.diamondsPrice > 0 ? carData.diamondsPrice + " diamonds" : carData.price + " coins";
 			carPriceText.gameObject.SetActive (true);
 		}
+		// The health locks (Play, Endless) hide for a bike not owned, so each is shown again before its check.
+		foreach (CarHealthLock healthLock in RepariController.instance.lockList) {
+			healthLock.gameObject.SetActive (true);
+			healthLock.Check ();
+		}
 	}
 
 	// Next (+1) and previous (-1): the bike beside the shown one, round the list; the choice is saved.
@@ -104,11 +121,6 @@ public class GarageController : MonoBehaviour
 		PlayerPrefs.SetInt ("selectedCarCurrent", currentCarIndex);
 		displaySelectedCar ();
 		RepariController.instance.CheckeRepairState ();
-		// The health locks (Play, Endless) hide for a bike not owned, so each is shown again before its check.
-		foreach (CarHealthLock healthLock in RepariController.instance.lockList) {
-			healthLock.gameObject.SetActive (true);
-			healthLock.Check ();
-		}
 	}
 
 	// The Play button: the chapter screen, with the state the task panel reads to come back to it.
@@ -160,6 +172,86 @@ public class GarageController : MonoBehaviour
 	public void ShowUpgradePanel ()
 	{
 		upgradePanel.SetActive (true);
+		UpdateUpgradePanel ();
+		GarageCameraController.instance.DoCameraFixedPose (upgradeCameraPos, upgradeCameraEuler, upgradeCarEuler);
+	}
+
+	// Each row: level/max, the upgraded value against its bar end, the price in coins; its button is off at max level.
+	void UpdateUpgradePanel ()
+	{
+		CarData car = currentCar.carData;
+		int[] levels = { car.accelerationUpgradeLevel, car.brakingUpgradeLevel, car.handlingUpgradeLevel, car.maxSpeedUpgradeLevel };
+		int[] maxLevels = { car.accelerationMaxUpgrades, car.brakingMaxUpgrades, car.handlingMaxUpgrades, car.maxSpeedMaxUpgrades };
+		float[] values = { car.upgradedAcceleration, car.upgradedBraking, car.upgradedHandling, car.upgradedMaxSpeed };
+		float[] ends = { car.upgradedAcceleration_end, car.upgradedBraking_end, car.upgradedHandling_end, car.upgradedMaxSpeed_end };
+		int[] prices = UpgradePrices (car);
+		for (int i = 0; i < 4; i++) {
+			upgradeLevelTexts [i].text = levels [i] + "/" + maxLevels [i];
+			upgradeValueTexts [i].text = values [i].ToString ("0.#") + " / " + ends [i].ToString ("0.#");
+			upgradePriceTexts [i].text = levels [i] < maxLevels [i] ? prices [i] + " coins" : "MAX";
+			upgradeButtons [i].interactable = levels [i] < maxLevels [i];
+		}
+		allUpgradePriceText.text = AllUpgradePrice (car) + " coins";
+		allUpgradeButton.interactable = !car.CheckIsAllMax ();
+	}
+
+	static int[] UpgradePrices (CarData car)
+	{
+		return new[] { car.upgradeAccelerationPrice, car.upgradeBrakingPrice, car.upgradeHandlingPrice, car.upgradeMaxSpeedPrice };
+	}
+
+	static int AllUpgradePrice (CarData car)
+	{
+		return Mathf.FloorToInt (car.allUpgradePrice * (100f - car.allUpgradediscount) / 100f);
+	}
+
+	// A row's Upgrade button: pays the stat's next level in coins, or shows the no-money panel.
+	public void OnUpgradeButtonClick (int stat)
+	{
+		CarData car = currentCar.carData;
+		int price = UpgradePrices (car) [stat];
+		if (DataController.instance.coins < price) {
+			StoreController.nomoneyFlag = true;
+			StoreController.instance.DisplayNoMoney ();
+			return;
+		}
+		DataController.instance.addCoins (-price);
+		switch (stat) {
+		case 0:
+			car.increaseAccelerationUpgradeLevel ();
+			break;
+		case 1:
+			car.increaseBrakingUpgradeLevel ();
+			break;
+		case 2:
+			car.increaseHandlingUpgradeLevel ();
+			break;
+		default:
+			car.increaseMaxSpeedUpgradeLevel ();
+			break;
+		}
+		UpgradeDone ();
+	}
+
+	// "Upgrade all": every stat to its max for allUpgradePrice less allUpgradediscount percent.
+	public void OnAllUpgradeButtonClick ()
+	{
+		CarData car = currentCar.carData;
+		if (DataController.instance.coins < AllUpgradePrice (car)) {
+			StoreController.nomoneyFlag = true;
+			StoreController.instance.DisplayNoMoney ();
+			return;
+		}
+		DataController.instance.addCoins (-AllUpgradePrice (car));
+		car.SetAllMax ();
+		UpgradeDone ();
+	}
+
+	void UpgradeDone ()
+	{
+		MenuSoundController.instance.playFromPool (AudioType.UPGRADE);
+		TaskController.instance.FinishTask (TaskType.UpgradeCar);
+		UpdateUpgradePanel ();
 	}
 
 	/// <summary>

@@ -13,6 +13,9 @@ namespace Start
 		public const int PropMaxSpeedPrice = 300, PropExtraFuelPrice = 200, PropTurboUPPrice = 400, PropShieldPrice = 500;
 		public const float Fuel = 40f, FuelStationDistance = 2000f, FuelStationExtraDistance = 500f;
 		public const int EndlessUnlockStars = 3;
+		public const int ColorPrice = 2500;
+		public static readonly Color[] Swatches = { Color.red, Color.green, Color.yellow, Color.black };
+		public static readonly string[] SwatchNames = { "Red", "Green", "Yellow", "Black" };
 
 		// Index 0 is free, 1 costs coins, 2 costs diamonds.
 		public static List<CarData> Bikes()
@@ -31,7 +34,7 @@ namespace Start
 				allUpgradePrice = 5000 * (index + 1), rarity = rarity, maxSpeed = speed,
 				braking = 40f + 5 * index, handling = 35f + 5 * index, acceleration = 30f + 5 * index,
 				maxSpeedMaxUpgrades = 5, brakingMaxUpgrades = 5, handlingMaxUpgrades = 5, accelerationMaxUpgrades = 5,
-				originalColor = color,
+				originalColor = color, colorPrice = ColorPrice,
 			};
 		}
 
@@ -189,7 +192,8 @@ namespace Start
 				Tutorial(StoryLineController.GarageTutorialType.FirstOpen, Say(CharacterType.HotWoman, "Hi, I'm Mia, your guide.", 0.5f),
 					Focus(ui("garageContainer/DailyIcon"), Say(CharacterType.HotWoman, "A bonus waits here every day. Tap it!", 0.2f))),
 				Tutorial(StoryLineController.GarageTutorialType.NextClick, Focus(ui("garageContainer/BottomButtons/NextBike"), Say(CharacterType.Handsome, "Tap > to look at the next bike.", 0.5f))),
-				Tutorial(StoryLineController.GarageTutorialType.Upgrade, Say(CharacterType.Handsome, "Too slow for a chapter? Upgrade the top speed of your bike.", 0.2f)),
+				Tutorial(StoryLineController.GarageTutorialType.Upgrade, Focus(ui("garageContainer/BottomButtons/UpgradeBtn"), Say(CharacterType.Handsome, "Too slow for a chapter? Tap Upgrade.", 0.2f)),
+					Focus(ui("garageContainer/Upgrade/MaxSpeed/UpgradeBtn"), Say(CharacterType.Handsome, "Upgrade the top speed of your bike.", 0.2f))),
 				Tutorial(StoryLineController.GarageTutorialType.Repair, Focus(ui("garageContainer/MaintainPicker/MaintainIcon"), Say(CharacterType.RepariWoman, "Races wear your bike. Tap the repair icon.", 0.5f)),
 					Focus(ui("garageContainer/MaintainPicker/RepairPanel/Bg/RepairBtn"), Say(CharacterType.RepariWoman, "This first repair is on me: tap Repair.", 0.2f))),
 				new StoryLineController.GarageTutorialItem { garageType = StoryLineController.GarageTutorialType.Endless,

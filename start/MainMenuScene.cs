@@ -96,16 +96,57 @@ namespace Start
 			GameObject buyTip = B.Text("Tip", buyTipHolder.transform, "A new bike is within reach!", false).gameObject;
 			buyTipHolder.AddComponent<BuyCarTip>().tipPanelGO = buyTip;
 
+			// The colour panel: a swatch a colour, at its point on the panel; the camera turns to the bike while it is open.
 			GameObject colorHolder = B.Ui("ColorPanel", gc);
 			GameObject colorPanel = B.Ui("Panel", colorHolder.transform, false);
 			B.Text("Title", colorPanel.transform, "Colours");
 			ColorPanelUIController colors = colorHolder.AddComponent<ColorPanelUIController>();
 			colors.colorPanel = colorPanel;
-			Btn("CloseBtn", colorPanel.transform, "Close", colors.HideColorPanel);
+			colors.colorList = new List<Color>(Content.Swatches);
+			colors.swatchList = new List<RectTransform>();
+			for (int i = 0; i < Content.Swatches.Length; i++)
+			{
+				Button swatch = Btn("Swatch" + (i + 1), colorPanel.transform, Content.SwatchNames[i], colors.OnColorButtonClick, i);
+				((RectTransform)swatch.transform).anchoredPosition = new Vector2(-150f + 100f * i, 40f);
+				colors.swatchList.Add((RectTransform)swatch.transform);
+			}
+			colors.priceText = B.Text("Price", colorPanel.transform);
+			colors.confirmButton = Btn("ConfirmBtn", colorPanel.transform, "Paint", colors.OnConfirmButtonClick);
+			colors.cameraPos = new Vector3(-1.8f, 0.9f, -1.2f);
+			colors.cameraEuler = new Vector3(10f, 60f, 0f);
+			colors.carEuler = new Vector3(0f, 90f, 0f);
+			Button colorClose = Btn("CloseBtn", colorPanel.transform, "Close", colors.HideColorPanel);
+			Button colorOpen = Btn("ColorBtn", bt, "Colour", colors.ShowColorPanel);
+			On(colorOpen, garage.HidebBottomButtons);
+			On(colorClose, garage.ShowBottomButtons);
+			On(colorClose, orbitCam.ResumeCameraFromPose);
 
+			// The upgrade panel: a row a stat (level, value against its bar end, price, Upgrade) and "upgrade all".
 			GameObject upgrade = B.Ui("Upgrade", gc, false);
 			B.Text("Title", upgrade.transform, "Upgrade");
+			string[] stats = { "Acceleration", "Braking", "Handling", "MaxSpeed" };
+			garage.upgradeLevelTexts = new Text[4];
+			garage.upgradeValueTexts = new Text[4];
+			garage.upgradePriceTexts = new Text[4];
+			garage.upgradeButtons = new Button[4];
+			for (int i = 0; i < 4; i++)
+			{
+				Transform row = B.Ui(stats[i], upgrade.transform).transform;
+				B.Text("Name", row, i == 3 ? "Top speed" : stats[i]);
+				garage.upgradeLevelTexts[i] = B.Text("Level", row);
+				garage.upgradeValueTexts[i] = B.Text("Value", row);
+				garage.upgradePriceTexts[i] = B.Text("Price", row);
+				garage.upgradeButtons[i] = Btn("UpgradeBtn", row, "Upgrade", garage.OnUpgradeButtonClick, i);
+			}
+			garage.allUpgradeButton = Btn("AllBtn", upgrade.transform, "Upgrade all", garage.OnAllUpgradeButtonClick);
+			garage.allUpgradePriceText = B.Text("Price", garage.allUpgradeButton.transform);
+			garage.upgradeCameraPos = new Vector3(1.6f, 0.6f, -1.8f);
+			garage.upgradeCameraEuler = new Vector3(8f, -40f, 0f);
+			garage.upgradeCarEuler = new Vector3(0f, 150f, 0f);
 			Button upgradeExit = Btn("ExitBtn", upgrade.transform, "Back", null, false);
+			Button upgradeOpen = Btn("UpgradeBtn", bt, "Upgrade", garage.HidebBottomButtons);
+			On(upgradeOpen, garage.ShowUpgradePanel);
+			On(upgradeOpen, upgradeExit.gameObject.SetActive, true);
 
 			// Repair (the object stays active; only RepairPanel is shown and hidden).
 			GameObject maintain = B.Ui("MaintainPicker", gc);
@@ -416,10 +457,11 @@ namespace Start
 			On(upgradeExit, garage.ShowBottomButtons);
 			On(upgradeExit, garage.ShowCardataPanel);
 			On(upgradeExit, orbitCam.GaussBlur, false);
+			On(upgradeExit, orbitCam.ResumeCameraFromPose);
 
 			// Garage tutorials spotlight these buttons; pressing one lets the tutorial go on.
 			story.garageTutorialList = Content.GarageTutorials(path => m.Find(path).GetComponent<Image>());
-			foreach (Button b in new[] { dailyIcon, nextBike, maintainIcon, repairBtn }) On(b, story.Resume);
+			foreach (Button b in new[] { dailyIcon, nextBike, maintainIcon, repairBtn, upgradeOpen, garage.upgradeButtons[3] }) On(b, story.Resume);
 		}
 
 		// The chapter screen: Selected with ten section tiles, ten chapter tiles, the detail page and its popups.

@@ -251,6 +251,7 @@ namespace Tests
 				Assert.False(Shown(S.TrimEnd('/')));
 				Assert.Equal("Comet", Driver.Text(Bike));
 				Assert.True(Shown("UI/MENU/garageContainer/BottomButtons"));
+				Assert.False(Shown(Play));
 
 				s.Restart("mainmenu");
 				OpenSection(2);

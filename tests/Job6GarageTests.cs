@@ -1,4 +1,4 @@
-// Issue 6: garage bikes, repair, the garage camera and the endless panel, through the main menu scene.
+// Issues 6 and 14: garage bikes, repair, the garage camera, the endless panel, the upgrade and colour panels, through the main menu scene.
 using System;
 using System.Linq;
 using Start;
@@ -468,6 +468,134 @@ namespace Tests
 				Driver.Wait(1.5f);
 				Driver.Ads(true);
 				Assert.True(On(E + "Props/Shield/BuyBtn"));
+			}
+		}
+	}
+
+	// Issue 14: the shown bike's health locks, the upgrade panel and the colour panel.
+	public class Job14UpgradeAndPaintTests
+	{
+		const string U = G + "Upgrade/", P = G + "ColorPanel/Panel/", NoMoney = "UI/MENU/NoMoney/Panel";
+
+		static Vector3 CameraAt { get { return GarageCameraController.instance._camera.localPosition; } }
+
+		[Fact]
+		public void UpgradePanelUpgradesTheShownBikeForCoins()
+		{
+			using (Garage(() => PlayerPrefs.SetInt("coins", 10000)))
+			{
+				Click(G + "BottomButtons/UpgradeBtn");
+				Driver.Wait(1f);
+				Assert.False(On(G + "BottomButtons"));
+				Near(GarageController.instance.upgradeCameraPos, CameraAt);
+				Assert.Equal("0/5", T(U + "MaxSpeed/Level"));
+				Assert.Equal("150 / 193", T(U + "MaxSpeed/Value"));
+				Assert.Equal("700 coins", T(U + "MaxSpeed/Price"));
+				Click(U + "MaxSpeed/UpgradeBtn");
+				Assert.Equal(9300, DataController.instance.coins);
+				Assert.Equal(1, Car.maxSpeedUpgradeLevel);
+				Assert.Equal("1/5", T(U + "MaxSpeed/Level"));
+				Assert.Equal("154.5 / 193", T(U + "MaxSpeed/Value"));
+				Assert.Equal("1200 coins", T(U + "MaxSpeed/Price"));
+				Hint("\"Mechanic\" is Completed");
+
+				// Upgrade all: 5000 less 50%; then every button is off.
+				Assert.Equal("2500 coins", T(U + "AllBtn/Price"));
+				Click(U + "AllBtn");
+				Assert.Equal(6800, DataController.instance.coins);
+				Assert.True(Car.CheckIsAllMax());
+				Assert.Equal("MAX", T(U + "Braking/Price"));
+				Assert.False(Live(U + "Braking/UpgradeBtn"));
+				Assert.False(Live(U + "AllBtn"));
+
+				Click(U + "ExitBtn");
+				Driver.Wait(1f);
+				Assert.True(On(G + "BottomButtons"));
+				Near(new Vector3(-0.6f, 0.75f, -2.5f), CameraAt);
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
+		[Fact]
+		public void ColourPanelPaintsTheBikeAndTheNextRaceWearsIt()
+		{
+			using (Session s = Garage(() => PlayerPrefs.SetInt("coins", 3000)))
+			{
+				Click(G + "BottomButtons/ColorBtn");
+				Driver.Wait(1f);
+				Assert.True(On(P));
+				Near(ColorPanelUIController.instance.cameraPos, CameraAt);
+				Assert.Equal("2500 coins", T(P + "Price"));
+				Assert.False(Live(P + "ConfirmBtn"));
+				Click(P + "Swatch2");
+				Click(P + "ConfirmBtn");
+				Assert.Equal(500, DataController.instance.coins);
+				Assert.Equal(Color.green, Car.CarColor);
+				Assert.Equal(new Vector2(-50f, 40f), Car.ColorPointPos);
+				Assert.Equal(Color.green, GarageController.instance.currentCar.materialList[0].GetColor("_TintColor"));
+				Driver.Wait(4f);
+				NearColor(Color.green, GarageColorChange.instance.materialList[0].GetColor("_TintColor"));
+				Hint("\"Fresh paint\" is Completed");
+				Click(P + "CloseBtn");
+				Assert.False(On(P));
+				Assert.True(On(G + "BottomButtons"));
+
+				ApplicationController.isPreferences = false;
+				ApplicationController.gameType = GameType.TIME_ATTACK;
+				ApplicationController.leftTime = 60f;
+				ApplicationController.curentcarindex = 0;
+				s.Restart("game");
+				Driver.Wait(0.1f);
+				Assert.Equal(Color.green, CarController.instance.materialList[0].GetColor("_TintColor"));
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
+		static void NearColor(Color expected, Color actual) { Assert.True(Mathf.Abs(expected.g - actual.g) + Mathf.Abs(expected.r - actual.r) < 0.01f, expected + " vs " + actual); }
+
+		// Saved on a bike not owned the garage opens without Play and Endless; on a broken one both are off.
+		[Fact]
+		public void TheShownBikesHealthLocksHoldFromTheStart()
+		{
+			using (Session s = Garage(() => PlayerPrefs.SetInt("selectedCarCurrent", 2)))
+			{
+				Assert.Equal("Comet", T(G + "CarData/Name"));
+				Assert.False(On(G + "BottomButtons/Play"));
+				Assert.False(On(G + "BottomButtons/EndlessMode"));
+
+				PlayerPrefs.SetInt("selectedCarCurrent", 0);
+				PlayerPrefs.SetFloat("RookiecurrentHealthVaue", 0f);
+				s.Restart("mainmenu");
+				Driver.Wait(1f);
+				Assert.True(On(G + "BottomButtons/Play"));
+				Assert.False(Live(G + "BottomButtons/Play"));
+				Assert.False(Live(G + "BottomButtons/EndlessMode"));
+			}
+		}
+
+		// Too few coins: the no-money panel, and no level, colour or task changes.
+		[Fact]
+		public void TooFewCoinsShowTheNoMoneyPanelAndChangeNothing()
+		{
+			using (Garage(() => PlayerPrefs.SetInt("coins", 600)))
+			{
+				Click(G + "BottomButtons/UpgradeBtn");
+				foreach (string button in new[] { U + "MaxSpeed/UpgradeBtn", U + "AllBtn" })
+				{
+					Click(button);
+					Assert.True(On(NoMoney));
+					Click(NoMoney + "/CloseBtn");
+				}
+				Assert.Equal(0, Car.maxSpeedUpgradeLevel);
+				Assert.False(Car.CheckIsAllMax());
+				Click(U + "ExitBtn");
+				Click(G + "BottomButtons/ColorBtn");
+				Click(P + "Swatch1");
+				Click(P + "ConfirmBtn");
+				Assert.True(On(NoMoney));
+				Assert.Equal(Color.white, Car.CarColor);
+				Assert.Equal(600, DataController.instance.coins);
+				Assert.Equal(0, PlayerPrefs.GetInt("completeCountUpgradeCar") + PlayerPrefs.GetInt("completeCountColorChange"));
 			}
 		}
 	}

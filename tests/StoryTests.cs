@@ -96,9 +96,14 @@ namespace Tests
 				Driver.Wait(1f);
 				Assert.True(PlayerPrefs.HasKey("NextClick"));
 				Assert.StartsWith("Too slow", Job8.Say());
-				Job8.Click("UI/MENU/DialoguePlayer");
+				Job8.Click("UI/MENU/garageContainer/BottomButtons/UpgradeBtn");
+				Driver.Wait(1.5f);
+				Assert.Equal("Upgrade the top speed of your bike.", Job8.Say());
+				Assert.Same(Driver.Find("UI/MENU/garageContainer/Upgrade/MaxSpeed/UpgradeBtn").GetComponent<UnityEngine.UI.Image>(), Job8.Story.currentItem.posUI);
+				Job8.Click("UI/MENU/garageContainer/Upgrade/MaxSpeed/UpgradeBtn");
 				Driver.Wait(0.2f);
 				Assert.True(PlayerPrefs.HasKey("Upgrade"));
+				Assert.Equal(1, GarageController.instance.currentCar.carData.maxSpeedUpgradeLevel);
 				Assert.False(Job8.Story.isPlayingGarageTutorial);
 				Assert.Equal(1f, Time.timeScale);
 
