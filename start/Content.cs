@@ -43,9 +43,9 @@ namespace Start
 					Chapter(PassType.ArriveInTime, 0, 100f, Season.Spring, ClimateName.Sunny, LaneType.Single, 60f, 2000,
 						Goal(StarGoalType.TimeLeft, leftTime: 10f), Goal(StarGoalType.NoCollision)),
 					Chapter(PassType.OverTakeInAnyTime, 1, 100f, Season.Summer, ClimateName.Sunny, LaneType.Double, 90f, 0,
-						Goal(StarGoalType.HighSpeedTime, highSpeed: 10f), Goal(StarGoalType.WrongLaneTime, wrong: 5f)),
+						Goal(StarGoalType.HighSpeedTime, highSpeed: 10f), Goal(StarGoalType.NoCollision)),
 					Chapter(PassType.TravelingDistanceInTime, 2, 120f, Season.Autumn, ClimateName.Rain, LaneType.Single, 90f, 2500,
-						Goal(StarGoalType.OverTake, overTake: 10), Goal(StarGoalType.NoCollision)),
+						Goal(StarGoalType.OverTake, overTake: 10), Goal(StarGoalType.WrongLaneTime, wrong: 5f)),
 					Chapter(PassType.ContinuousOverTaking, 3, 120f, Season.Snow, ClimateName.Snoy, LaneType.Double, 90f, 0,
 						Goal(StarGoalType.ContinueOverTake, continueOverTake: 5), Goal(StarGoalType.TimeLeft, leftTime: 20f)),
 				} },
@@ -55,7 +55,7 @@ namespace Start
 					Chapter(PassType.Elimination, 1, 140f, Season.Japan, ClimateName.Rain, LaneType.Double, 30f, 0,
 						Goal(StarGoalType.NoCollision), Goal(StarGoalType.HighSpeedTime, highSpeed: 15f)),
 					Chapter(PassType.Police, 2, 150f, Season.Summer, ClimateName.Sunny, LaneType.Single, 0f, 3000,
-						Goal(StarGoalType.SafeTime, safe: 30f), Goal(StarGoalType.WrongLaneTime, wrong: 10f)),
+						Goal(StarGoalType.DesignatedCar, carName: "Comet"), Goal(StarGoalType.WrongLaneTime, wrong: 10f)),
 					Chapter(PassType.Follow, 3, 175f, Season.Autumn, ClimateName.Sunny, LaneType.Double, 0f, 3000,
 						Goal(StarGoalType.PerfectFollow), Goal(StarGoalType.SafeTime, safe: 40f)),
 				} },
@@ -65,7 +65,7 @@ namespace Start
 			sections[0].chapterList[1].overTake = 20;
 			sections[0].chapterList[3].contiousOverTake = 6;
 			// Rider speeds are world units a second (km/h / 3.6): the lead rival is just slower than a bike at the chapter's lowestSpeed.
-			sections[1].chapterList[0].aiPlayerList = new List<AIPlayerInfo> { Rider("Max", 35f), Rider("Lola", 32f), Rider("Ken", 29f) };
+			sections[1].chapterList[0].aiPlayerList = new List<AIPlayerInfo> { Rider("Max", 35f, AiType.SmartAI), Rider("Lola", 32f), Rider("Ken", 29f) };
 			sections[1].chapterList[1].aiPlayerList = new List<AIPlayerInfo> { Rider("Ivy", 38f), Rider("Bo", 34f), Rider("Dex", 30f) };
 			sections[1].chapterList[2].aiPlayerList = new List<AIPlayerInfo> { new AIPlayerInfo { carType = PoliceType, aiName = "Police", aiType = AiType.Police, baseSpeed = 70f, switchWaitTime = 1f, accelRate = 15f, decelerateRate = 20f, overTakeCD = 2f } };
 			CustomPass follow = sections[1].chapterList[3];
@@ -95,9 +95,9 @@ namespace Start
 				designatedCarName = carName, leftTime = leftTime, WrongTime = wrong, safeTime = safe };
 		}
 
-		static AIPlayerInfo Rider(string name, float speed)
+		static AIPlayerInfo Rider(string name, float speed, AiType type = AiType.Normal)
 		{
-			return new AIPlayerInfo { carType = RiderType, aiName = name, aiType = AiType.Normal, baseSpeed = speed,
+			return new AIPlayerInfo { carType = RiderType, aiName = name, aiType = type, baseSpeed = speed,
 				switchWaitTime = 2f, accelRate = 10f, decelerateRate = 20f, overTakeCD = 3f };
 		}
 
@@ -167,12 +167,15 @@ namespace Start
 			return new List<ClimateInfo> { new ClimateInfo { climateName = "sun" }, new ClimateInfo { climateName = "rain" }, new ClimateInfo { climateName = "snow" } };
 		}
 
-		// Garage stories by cleared-chapter count (lockNum); a click on the dialogue moves on.
+		// Garage stories by cleared-chapter count (lockNum); a click on the dialogue moves on (the welcome keeps time
+		// stopped until the next line).
 		public static List<StoryLineController.StoryItem> GarageStories()
 		{
+			StoryLineController.Item welcome = Say(CharacterType.Handsome, "Welcome to the garage! This bike is yours.", 1f);
+			welcome.resumeTimescale = false;
 			return new List<StoryLineController.StoryItem> {
 				new StoryLineController.StoryItem { levelID = 0, itemList = new List<StoryLineController.Item> {
-					Say(CharacterType.Handsome, "Welcome to the garage! This bike is yours.", 1f),
+					welcome,
 					Say(CharacterType.HotWoman, "Open the chapters with Play and win your first race.", 0.2f),
 				} },
 				new StoryLineController.StoryItem { levelID = 1, itemList = new List<StoryLineController.Item> {
@@ -182,7 +185,8 @@ namespace Start
 		}
 
 		// Garage tutorials; ui finds a spotlit button under UI/MENU. A click on the dialogue ends a plain step; a spotlit
-		// step ends when its button (wired to StoryLineController.Resume) is pressed. Endless plays once its stars are earned.
+		// line hides itself once typed, and its step ends when its button (wired to StoryLineController.Resume) is pressed.
+		// Endless plays once its stars are earned.
 		public static List<StoryLineController.GarageTutorialItem> GarageTutorials(System.Func<string, UnityEngine.UI.Image> ui)
 		{
 			return new List<StoryLineController.GarageTutorialItem> {
@@ -217,6 +221,7 @@ namespace Start
 		{
 			step.hasFocusUI = true;
 			step.posUI = target;
+			step.hideDialogueAuto = true;
 			return step;
 		}
 

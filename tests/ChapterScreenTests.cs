@@ -111,7 +111,7 @@ namespace Tests
 				Assert.Equal(Color.green, Colour(Main));
 				Assert.Equal("Overtake: 10", Driver.Text(Goal(1)));
 				Assert.Equal(Color.white, Colour(Goal(1)));
-				Assert.Equal("No Collision", Driver.Text(Goal(2)));
+				Assert.Equal("WrongWay: 5s", Driver.Text(Goal(2)));
 
 				Click(S + "SectionBack");
 				for (int n = 2; n <= 5; n++) Assert.True(Shown(Sec(n)));
@@ -142,7 +142,7 @@ namespace Tests
 			}
 		}
 
-		// Section 2 chapter 1 wants the Street bike (3000 coins); the Rookie is in use.
+		// Section 2 chapter 1 wants the Street bike (3000 coins), chapter 3 the Comet (30 diamonds); the Rookie is in use.
 		[Fact]
 		public void TheDesignatedBikeIsBoughtWithEnoughCoinsOrDiamondsOnly()
 		{
@@ -174,12 +174,13 @@ namespace Tests
 				Assert.True(PlayerPrefs.HasKey("carPurchased_street"));
 				Assert.Equal(1, ApplicationController.curentcarindex);
 
-				// The same goal on the Comet (30 diamonds): none, then 50.
+				// Chapters 1 and 2 won, chapter 3 is selected: no diamonds, then 50.
+				Won(2, 1);
+				Won(2, 2);
 				foreach (int diamonds in new[] { 0, 50 })
 				{
 					PlayerPrefs.SetInt("diamonds", diamonds);
 					s.Restart("mainmenu");
-					GarageController.instance.chapterSelectedPanel.ChapterConfigInFo.sectionList[1].chapterList[0].goalList[0].designatedCarName = "Comet";
 					OpenSection(2);
 					Click(Go, 0.1f);
 					Assert.True(Shown(NoCar + "Price/Dimond"));

@@ -232,17 +232,17 @@ namespace Tests
 		[Fact]
 		public void DistanceChaptersWinAtTheirDistanceAndSaveTheGoalsMet()
 		{
-			// A two-way road: the bike rides 4 s in the oncoming lanes, then on to the distance.
-			using (Race(1, 3, c => { c.leftDistance = 600; c.goalList[0] = new StarGoal { type = StarGoalType.WrongLaneTime, WrongTime = 3f }; c.goalList[1].overTakeNum = 1000; }))
+			// A two-way road: the bike rides 6 s in the oncoming lanes (the goal wants 5), then on to the distance.
+			using (Race(1, 3, c => c.leftDistance = 600))
 			{
 				Driver.Wait(3.5f);
-				Ride(60f, 4f);
+				Ride(60f, 6f);
 				Assert.Equal("MISSION COMPLETE", Result());
 				Assert.True(Z() >= 600f);
-				Assert.InRange(GameController.finalWrongLaneDuration, 3f, 5f);
+				Assert.InRange(GameController.finalWrongLaneDuration, 5f, 7f);
 				Assert.Equal(1, PlayerPrefs.GetInt("section1chapter3"));
-				Assert.Equal(1, PlayerPrefs.GetInt("section1chapter3_0"));
-				Assert.Equal(0, PlayerPrefs.GetInt("section1chapter3_1"));
+				Assert.Equal(0, PlayerPrefs.GetInt("section1chapter3_0"));
+				Assert.Equal(1, PlayerPrefs.GetInt("section1chapter3_1"));
 				Assert.Equal(1, PlayerPrefs.GetInt("lockNum"));
 				Assert.Equal(0, EngineLoop.exceptions);
 			}

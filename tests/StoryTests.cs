@@ -1,6 +1,5 @@
 // Issue 8: garage tutorials, story in the garage and in a race, dialogue and mask, messages, the five-star and exit prompts.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Start;
 using UnityEngine;
@@ -49,6 +48,7 @@ namespace Tests
 				Job8.Click("UI/MENU/DialoguePlayer");
 				Driver.Wait(1.5f);
 				Assert.Equal("A bonus waits here every day. Tap it!", Job8.Say());
+				Assert.False(Job8.On("UI/MENU/DialoguePlayer"));
 				Assert.True(Job8.On("UI/MENU/GameTutorialContainer/TutorialMask"));
 				Assert.Equal(Driver.Find("UI/MENU/garageContainer/DailyIcon").transform.position, Driver.Find("UI/MENU/GameTutorialContainer/Hand").transform.position);
 				Assert.Equal(0f, Time.timeScale);
@@ -136,7 +136,8 @@ namespace Tests
 
 	public class Job8StoryTests
 	{
-		// The first garage story plays on launch; quitting half way replays it; the index is saved after its last step.
+		// The first garage story plays on launch (its welcome keeps time stopped through the click, until the next line);
+		// quitting half way replays it; the index is saved after its last step.
 		[Fact]
 		public void GarageStoryAdvancesOnlyAfterItsLastStep()
 		{
@@ -145,7 +146,9 @@ namespace Tests
 				Driver.Wait(2f);
 				Assert.StartsWith("Welcome to the garage!", Job8.Say());
 				Job8.Click("UI/MENU/DialoguePlayer");
-				Driver.Wait(1.5f);
+				Driver.Wait(0.1f);
+				Assert.Equal(0f, Time.timeScale);
+				Driver.Wait(1.4f);
 				Assert.StartsWith("Open the chapters", Job8.Say());
 				s.Restart("mainmenu");
 				Driver.Wait(2f);
@@ -162,32 +165,22 @@ namespace Tests
 			}
 		}
 
-		// A step that does not resume time waits for PlayNextTutorial; an auto-hide dialogue hides after its delay and resumes time.
+		// The next garage story waits for its level: the second plays once a chapter is cleared (lockNum 1).
 		[Fact]
-		public void StoryStepsWaitForNextOrHideByThemselves()
+		public void AGarageStoryPlaysAtItsLevelOnly()
 		{
-			using (new Session("mainmenu", Job8.Seen))
+			using (Session s = new Session("mainmenu", () => { PlayerPrefs.SetInt("FirstOpen", 1); PlayerPrefs.SetInt("NextClick", 1); PlayerPrefs.SetInt("currentStoryInGarageIndex", 1); }))
 			{
-				Driver.Wait(0.1f);
-				StoryLineController story = Job8.Story;
-				story.storyInGarageList.Add(new StoryLineController.StoryItem { levelID = 5, itemList = new List<StoryLineController.Item> {
-					new StoryLineController.Item { resumeTimescale = false },
-					new StoryLineController.Item { hasDialogue = true, dialogue = "Bye", hideDialogue = true, hideDialogueAuto = true } } });
-				story.CheckStoryLineInGarage(4);
-				Assert.False(story.isPlayingStoryInGarage);
-				story.CheckStoryLineInGarage(5);
-				Driver.Wait(1f);
-				Assert.True(story.isPlayingStoryInGarage);
-				Assert.Equal(0f, Time.timeScale);
-				story.PlayNextTutorial();
-				Driver.Wait(0.3f);
-				Assert.True(Job8.On("UI/MENU/DialoguePlayer"));
-				Driver.Wait(0.5f);
-				Assert.False(Job8.On("UI/MENU/DialoguePlayer"));
-				Assert.Equal("Bye", Job8.Say());
-				Assert.False(story.isPlayingStoryInGarage);
+				Driver.Wait(2f);
+				Assert.False(Job8.Story.isPlayingStoryInGarage);
+				PlayerPrefs.SetInt("lockNum", 1);
+				s.Restart("mainmenu");
+				Driver.Wait(2f);
+				Assert.StartsWith("Nice ride!", Job8.Say());
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Driver.Wait(0.2f);
+				Assert.Equal(2, PlayerPrefs.GetInt("currentStoryInGarageIndex"));
 				Assert.Equal(1f, Time.timeScale);
-				Assert.Equal(3, PlayerPrefs.GetInt("currentStoryInGarageIndex"));
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
 		}
@@ -265,7 +258,6 @@ namespace Tests
 				Job8.Click("UI/MENU/DialoguePlayer");
 				Assert.False(Job8.On("UI/MENU/DialoguePlayer"));
 				Assert.False(Job8.On("UI/MENU/DialoguePlayer/Npc/Handsome"));
-				Assert.Equal(1f, Time.timeScale);
 
 				TutorialMask mask = TutorialMask.instance;
 				mask.Show(Driver.Find("UI/MENU/garageContainer/DailyIcon").GetComponent<UnityEngine.UI.Image>(), 80f);
