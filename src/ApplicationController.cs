@@ -35,7 +35,12 @@ public class ApplicationController : MonoBehaviour
 	public static bool isChapterPanel;
 	public static bool isEndelssPanel;
 	public static bool isUpgradePanel;
-	public static bool LowGraphicQuality;
+
+	// The quality chosen in Settings (SettingController2018), kept between launches.
+	public static bool LowGraphicQuality {
+		get { return PlayerPrefs.GetInt ("LowGraphicQuality", 0) == 1; }
+		set { PlayerPrefs.SetInt ("LowGraphicQuality", value ? 1 : 0); }
+	}
 
 	public List<CarData> cars;
 	public GameObject checkPoint;

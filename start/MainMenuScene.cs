@@ -282,7 +282,7 @@ namespace Start
 			On(dailyClose, dailyBonus.Hide);
 			On(dailyIcon, dailyBonus.Display);
 
-			// Settings (SettingsController hides the panel in its Awake; SettingController2018 wires its sliders in Start).
+			// Settings (SettingsController hides the panel in its Awake; SettingController2018, on MENU so that its Start runs at launch, applies the saved quality and wires the sliders).
 			GameObject settings = B.Ui("Settings", m);
 			Transform st = settings.transform;
 			B.Text("Title", st, "Settings");
@@ -300,7 +300,7 @@ namespace Start
 			B.Text("Label", sfx.transform, "Sound effects");
 			Text quality = B.Text("Quality", st);
 			Button settingsClose = Btn("CloseBtn", st, "Close");
-			SettingController2018 settings2018 = settings.AddComponent<SettingController2018>();
+			SettingController2018 settings2018 = menu.AddComponent<SettingController2018>();
 			settings2018.sfxSlider = sfx;
 			settings2018.musicSlider = music;
 			settings2018.qualityText = quality;

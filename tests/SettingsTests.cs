@@ -52,5 +52,24 @@ namespace Tests
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
 		}
+
+		// A launch after Low was chosen (the state that run saved): the launch itself renders at 80%, before Settings opens.
+		[Fact]
+		public void ARelaunchKeepsLow()
+		{
+			using (new Session("mainmenu", () => {
+				Job5.Quiet();
+				PlayerPrefs.SetInt("FistOpenGame", 1);
+				PlayerPrefs.SetInt("Screen_Width", 1920);
+				PlayerPrefs.SetInt("Screen_Height", 1080);
+				PlayerPrefs.SetInt("LowGraphicQuality", 1);
+			}))
+			{
+				Driver.Wait(0.1f);
+				Assert.Equal(1536, Screen.width);
+				Open();
+				Assert.Equal("Low", Driver.Text(S + "Quality"));
+			}
+		}
 	}
 }
