@@ -277,9 +277,6 @@ public class DailyBonusController : MonoBehaviour
 
     public void OnDoubleRewardButtonClick()
     {
-        // The flag is stored per day index. OnClaimButtonClick reads it to pick single or double
-        // payout.
-        PlayerPrefs.SetInt("DoubleFlag" + currentIndex, 1);
         if (todayGotFlag == true)
         {
             return;
@@ -296,11 +293,12 @@ public class DailyBonusController : MonoBehaviour
     }
 
     /// <summary>
-    /// Claims through OnClaimButtonClick, which pays double because of the flag set on the button
-    /// press.
+    /// Sets the double flag, stored per day index, then claims through OnClaimButtonClick, which
+    /// reads it to pay double.
     /// </summary>
     public void OnDoubleRewardADWatchSuccessCallBack()
     {
+        PlayerPrefs.SetInt("DoubleFlag" + currentIndex, 1);
         IvyCloud.Instance.Statistics("RewardAD", "DoubleDailyBonus", "Success", 0, null);//Information for statistics
         SetDoubleClaimButtonActive(false);
         MenuSoundController.instance.playFromPool(AudioType.UI_LEVEL2);

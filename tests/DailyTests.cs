@@ -90,5 +90,19 @@ namespace Tests
 				Assert.False(Job5.Shown(Double));
 			}
 		}
+
+		// The double button with no video ready leaves nothing behind: the plain claim pays once.
+		[Fact]
+		public void WithNoVideoThePlainClaimPaysSingle()
+		{
+			using (new Session("mainmenu", Job5.Quiet))
+			{
+				Driver.Wait(0.5f);
+				Driver.Ads(false);
+				Assert.Equal("", Driver.Click(Double));
+				Assert.Equal("", Driver.Click(Claim));
+				Assert.Equal(2118, DataController.instance.coins);
+			}
+		}
 	}
 }
