@@ -88,7 +88,6 @@ public class AchievementController : MonoBehaviour
                         // The stored count is zeroed, but completeCount keeps its serialized value
                         // for this session.
                         PlayerPrefs.SetInt("completeCount" + achievementPool[i].type, 0);
-                        PlayerPrefs.SetString("lastTime", DateTime.Now.ToString());
                     }
                     else
                     {

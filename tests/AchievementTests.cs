@@ -66,6 +66,24 @@ namespace Tests
 					Assert.Equal(daysAgo == 1 ? 2 : 0, PlayerPrefs.GetInt("completeCountContinueFinishDaily"));
 				}
 		}
+
+		// The streak's reset must leave the shared last-time key to the tasks, which reset on a new day.
+		[Fact]
+		public void ThreeDaysAwayResetTheTasksAndTheStreak()
+		{
+			using (new Session("mainmenu", () => {
+				Job5.Quiet();
+				PlayerPrefs.SetString("lastTime", DateTime.Now.AddDays(-3).ToString());
+				PlayerPrefs.SetInt("completeCountContinueFinishDaily", 2);
+				PlayerPrefs.SetInt("completeCountOvertake", 7);
+			}))
+			{
+				Driver.Wait(0.1f);
+				Assert.Equal("0/50", Job5.Count(Job5.TaskList, "Close call"));
+				Assert.Equal("0/3", Job5.Count(L, "Regular"));
+				Assert.Equal(0, PlayerPrefs.GetInt("completeCountContinueFinishDaily"));
+			}
+		}
 	}
 
 	public class Job5TaskPanelTests
