@@ -73,6 +73,9 @@ public class GarageController : MonoBehaviour
 				StoryLineController.instance.CheckGarageTutorial (StoryLineController.GarageTutorialType.NextClick);
 			DailyBonusController.instance.CheckDailyBonusState ();
 		}
+		// Tasks and achievements finished (in a race, say) and not yet claimed hint as the garage opens.
+		TaskController.instance.RewardHint ();
+		AchievementController.instance.RewardHint ();
 		StoryLineController.instance.CheckStoryLineInGarage (PlayerPrefs.GetInt ("lockNum", 0));
 	}
 

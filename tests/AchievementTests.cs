@@ -15,6 +15,7 @@ namespace Tests
 		{
 			using (new Session("mainmenu", () => {
 				Job5.Quiet();
+				PlayerPrefs.SetInt("isGetRewardCollector", 0);
 				PlayerPrefs.SetInt("HighScoreOfEndless", 12000);
 				PlayerPrefs.SetFloat("TotalDistance", 40.7f);
 				PlayerPrefs.SetInt("HighOverTake", 12);
@@ -28,6 +29,11 @@ namespace Tests
 			{
 				Driver.Wait(0.5f);
 				Driver.Click(Job5.DailyClose);
+				// The finished, unclaimed ones hint as the garage opens, one after the other.
+				Assert.Equal("\"Collector\" is Completed", Driver.Text(Job5.Hint));
+				Driver.Wait(1.5f);
+				Assert.Equal("\"High scorer\" is Completed", Driver.Text(Job5.Hint));
+				Driver.Wait(1.5f);
 				Assert.False(Job5.Shown(Job5.Hint));
 				string[] names = { "Collector", "High scorer", "Long rider", "Slalom", "Passer-by", "Finisher", "Explorer", "Viewer", "Careful" };
 				string[] counts = { "1/1", "10000/10000", "40/100", "12/30", "80/500", "3/20", "2/8", "4/5", "4/5" };

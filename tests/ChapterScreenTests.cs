@@ -17,7 +17,7 @@ namespace Tests
 		static string Goal(int n) { return S + "DetailPage/MissionDetail/TargetGroup/SmallTarget/Goal" + n + "/Content"; }
 		const string Main = S + "DetailPage/MissionDetail/TargetGroup/MainTarget/Content";
 
-		// The garage of a player past the stories, tutorials and today's bonus, as a fresh process starts it; seed adds stars etc.
+		// The garage of a player past the stories, tutorials, the owned bike's achievement and today's bonus, as a fresh process starts it; seed adds stars etc.
 		static Session Garage(Action seed = null)
 		{
 			return new Session("mainmenu", () =>
@@ -28,6 +28,7 @@ namespace Tests
 				PlayerPrefs.SetInt("currentStoryInGameIndex", 9);
 				PlayerPrefs.SetInt("Control_Guide", 1);
 				foreach (string t in Enum.GetNames(typeof(StoryLineController.GarageTutorialType))) PlayerPrefs.SetInt(t, 1);
+				PlayerPrefs.SetInt("isGetRewardCollector", 1);
 				PlayerPrefs.SetString("lastGetRewardDay", DateTime.Now.ToString());
 				if (seed != null) seed();
 			});

@@ -14,7 +14,7 @@ namespace Tests
 		public const string G = "UI/MENU/garageContainer/", R = G + "MaintainPicker/RepairPanel/", E = "UI/MENU/EndlessMode/";
 		public const string HintText = "UI/MENU/Hint/Container/Text", NoVideo = "No video available, please check the network";
 
-		// The garage past its first-launch stories, tutorials and daily bonus.
+		// The garage past its first-launch stories, tutorials, the owned bike's achievement and daily bonus.
 		public static Session Garage(Action seed = null)
 		{
 			Session s = new Session("mainmenu", () => {
@@ -22,6 +22,7 @@ namespace Tests
 				foreach (string k in new[] { "FirstOpen", "NextClick", "Upgrade", "Repair", "Endless" }) PlayerPrefs.SetInt(k, 1);
 				PlayerPrefs.SetString("lastGetRewardDay", DateTime.Now.ToString());
 				PlayerPrefs.SetString("UserName", "tester");
+				PlayerPrefs.SetInt("isGetRewardCollector", 1);
 				if (seed != null) seed();
 			});
 			Driver.Wait(1f);

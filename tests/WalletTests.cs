@@ -13,10 +13,11 @@ namespace Tests
 		public const string Hint = "UI/MENU/Hint/Container/Text", DailyClose = "UI/MENU/DailyBonus/Content/Bg/CloseBtn";
 		public const string Tasks = "UI/MENU/garageContainer/BottomButtons/TaskToggle", Picker = "UI/MENU/CommonPanel/TaskPicker", TaskList = Picker + "/Scroll/TaskList", AchievementList = Picker + "/Scroll/AchievementList";
 
-		// The garage without its first-launch story and tutorials, and no panel left open by an earlier race.
+		// The garage without its first-launch story and tutorials, nor the hint of the owned bike's achievement (claimed), and no panel left open by an earlier race.
 		public static void Quiet()
 		{
 			PlayerPrefs.SetInt("currentStoryInGarageIndex", 99);
+			PlayerPrefs.SetInt("isGetRewardCollector", 1);
 			foreach (string t in Enum.GetNames(typeof(StoryLineController.GarageTutorialType))) PlayerPrefs.SetInt(t, 1);
 			ApplicationController.isChapterPanel = ApplicationController.isEndelssPanel = ApplicationController.isUpgradePanel = false;
 		}
@@ -49,7 +50,7 @@ namespace Tests
 		[Fact]
 		public void TheGarageShowsTheBalanceAsRewardsComeAndTheNextRunKeepsIt()
 		{
-			using (Session s = new Session("mainmenu", () => { Job5.Quiet(); PlayerPrefs.SetInt("lastRewardID", 2); PlayerPrefs.SetString("lastGetRewardDay", DateTime.Now.AddDays(-1).ToString()); }))
+			using (Session s = new Session("mainmenu", () => { Job5.Quiet(); PlayerPrefs.SetInt("isGetRewardCollector", 0); PlayerPrefs.SetInt("lastRewardID", 2); PlayerPrefs.SetString("lastGetRewardDay", DateTime.Now.AddDays(-1).ToString()); }))
 			{
 				Driver.Wait(0.5f);
 				Assert.Equal("2018", Driver.Text(Job5.Coins));
@@ -88,8 +89,10 @@ namespace Tests
 				d.lastClaimedDailyBonusDayNumber = 4;
 				d.offerRateCompleted = d.offerPlusOneCompleted = true;
 				int install = d.installTimeStamp;
+				d.addDiamonds(5);
 				d.clearAll();
 				Assert.Equal("2018", Driver.Text(Job5.Coins));
+				Assert.Equal(0, d.diamonds);
 				Assert.Equal(0, d.HighScoreOfEndless);
 				Assert.Equal(next, d.nextBonusDate);
 				Assert.Equal(4, d.lastClaimedDailyBonusDayNumber);
