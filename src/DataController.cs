@@ -85,10 +85,10 @@ public class DataController : MonoBehaviour {
 		this.lastClaimedDailyBonusDayNumber = tempValue2;
 		this.offerRateCompleted = tempValue5;
 		this.offerPlusOneCompleted = tempValue4;
-		// Setting the cache back to -1 makes the next coins read fall back to the PlayerPrefs
-		// default, since the key was just deleted. Listeners are then told so their displays pick
-		// up that value.
-		this._coins = -1;
+		// Setting the caches back to -1 makes the next coins and diamonds reads fall back to the
+		// PlayerPrefs defaults, since the keys were just deleted. Listeners are then told so their
+		// displays pick up that value.
+		this._coins = this._diamonds = -1;
 		if (coinsChanged != null) {
 			coinsChanged();
 		}
