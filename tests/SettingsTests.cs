@@ -69,6 +69,7 @@ namespace Tests
 				Assert.Equal(1536, Screen.width);
 				Open();
 				Assert.Equal("Low", Driver.Text(S + "Quality"));
+				Driver.Click(S + "Quality/QualityArrow"); // back to the full size: the screen outlives the run in this process
 			}
 		}
 	}
