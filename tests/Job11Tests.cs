@@ -122,9 +122,14 @@ namespace Tests
 				Driver.Wait(1f);
 				Job11Dir.Add<DecalTester>("UI/MENU/garageContainer");
 				Driver.Wait(0.1f);
-				Texture decal = GarageController.instance.currentCar.GetComponent<Renderer>().sharedMaterial.GetTexture("_DecalTex");
-				Assert.Equal(7, decal.width);
-				Assert.Equal(5, decal.height);
+				Func<Texture> decal = () => GarageController.instance.currentCar.GetComponent<Renderer>().sharedMaterial.GetTexture("_DecalTex");
+				Assert.Equal(7, decal().width);
+				Assert.Equal(5, decal().height);
+				// A file that is not an image gives the same placeholder as a missing one, with no exception.
+				File.WriteAllText("d:\\decal.png", "not an image");
+				Job11Dir.Add<DecalTester>("UI/MENU/garageContainer");
+				Driver.Wait(0.1f);
+				Assert.Equal(2, decal().width);
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
 		}

@@ -61,12 +61,15 @@ namespace UnityEngine
 		public bool isDone { get { return true; } }
 		public Texture2D texture { get { return tex ??= Load(url) ?? new Texture2D(2, 2); } }
 
-		// A file:// URL names a file (relative paths from the working directory); its image, rows bottom-up like Unity's.
+		// A file:// URL names a file (relative paths from the working directory); its image, rows bottom-up like Unity's;
+		// a missing file or one that is not an image gives the placeholder.
 		static Texture2D Load(string url)
 		{
 			string path = url.StartsWith("file://") ? url.Substring(7) : null;
 			if (path == null || !File.Exists(path)) return null;
-			ImageResult image = ImageResult.FromMemory(File.ReadAllBytes(path), ColorComponents.RedGreenBlueAlpha);
+			ImageResult image;
+			try { image = ImageResult.FromMemory(File.ReadAllBytes(path), ColorComponents.RedGreenBlueAlpha); }
+			catch (System.Exception) { return null; }
 			Texture2D t = new Texture2D(image.Width, image.Height);
 			int row = image.Width * 4;
 			for (int y = 0; y < image.Height; y++)
