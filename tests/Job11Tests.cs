@@ -141,19 +141,20 @@ namespace Tests
 			using (new Session("studio"))
 			{
 				Driver.Wait(0.1f);
-				// SetTreeColor: the climate's colour, green for any other, on the shared material.
-				Material tree = new Material();
-				Color[] colors = { Color.yellow, Color.gray, Color.white };
+				// SetTreeColor, given its values with set and seen with get: the climate's colour, green for any other, on
+				// the tree's shared material.
+				Job11Dir.Root("Tree").AddComponent<MeshRenderer>().sharedMaterial = new Material();
+				string[] colors = { "1 0.5 0 1", "0.5 0.5 0.5 1", "1 1 1 1" };
 				string[] climates = { "sun", "rain", "snow", "fog" };
 				for (int i = 0; i < climates.Length; i++)
 				{
 					ApplicationController.selectedClimate = climates[i];
 					Job11Dir.Root("Trees" + i);
-					SetTreeColor trees = Job11Dir.Add<SetTreeColor>("Trees" + i);
-					trees.treeList = new List<Material> { tree };
-					trees.colorList = new List<Color>(colors);
+					Job11Dir.Add<SetTreeColor>("Trees" + i);
+					Assert.Equal("", Driver.Command("set Trees" + i + " SetTreeColor treeList Tree"));
+					foreach (string color in colors) Assert.Equal("", Driver.Command("set Trees" + i + " SetTreeColor colorList " + color));
 					Driver.Wait(0.15f);
-					Assert.Equal(i < 3 ? colors[i] : Color.green, tree.GetColor("_Color"));
+					Assert.Equal(i < 3 ? colors[i] : "0 1 0 1", Driver.Command("get Tree MeshRenderer sharedMaterial"));
 				}
 
 				// UIDepth: a canvas's override sorting, or the sorting order of the active renderers under it.
@@ -302,6 +303,43 @@ namespace Tests
 				Assert.True(Vector3.Distance(expected, flare.position) < 0.01f);
 				Assert.True(Quaternion.Angle(Quaternion.Euler(cam.eulerAngles.x, cam.eulerAngles.y, -cam.eulerAngles.z), flare.rotation) < 0.1f);
 				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
+		[Fact]
+		public void InspectorCommandsSayWhyTheyCannot()
+		{
+			using (new Job11Dir())
+			using (new Session("studio"))
+			{
+				Job11Dir.Root("Lamp");
+				Job11Dir.Add<FlareHelper>("Lamp");
+				Job11Dir.Add<SetTreeColor>("Lamp");
+				Job11Dir.Add<GameFlareController>("Lamp");
+				string[][] cases =
+				{
+					new[] { "set Lamp", "usage: set PATH COMPONENT FIELD VALUE..." },
+					new[] { "get Lamp FlareHelper", "usage: get PATH COMPONENT MEMBER[.MEMBER]" },
+					new[] { "call Lamp FlareHelper", "usage: call PATH COMPONENT METHOD [VALUE...]" },
+					new[] { "get Nope FlareHelper maxDistance", "not found: Nope" },
+					new[] { "get Lamp LensFlare brightness", "no component LensFlare on Lamp" },
+					new[] { "set Lamp FlareHelper flare Lamp", "no field: flare" },
+					new[] { "get Lamp FlareHelper range", "no field or property: range" },
+					new[] { "set Lamp FlareHelper maxDistance far", "bad value for Single: far" },
+					new[] { "set Lamp FlareHelper decayCurve 0 1", "bad value for AnimationCurve: 0 1" },
+					new[] { "set Lamp SetTreeColor treeList Lamp", "no Renderer material on Lamp" },
+					new[] { "set Lamp GameFlareController flarePrefab Nope", "bad value for GameObject: Nope" },
+					new[] { "set Lamp GameFlareController flares.1.container Lamp", "no element 1" },
+					new[] { "get Lamp GameFlareController flares.0", "no element 0" },
+					new[] { "get Lamp GameFlareController flarePrefab.name", "null before name" },
+					new[] { "call Lamp GameFlareController toggle", "no method toggle taking 0 values" },
+					new[] { "call Lamp GameFlareController toggle maybe", "bad value for Boolean: maybe" },
+				};
+				foreach (string[] c in cases) Assert.Equal(c[1], Driver.Command(c[0]));
+				// What the called method throws is reported as the game's exception.
+				Assert.Equal("", Driver.Command("set Lamp GameFlareController flares.0.container Lamp"));
+				Assert.Equal("", Driver.Command("call Lamp GameFlareController prepare"));
+				Assert.Equal(1, EngineLoop.exceptions);
 			}
 		}
 

@@ -8,7 +8,7 @@ namespace UnityEngine
 		private Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		private Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 		private Dictionary<string, float> floats = new Dictionary<string, float>();
-		private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		internal Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
 		public Material() { }
 
