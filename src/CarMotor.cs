@@ -397,9 +397,10 @@ public class CarMotor : MonoBehaviour
 
 	public void Revive()
 	{
-		// A revive refills to baseFuel, which includes any extra-fuel bonus, then starts the drain
-		// again.
+		// A revive refills to baseFuel, which includes any extra-fuel bonus, then stops the running
+		// drain and starts it again.
 		nowFuel = baseFuel;
+		StopCoroutine("GoGoGo");
 		StartCoroutine("GoGoGo");
 	}
 

@@ -265,6 +265,27 @@ namespace Tests
 			}
 		}
 
+		// A revive after a crash stops the drain that still runs and starts it again: the tank drains as before the crash.
+		[Fact]
+		public void Job9ARevivedTankDrainsAsBeforeTheCrash()
+		{
+			using (Race())
+			{
+				Driver.Wait(3.2f);
+				NoTraffic();
+				float fuel = Motor.nowFuel;
+				Gas(3f);
+				float drained = fuel - Motor.nowFuel;
+				Traffic(new[] { 2 }, new[] { 20f });
+				Driver.Wait(1.5f);
+				Assert.Equal("", Driver.Click("UI/RevivePanel/ReviveBtn"));
+				Driver.Wait(2.6f);
+				fuel = Motor.nowFuel;
+				Driver.Wait(3f);
+				Assert.Equal(drained, fuel - Motor.nowFuel, 2);
+			}
+		}
+
 		// Job 3, through the scene: crash, revive by video, crash again, result paid and saved, home.
 		[Fact]
 		public void Job9CrashReviveAndGameOver()
