@@ -55,6 +55,9 @@ public class CarController : MonoBehaviour
 		if (instance == this)
 		{
 			startPosition = transform.position;
+			// The running high-speed stretch still holds the last race's: this race's starts at 0
+			// here (and on a restart, in resetCar).
+			GameController.currentHighSpeedDuration = 0f;
 			GameController.instance.carReady();
 		}
 	}
@@ -230,6 +233,7 @@ public class CarController : MonoBehaviour
 		carMotor.rigid.velocity = Vector3.zero;
 		carMotor.speedFactor = 0f;
 		currentSpeed = 0f;
+		GameController.currentHighSpeedDuration = 0f;
 		carMotor.InitProp();
 	}
 

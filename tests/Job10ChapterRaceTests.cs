@@ -248,6 +248,36 @@ namespace Tests
 			}
 		}
 
+		// High-speed time counts from the race's start: a race restarted at speed, or lost at walking pace right after a won
+		// one, has none (GameController's stretch still holds the last race's).
+		[Fact]
+		public void ALostRaceAfterAWonOnePaysNoHighSpeedTime()
+		{
+			using (Race(1, 2, c => c.overTake = 1))
+			{
+				Driver.Wait(3.5f);
+				Speed();
+				Driver.Wait(1f);
+				Driver.Key(KeyCode.W, false);
+				Assert.Equal("", Driver.Click("UI/HUD/PauseBtn"));
+				Assert.Equal("", Driver.Click("UI/Pause/Container/RestartBtn"));
+				Driver.Wait(5f);
+				Assert.Equal(0f, GameController.getFinalHighSpeed1());
+				Speed();
+				Driver.Wait(1f);
+				NearPass();
+				Driver.Wait(0.5f);
+				Assert.Equal("MISSION COMPLETE", Result());
+				Assert.True(GameController.getFinalHighSpeedCoins() > 0);
+			}
+			using (Race(2, 2, c => c.leftTime = 12f))
+			{
+				Driver.Wait(16f);
+				Assert.Equal("MISSION FAILED", Result());
+				Assert.Equal(0, GameController.getFinalHighSpeedCoins());
+			}
+		}
+
 		static List<AIMotorController> Rivals() { return MultiplayerModeController.instance.AIMotorList; }
 
 		[Fact]
