@@ -234,8 +234,10 @@ public class TrafficController : MonoBehaviour
 
 	public bool CheckPoliceCanSwitchLan(AIMotorController police)
 	{
-		// No cutting in right beside the bike: a police car changes lane only 15 units or more away.
-		return Mathf.Abs(police.transform.position.z - CarController.instance.transform.position.z) >= 15f;
+		// A police car behind the bike may pull out to pass it; ahead, it cuts in only 15 units or
+		// more in front, not right beside the bike.
+		float ahead = police.transform.position.z - CarController.instance.transform.position.z;
+		return ahead < 0f || ahead >= 15f;
 	}
 
 	public void SetPoliceMusic(bool on)

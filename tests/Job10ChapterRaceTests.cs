@@ -342,6 +342,8 @@ namespace Tests
 				Assert.Null(ActivePolice());
 				for (int i = 0; i < 40 && ActivePolice() == null; i++) Driver.Wait(0.25f);
 				Assert.True(ActivePolice().transform.position.z < Z());
+				// Behind the crawling bike in its lane, it pulls out, passes, cuts in ahead and catches it.
+				ActivePolice().SetLane(CarController.LanIndex, ActivePolice().transform.position.z);
 				for (int i = 0; i < 60 && !Shown("UI/RevivePanel"); i++) Driver.Wait(0.5f);
 				Assert.True(Shown("UI/RevivePanel"));
 			}
