@@ -15,7 +15,8 @@ public class TrafficController : MonoBehaviour
 
 	public int maxActiveAI = 12;
 
-	// New cars appear about this far ahead of the bike, at least minGap from a car in that lane.
+	// New cars appear about this far ahead of the bike (in a chapter race, the chapter's
+	// refreshLengh), at least minGap from a car in that lane.
 	public float spawnDistance = 180f;
 
 	public float minGap = 20f;
@@ -56,7 +57,7 @@ public class TrafficController : MonoBehaviour
 		float playerZ = CarController.instance.transform.position.z;
 		if (activeAI.Count < MaxActive())
 		{
-			Spawn(playerZ + spawnDistance + Random.Range(0f, minGap));
+			Spawn(playerZ + SpawnDistance() + Random.Range(0f, minGap));
 		}
 		if (policeMode && GameController.gameStatus == GameStatus.INGAME)
 		{
@@ -78,6 +79,11 @@ public class TrafficController : MonoBehaviour
 			return Mathf.RoundToInt(maxActiveAI * 2f * density);
 		}
 		return maxActiveAI;
+	}
+
+	private float SpawnDistance()
+	{
+		return ApplicationController.isPreferences ? ApplicationController.refreshLengh : spawnDistance;
 	}
 
 	private void Spawn(float z)
@@ -146,7 +152,7 @@ public class TrafficController : MonoBehaviour
 		int count = MaxActive();
 		for (int i = 0; i < count; i++)
 		{
-			Spawn(playerZ + 30f + (spawnDistance - 30f) * i / count);
+			Spawn(playerZ + 30f + (SpawnDistance() - 30f) * i / count);
 		}
 	}
 

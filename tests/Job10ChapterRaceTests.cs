@@ -428,6 +428,20 @@ namespace Tests
 			}
 		}
 
+		// A chapter's refreshLengh sets where its traffic comes out ahead of the bike, at the start and after a car is recycled.
+		[Fact]
+		public void AChaptersRefreshLenghSetsWhereTrafficSpawns()
+		{
+			using (Race(1, 1, c => c.refreshLengh = 80f))
+			{
+				List<AIController> cars = TrafficController.instance.activeAI;
+				Assert.All(cars, a => Assert.InRange(a.transform.position.z - Z(), 25f, 105f));
+				TrafficController.instance.makeReusable(cars[0]);
+				Driver.Wait(0.02f);
+				Assert.InRange(cars[cars.Count - 1].transform.position.z - Z(), 79f, 101f);
+			}
+		}
+
 		[Fact]
 		public void PoliceComeOutOfThePoolChaseAndAreRecycledOutOfRange()
 		{
