@@ -248,6 +248,36 @@ namespace Tests
 			}
 		}
 
+		// High-speed time counts from the race's start: a race restarted at speed, or lost at walking pace right after a won
+		// one, has none (GameController's stretch still holds the last race's).
+		[Fact]
+		public void ALostRaceAfterAWonOnePaysNoHighSpeedTime()
+		{
+			using (Race(1, 2, c => c.overTake = 1))
+			{
+				Driver.Wait(3.5f);
+				Speed();
+				Driver.Wait(1f);
+				Driver.Key(KeyCode.W, false);
+				Assert.Equal("", Driver.Click("UI/HUD/PauseBtn"));
+				Assert.Equal("", Driver.Click("UI/Pause/Container/RestartBtn"));
+				Driver.Wait(5f);
+				Assert.Equal(0f, GameController.getFinalHighSpeed1());
+				Speed();
+				Driver.Wait(1f);
+				NearPass();
+				Driver.Wait(0.5f);
+				Assert.Equal("MISSION COMPLETE", Result());
+				Assert.True(GameController.getFinalHighSpeedCoins() > 0);
+			}
+			using (Race(2, 2, c => c.leftTime = 12f))
+			{
+				Driver.Wait(16f);
+				Assert.Equal("MISSION FAILED", Result());
+				Assert.Equal(0, GameController.getFinalHighSpeedCoins());
+			}
+		}
+
 		static List<AIMotorController> Rivals() { return MultiplayerModeController.instance.AIMotorList; }
 
 		[Fact]
@@ -312,6 +342,8 @@ namespace Tests
 				Assert.Null(ActivePolice());
 				for (int i = 0; i < 40 && ActivePolice() == null; i++) Driver.Wait(0.25f);
 				Assert.True(ActivePolice().transform.position.z < Z());
+				// Behind the crawling bike in its lane, it pulls out, passes, cuts in ahead and catches it.
+				ActivePolice().SetLane(CarController.LanIndex, ActivePolice().transform.position.z);
 				for (int i = 0; i < 60 && !Shown("UI/RevivePanel"); i++) Driver.Wait(0.5f);
 				Assert.True(Shown("UI/RevivePanel"));
 			}
@@ -393,6 +425,20 @@ namespace Tests
 				Driver.Wait(4.5f);
 				Assert.False(car.isCrashed);
 				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
+		// A chapter's refreshLengh sets where its traffic comes out ahead of the bike, at the start and after a car is recycled.
+		[Fact]
+		public void AChaptersRefreshLenghSetsWhereTrafficSpawns()
+		{
+			using (Race(1, 1, c => c.refreshLengh = 80f))
+			{
+				List<AIController> cars = TrafficController.instance.activeAI;
+				Assert.All(cars, a => Assert.InRange(a.transform.position.z - Z(), 25f, 105f));
+				TrafficController.instance.makeReusable(cars[0]);
+				Driver.Wait(0.02f);
+				Assert.InRange(cars[cars.Count - 1].transform.position.z - Z(), 79f, 101f);
 			}
 		}
 
