@@ -51,12 +51,9 @@ public class ColorPanelUIController : MonoBehaviour
 	public void OnConfirmButtonClick ()
 	{
 		CarController car = GarageController.instance.currentCar;
-		if (DataController.instance.coins < car.carData.colorPrice) {
-			StoreController.nomoneyFlag = true;
-			StoreController.instance.DisplayNoMoney ();
+		if (!StoreController.instance.PayCoins (car.carData.colorPrice)) {
 			return;
 		}
-		DataController.instance.addCoins (-car.carData.colorPrice);
 		MenuSoundController.instance.playFromPool (AudioType.UI_BUY);
 		car.carData.CarColor = colorList [selectedIndex];
 		car.carData.ColorPointPos = swatchList [selectedIndex].anchoredPosition;

@@ -212,13 +212,9 @@ public class GarageController : MonoBehaviour
 	public void OnUpgradeButtonClick (int stat)
 	{
 		CarData car = currentCar.carData;
-		int price = UpgradePrices (car) [stat];
-		if (DataController.instance.coins < price) {
-			StoreController.nomoneyFlag = true;
-			StoreController.instance.DisplayNoMoney ();
+		if (!StoreController.instance.PayCoins (UpgradePrices (car) [stat])) {
 			return;
 		}
-		DataController.instance.addCoins (-price);
 		switch (stat) {
 		case 0:
 			car.increaseAccelerationUpgradeLevel ();
@@ -240,12 +236,9 @@ public class GarageController : MonoBehaviour
 	public void OnAllUpgradeButtonClick ()
 	{
 		CarData car = currentCar.carData;
-		if (DataController.instance.coins < AllUpgradePrice (car)) {
-			StoreController.nomoneyFlag = true;
-			StoreController.instance.DisplayNoMoney ();
+		if (!StoreController.instance.PayCoins (AllUpgradePrice (car))) {
 			return;
 		}
-		DataController.instance.addCoins (-AllUpgradePrice (car));
 		car.SetAllMax ();
 		UpgradeDone ();
 	}

@@ -17,6 +17,18 @@ public class StoreController : MonoBehaviour
 		noMoneyPanel.SetActive (true);
 	}
 
+	// Takes the price in coins, or, short of it, opens the no-money panel and gives false.
+	public bool PayCoins (int price)
+	{
+		if (DataController.instance.coins < price) {
+			nomoneyFlag = true;
+			DisplayNoMoney ();
+			return false;
+		}
+		DataController.instance.addCoins (-price);
+		return true;
+	}
+
 	public void CloseThisOnly ()
 	{
 		noMoneyPanel.SetActive (false);
