@@ -127,6 +127,8 @@ public class RepariController : MonoBehaviour {
                 SetFillAmount(1);
                 time.text = "00" + ":" + "00";
               
+                // The locks were checked while the car still counted as repairing.
+                foreach (CarHealthLock healthLock in lockList) healthLock.Check();
                 
             }
             else {

@@ -217,6 +217,7 @@ namespace Tests
 		public void RepairUnderWayGoesOnAfterARestart()
 		{
 			using (Session s = Garage(() => {
+				Stars();
 				PlayerPrefs.SetFloat("RookiecurrentHealthVaue", 50f);
 				PlayerPrefs.SetInt("RookieisRepari", 1);
 				new CarData { name = "Rookie" }.SetRepariTime(DateTime.Now.AddSeconds(-20));
@@ -231,6 +232,9 @@ namespace Tests
 				Assert.Equal(100f, Car.CurrentHealthValue);
 				Assert.False(Car.isReparing);
 				Assert.True(On(R + "Bg/BackBtn"));
+				// Issue 21: the repair that ended while away unlocks Play and Endless.
+				Assert.True(Live(G + "BottomButtons/Play"));
+				Assert.True(Live(G + "BottomButtons/EndlessMode"));
 			}
 		}
 	}
