@@ -460,6 +460,7 @@ public class GameController : MonoBehaviour
 	static public void playAgain ()
 	{
 		instance.collisionNum = 0;
+		instance.havePassLevel = false;
 		instance.soundController.GameStartAndOver (true);
 		// Must run before resetLevel and the traffic reset. It restores timeAttackLeftTime from
 		// ApplicationController.leftTime, which the next block overrides with timeAttackDuration

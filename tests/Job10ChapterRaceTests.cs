@@ -355,6 +355,28 @@ namespace Tests
 			}
 		}
 
+		// A won chapter raced again from its result panel and caught by the police twice is a failure.
+		[Fact]
+		public void ARestartedWonChapterCaughtTwiceFails()
+		{
+			using (Race(2, 3, c => c.leftDistance = 500))
+			{
+				Ride(60f);
+				Assert.Equal("MISSION COMPLETE", Result());
+				Assert.Equal("", Driver.Click("UI/GoalPanel/RestartBtn"));
+				for (int k = 0; k < 2; k++)
+				{
+					if (k == 1) Assert.Equal("", Driver.Click("UI/RevivePanel/ReviveBtn"));
+					for (int i = 0; i < 40 && ActivePolice() == null; i++) Driver.Wait(0.25f);
+					ActivePolice().SetLane(CarController.LanIndex, ActivePolice().transform.position.z);
+					for (int i = 0; i < 60 && !Shown("UI/RevivePanel") && !Shown("UI/GoalPanel"); i++) Driver.Wait(0.5f);
+				}
+				UntilResult(5f);
+				Assert.Equal("MISSION FAILED", Result());
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
 		[Fact]
 		public void FollowTargetKeepsItsSpeedOnceFollowedAndIsLostTooFarOrPassed()
 		{
