@@ -388,6 +388,9 @@ public class CarMotor : MonoBehaviour
 	{
 		StopCoroutine("IncreaseSpeed");
 		StopCoroutine("Push");
+		carMaxSpeed = _maxSpeed;
+		isN2O = false;
+		isStartN2 = false;
 		extraAccel = 0f;
 		lastExtraAccel = 0f;
 		pushEffect.SetActive(false);
@@ -864,6 +867,9 @@ public class CarMotor : MonoBehaviour
 		StopCoroutine("Push");
 		StopCoroutine("Slide");
 		isSlide = false;
+		carMaxSpeed = _maxSpeed;
+		isN2O = false;
+		isStartN2 = false;
 		extraAccel = 0f;
 		lastExtraAccel = 0f;
 		pushEffect.SetActive(false);

@@ -286,6 +286,32 @@ namespace Tests
 			}
 		}
 
+		// A crash in the middle of a turbo ends it: after the revive the top speed is the bike's own again.
+		[Fact]
+		public void Job9ACrashEndsTheTurbo()
+		{
+			using (Race(() => PlayerPrefs.SetInt("Prop_TurboUP", 1)))
+			{
+				Driver.Wait(3.2f);
+				NoTraffic();
+				float top = Motor.carMaxSpeed;
+				Gas(1f);
+				Driver.Touch(1400f, 300f);
+				Driver.Wait(0.1f);
+				Driver.Drag(1400f, 600f);
+				Driver.Wait(0.1f);
+				Driver.Untouch();
+				Driver.Wait(0.1f);
+				Assert.True(Motor.isN2O);
+				Traffic(new[] { 2 }, new[] { 20f });
+				Driver.Wait(1.5f);
+				Assert.Equal("", Driver.Click("UI/RevivePanel/ReviveBtn"));
+				Driver.Wait(0.5f);
+				Assert.False(Motor.isN2O);
+				Assert.Equal(top, Motor.carMaxSpeed);
+			}
+		}
+
 		// Job 3, through the scene: crash, revive by video, crash again, result paid and saved, home.
 		[Fact]
 		public void Job9CrashReviveAndGameOver()
