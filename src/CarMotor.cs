@@ -500,9 +500,8 @@ public class CarMotor : MonoBehaviour
 	{
 		while (Input.touchCount == 1 || Input.GetMouseButton(0))
 		{
-			// Reads touch 0 even when only the mouse is held, and GetTouch throws when there are
-			// no touches.
-			endPos = Input.GetTouch(0).position;
+			// Reads touch 0, or the mouse when only the mouse is held (there is no touch to read).
+			endPos = Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
 			yield return new WaitForFixedUpdate();
 		}
 		// Swipe up for turbo: needs more than 80 pixels upward, and the sideways drift must stay
@@ -528,7 +527,7 @@ public class CarMotor : MonoBehaviour
 		}
 		if (ApplicationController.gameType == GameType.TIME_ATTACK && GameController.gameStatus == GameStatus.INGAME && (Input.touchCount == 1 || Input.GetMouseButton(0)) && !isSlide)
 		{
-			startPos = Input.GetTouch(0).position;
+			startPos = Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
 			StartCoroutine("Slide");
 			isSlide = true;
 		}

@@ -286,6 +286,25 @@ namespace Tests
 			}
 		}
 
+		// On a desktop the mouse alone swipes the turbo up (no touch there).
+		[Fact]
+		public void Job9AMouseSwipeUpStartsTheTurbo()
+		{
+			using (Race(() => PlayerPrefs.SetInt("Prop_TurboUP", 1)))
+			{
+				Driver.Wait(3.2f);
+				NoTraffic();
+				Input.SetMouse(0, true, new Vector3(1400f, 300f, 0f));
+				Driver.Wait(0.1f);
+				Input.SetMouse(0, true, new Vector3(1400f, 600f, 0f));
+				Driver.Wait(0.1f);
+				Input.SetMouse(0, false, new Vector3(1400f, 600f, 0f));
+				Driver.Wait(0.1f);
+				Assert.True(Motor.isN2O);
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
 		// A crash in the middle of a turbo ends it: after the revive the top speed is the bike's own again.
 		[Fact]
 		public void Job9ACrashEndsTheTurbo()
