@@ -104,8 +104,12 @@ public class AIController : MonoBehaviour
 
 	private void Awake()
 	{
-		blPos = blinkerLeft.transform.localPosition;
-		brPos = blinkerRight.transform.localPosition;
+		// A car may come without blinkers (Setup then leaves blinking off).
+		if (blinkerLeft != null && blinkerRight != null)
+		{
+			blPos = blinkerLeft.transform.localPosition;
+			brPos = blinkerRight.transform.localPosition;
+		}
 		slPos = stopsLeft.transform.localPosition;
 		srPos = stopsRight.transform.localPosition;
 		// Kept so the base speed can be restored after it is changed.

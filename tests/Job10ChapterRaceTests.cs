@@ -450,6 +450,26 @@ namespace Tests
 			}
 		}
 
+		// A traffic car made without blinkers (Setup lets it go without) keeps its base speed like the others.
+		[Fact]
+		public void ATrafficCarWithoutBlinkersKeepsItsBaseSpeed()
+		{
+			using (Race(1, 1))
+			{
+				TrafficController tc = TrafficController.instance;
+				foreach (GameObject prefab in tc.trafficPrefabs)
+				{
+					prefab.GetComponent<AIController>().blinkerLeft = null;
+					prefab.GetComponent<AIController>().blinkerRight = null;
+				}
+				tc.maxActiveAI += 2;
+				Driver.Wait(0.5f);
+				AIController car = tc.activeAI.Find(a => a.blinkerLeft == null);
+				Assert.Equal(car.aiBaseSpeed, car.originalBaseSpeed);
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
 		// A chapter's refreshLengh sets where its traffic comes out ahead of the bike, at the start and after a car is recycled.
 		[Fact]
 		public void AChaptersRefreshLenghSetsWhereTrafficSpawns()
