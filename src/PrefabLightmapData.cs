@@ -45,15 +45,14 @@ public class PrefabLightmapData
 
     static void ApplyRendererInfo(RendererInfo[] infos, int lightmapOffsetIndex, GameObject scr)
     {
-        // Renderers are matched to stored infos by order; the hierarchy must yield them in the
-        // same order and at least as many as stored.
-        Renderer[] o = scr.GetComponentsInChildren<Renderer>();
+        // Each stored info goes to the renderer it was recorded from (an instance of the prefab
+        // holds its own renderers there), so unlit and non-mesh renderers keep their own values.
         for (int i = 0; i < infos.Length; i++)
         {
             var info = infos[i];
-            o[i].lightmapIndex = info.lightmapIndex + lightmapOffsetIndex;
+            info.renderer.lightmapIndex = info.lightmapIndex + lightmapOffsetIndex;
 
-            o[i].lightmapScaleOffset = info.lightmapOffsetScale;
+            info.renderer.lightmapScaleOffset = info.lightmapOffsetScale;
         }
     }
 

@@ -376,6 +376,19 @@ namespace Tests
 				PrefabLightmapData.GenerateLightmapInfo(none, Job11Dir.Root("Unlit"));
 				PrefabLightmapData.SetLightMap(none, prefab);
 				Assert.Same(maps, LightmapSettings.lightmaps);
+
+				// An unlit renderer ahead of the baked one keeps no lightmap; the baked one gets its own.
+				GameObject lamp = Job11Dir.Root("Lamp");
+				MeshRenderer unlit = lamp.AddComponent<MeshRenderer>();
+				MeshRenderer bulb = new GameObject("Bulb").AddComponent<MeshRenderer>();
+				bulb.transform.SetParent(lamp.transform);
+				bulb.lightmapIndex = 0;
+				PrefabLightmapData lit = new PrefabLightmapData();
+				PrefabLightmapData.GenerateLightmapInfo(lit, lamp);
+				bulb.lightmapIndex = -1;
+				PrefabLightmapData.SetLightMap(lit, lamp);
+				Assert.Equal(-1, unlit.lightmapIndex);
+				Assert.Equal(2, bulb.lightmapIndex);
 				LightmapSettings.lightmaps = null;
 			}
 		}
