@@ -1077,11 +1077,11 @@ public class GameController : MonoBehaviour
 		// station reached.
 		lastFuelDistance = fuelStation.transform.position.z;
 
-		fuelStationIndex++;
 		fuelStation.transform.position = new Vector3 (fuelStation.transform.position.x, 
 			fuelStation.transform.position.y, fuelStation.transform.position.z + 
 			ApplicationController.instance.fuelStationDistance + (fuelStationIndex - 1) * 
 			ApplicationController.instance.fuelStationExtraDistance);
+		fuelStationIndex++;
 		carController.carMotor.ArriveFuelStation ();
 		trafficController.ArriveFuelStation ();
 	}

@@ -167,14 +167,14 @@ namespace Tests
 				Motor.nowFuel = 50f;
 				MoveBike(1.9f, 2001f);
 				Driver.Wait(0.1f);
-				Assert.Equal(4500f, GameController.instance.fuelStation.position.z);
+				Assert.Equal(4000f, GameController.instance.fuelStation.position.z);
 				Assert.InRange(Motor.nowFuel, 89f, 90f);
 				Assert.True(Shown("UI/HUD/FuelPlus"));
 				Motor.nowFuel = 80f;
-				MoveBike(1.9f, 4501f);
+				MoveBike(1.9f, 4001f);
 				Driver.Wait(0.1f);
-				// 4500 + 2000 + 2 stations passed * 500; the tank holds at most 100.
-				Assert.Equal(7500f, GameController.instance.fuelStation.position.z);
+				// 4000 + 2000 + 500 (each gap is 500 longer than the one before); the tank holds at most 100.
+				Assert.Equal(6500f, GameController.instance.fuelStation.position.z);
 				Assert.InRange(Motor.nowFuel, 99f, 100f);
 
 				// Empty tank: the revive offer; without a video only giving up is left.
