@@ -752,8 +752,8 @@ public class CarMotor : MonoBehaviour
 		if (isRPM)
 		{
 			// RPM: the top gear is scaled to the car's maximum speed, and the first gear runs from
-			// 0 to 1 up to its shift speed. Every other gear uses the span of gears 0 to 1 mapped
-			// onto 0.7 to 1.0.
+			// 0 to 1 up to its shift speed. Every other gear maps its own span, from the shift
+			// speed below it to its own, onto 0.7 to 1.0.
 			if (currentGear == GearList.Count)
 			{
 				RFN.factorList[1].Value = currentSpeedForShow / car_Speed;
@@ -764,7 +764,7 @@ public class CarMotor : MonoBehaviour
 			}
 			else
 			{
-				RFN.factorList[1].Value = 0.7f + 0.3f * ((currentSpeedForShow - (float)GearList[0].Speed) / (float)(GearList[1].Speed - GearList[0].Speed));
+				RFN.factorList[1].Value = 0.7f + 0.3f * ((currentSpeedForShow - (float)GearList[currentGear - 1].Speed) / (float)(GearList[currentGear].Speed - GearList[currentGear - 1].Speed));
 			}
 		}
 		if (gearTM != null)
