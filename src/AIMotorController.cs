@@ -1158,12 +1158,13 @@ public class AIMotorController : MonoBehaviour
                     isResumePosition = true;
                 }
             }
-            // S advances by the same amount the car moves sideways in the next line. The loop ends
-            // once the full lateral gap has been covered. If switchSpeedCurve evaluates to 0 at
-            // some ratio, S stops growing and the loop never finishes.
-            S += switchSpeed * switchSpeedCurve.Evaluate(S / distance) * Time.deltaTime;
+            // S advances by the same step the car moves sideways, the last step stopping at the
+            // gap. The loop ends once the full lateral gap has been covered. If switchSpeedCurve
+            // evaluates to 0 at some ratio, S stops growing and the loop never finishes.
+            float step = Mathf.Min(switchSpeed * switchSpeedCurve.Evaluate(S / distance) * Time.deltaTime, distance - S);
+            S += step;
 
-            transform.position += new Vector3(switchSpeed * switchSpeedCurve.Evaluate(S / distance) * dir * Time.deltaTime, 0, 0);
+            transform.position += new Vector3(step * dir, 0, 0);
 
             yield return null;
         }
