@@ -1188,11 +1188,10 @@ public class AIMotorController : MonoBehaviour
         while (angle > 0)
         {
             BroadcastBehindCar();
-            // This reduces the angle with the resume curve, while the rotation below uses
-            // turnSpeedCurve. If the two curves differ, the visible turn back does not match the
-            // angle being counted.
+            // This reduces the angle with the resume curve, and the rotation below turns back by
+            // the same curve.
             angle -= turnResumeSpeedCurve.Evaluate(switchAngle - angle) * Time.deltaTime * turnResumeSpeed * currentSpeedFactor;
-            body.Rotate(turnCOM.up, -dir * turnSpeedCurve.Evaluate(switchAngle - angle) * Time.deltaTime * turnResumeSpeed * currentSpeedFactor);
+            body.Rotate(turnCOM.up, -dir * turnResumeSpeedCurve.Evaluate(switchAngle - angle) * Time.deltaTime * turnResumeSpeed * currentSpeedFactor);
             yield return null;
         }
         // Zeroing the body's local rotation after the loop removes the leftover angle, because the
