@@ -183,6 +183,7 @@ public class AIMotorController : MonoBehaviour
         }
 
         baseSpeed = info.baseSpeed;
+        BaseWarnDistance = Mathf.Clamp(baseSpeed / 30 * 10, 8, 15);
         switchWaitTime = info.switchWaitTime;
         accelRate = info.accelRate;
         decelerateRate = info.decelerateRate;
@@ -287,8 +288,8 @@ public class AIMotorController : MonoBehaviour
 
         showIcon = GetComponent<ShowIcon>();
 
-        // This runs in Awake, before Init copies in the configured baseSpeed, so it uses the
-        // Inspector value. For example, 30 gives 10, and the result is kept between 8 and 15.
+        // This runs in Awake with the Inspector speed; Init works it out again from the configured
+        // baseSpeed. For example, 30 gives 10, and the result is kept between 8 and 15.
         BaseWarnDistance = Mathf.Clamp(baseSpeed / 30 * 10, 8, 15);
     }
 
