@@ -292,6 +292,7 @@ public class CarMotor : MonoBehaviour
 	public void InitProp()
 	{
 		InputController.instance.anima.SetAccelOff();
+		carMaxSpeed = _maxSpeed;
 		isN2O = false;
 		isStartN2 = false;
 		// Outside endless mode no props are spent and the fuel, shield and boost set-up below is

@@ -305,28 +305,43 @@ namespace Tests
 			}
 		}
 
-		// A crash in the middle of a turbo ends it: after the revive the top speed is the bike's own again.
-		[Fact]
-		public void Job9ACrashEndsTheTurbo()
+		static void SwipeUp()
 		{
-			using (Race(() => PlayerPrefs.SetInt("Prop_TurboUP", 1)))
+			Driver.Touch(1400f, 300f);
+			Driver.Wait(0.1f);
+			Driver.Drag(1400f, 600f);
+			Driver.Wait(0.1f);
+			Driver.Untouch();
+			Driver.Wait(0.1f);
+			Assert.True(Motor.isN2O);
+		}
+
+		// A crash or a restart in the middle of a turbo ends it: the top speed is the bike's own again.
+		[Fact]
+		public void Job9ACrashOrRestartEndsTheTurbo()
+		{
+			using (Race(() => PlayerPrefs.SetInt("Prop_TurboUP", 2)))
 			{
 				Driver.Wait(3.2f);
 				NoTraffic();
 				float top = Motor.carMaxSpeed;
 				Gas(1f);
-				Driver.Touch(1400f, 300f);
-				Driver.Wait(0.1f);
-				Driver.Drag(1400f, 600f);
-				Driver.Wait(0.1f);
-				Driver.Untouch();
-				Driver.Wait(0.1f);
-				Assert.True(Motor.isN2O);
+				SwipeUp();
 				Traffic(new[] { 2 }, new[] { 20f });
 				Driver.Wait(1.5f);
 				Assert.Equal("", Driver.Click("UI/RevivePanel/ReviveBtn"));
 				Driver.Wait(0.5f);
 				Assert.False(Motor.isN2O);
+				Assert.Equal(top, Motor.carMaxSpeed);
+
+				Assert.Equal("", Driver.Click("UI/HUD/PauseBtn"));
+				Assert.Equal("", Driver.Click("UI/Pause/Container/RestartBtn"));
+				Driver.Wait(3.2f);
+				NoTraffic();
+				SwipeUp();
+				Assert.Equal("", Driver.Click("UI/HUD/PauseBtn"));
+				Assert.Equal("", Driver.Click("UI/Pause/Container/RestartBtn"));
+				Driver.Wait(0.5f);
 				Assert.Equal(top, Motor.carMaxSpeed);
 			}
 		}
