@@ -391,9 +391,7 @@ public class DataController : MonoBehaviour {
 			return PlayerPrefs.GetInt("HighScore", 0);
 		}
 		set {
-			// The value is compared against HighScoreOfEndless, not against HighScore's own stored
-			// value.
-			PlayerPrefs.SetInt("HighScore", Mathf.Max(value, this.HighScoreOfEndless));
+			PlayerPrefs.SetInt("HighScore", Mathf.Max(value, this.HighScore));
 		}
 	}
 	public int HighOverTakeOfEndless {
@@ -410,9 +408,7 @@ public class DataController : MonoBehaviour {
 			return PlayerPrefs.GetInt("HighOverTake");
 		}
 		set {
-			// The value is compared against HighOverTakeOfEndless, not against HighOverTake's own
-			// stored value.
-			PlayerPrefs.SetInt("HighOverTake", Mathf.Max(value, this.HighOverTakeOfEndless));
+			PlayerPrefs.SetInt("HighOverTake", Mathf.Max(value, this.HighOverTake));
 		}
 	}
 

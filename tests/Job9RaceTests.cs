@@ -223,6 +223,21 @@ namespace Tests
 			}
 		}
 
+		// The result of a low-scoring race keeps the best score and overtakes saved above it.
+		[Fact]
+		public void Job9ALowResultKeepsTheHigherBests()
+		{
+			using (Race(() => { PlayerPrefs.SetInt("HighScore", 5000); PlayerPrefs.SetInt("HighOverTake", 50); }))
+			{
+				Driver.Wait(3.2f);
+				GameController.timeAttackLeftTime = 0.01f;
+				Driver.Wait(0.1f);
+				Assert.True(Shown("UI/GameOver/Container"));
+				Assert.Equal(5000, DataController.instance.HighScore);
+				Assert.Equal(50, DataController.instance.HighOverTake);
+			}
+		}
+
 		// Job 2, through the scene: props spent at the start, shield after 3 s, start boost, turbo by swipe.
 		[Fact]
 		public void Job9PropsAreSpentAtTheStartOfAnEndlessRace()
