@@ -47,18 +47,13 @@ public class DailyBonusController : MonoBehaviour
     {
         string key = "lastGetRewardDay";
 
-        int lastGetRewardDay;
-
         // With no saved value the default is yesterday, so a first launch opens a claim. The date
-        // is stored and parsed with the current culture's format.
-        var lastGetRewardDate = System.Convert.ToDateTime(PlayerPrefs.GetString(key, System.DateTime.Now.AddDays(-1).ToString()));
-
-        lastGetRewardDay = lastGetRewardDate.Day;
+        // is stored and parsed in the invariant culture, so a change of device locale still reads it.
+        var lastGetRewardDate = System.Convert.ToDateTime(PlayerPrefs.GetString(key, System.DateTime.Now.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture);
 
         int index = PlayerPrefs.GetInt("lastRewardID", -1);
-        // A claim opens when the saved day of the month is below today's, or more than 25 above
-        // it, which covers a month change: saved 30, today 2 gives 28.
-        if (lastGetRewardDay< System.DateTime.Now.Day || lastGetRewardDay - System.DateTime.Now.Day> 25)
+        // A claim opens when the saved date is before today's, in any month or year.
+        if (lastGetRewardDate.Date < System.DateTime.Now.Date)
         {
             claimButtonGO.SetActive(true);
             SetDoubleClaimButtonActive(true);
@@ -215,7 +210,7 @@ public class DailyBonusController : MonoBehaviour
 
         string key = "lastGetRewardDay";
 
-        PlayerPrefs.SetString(key, System.DateTime.Now.ToString());
+        PlayerPrefs.SetString(key, System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         var reward = rewardList[currentIndex];
         reward.claimedGO.SetActive(true);

@@ -1,5 +1,6 @@
 // Issue 5.3: the daily bonus (DailyBonusController): claim once a day, the next day, the week over, the double claim by video.
 using System;
+using System.Globalization;
 using Start;
 using UnityEngine;
 using Xunit;
@@ -103,6 +104,35 @@ namespace Tests
 				Assert.Equal("", Driver.Click(Claim));
 				Assert.Equal(2118, DataController.instance.coins);
 			}
+		}
+
+		// A claim on today's day number a year ago opens today's; today's claim reads back under another locale.
+		[Fact]
+		public void AClaimAYearAgoOpensTodaysAndTodaysHoldsUnderAnotherLocale()
+		{
+			using (new Session("mainmenu", () => { Claimed(0)(); PlayerPrefs.SetString("lastGetRewardDay", DateTime.Now.AddYears(-1).ToString()); }))
+			{
+				Driver.Wait(0.5f);
+				Assert.True(Job5.Shown(Day(2, "Selected")));
+				Assert.Equal("", Driver.Click(Claim));
+				Assert.Equal(2218, DataController.instance.coins);
+			}
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				using (new Session("mainmenu", () => {
+					Claimed(0)();
+					PlayerPrefs.SetString("lastGetRewardDay", DateTime.Now.ToString(CultureInfo.InvariantCulture));
+					CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				}))
+				{
+					Driver.Wait(0.5f);
+					Assert.Equal(0, EngineLoop.exceptions);
+					Assert.False(Driver.Find(Claim).activeSelf);
+					Assert.True(Driver.Find(Day(1, "Claimed")).activeSelf);
+				}
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 	}
 }
