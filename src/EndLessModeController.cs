@@ -89,12 +89,11 @@ public class EndLessModeController : MonoBehaviour
         }     
         
         HighestOverTake.text = DataController.instance.HighOverTakeOfEndless.ToString();
-
-        StartCoroutine("CheckFree");
     }
 
     /// <summary>
-    /// Polls once per realtime second; it stops only when this object is disabled or destroyed.
+    /// Polls once per realtime second; it stops when this object is disabled or destroyed, and
+    /// OnEnable starts it again.
     /// </summary>
     IEnumerator CheckFree()
     {
@@ -306,12 +305,13 @@ public class EndLessModeController : MonoBehaviour
     }
 
     /// <summary>
-    /// Refreshes counts each time the panel opens, and asks for a player name once the endless
-    /// tutorial is done and no name is saved.
+    /// Refreshes counts and starts the free offer's polling each time the panel opens, and asks for
+    /// a player name once the endless tutorial is done and no name is saved.
     /// </summary>
     private void OnEnable()
     {
         RefreshPanel();
+        StartCoroutine("CheckFree");
         if (!StoryLineController.instance.isPlayingGarageTutorial)
         {
             if (PlayerPrefs.HasKey(StoryLineController.GarageTutorialType.Endless.ToString()) && !PlayerPrefs.HasKey("UserName"))

@@ -473,6 +473,11 @@ namespace Tests
 				Driver.Wait(1.5f);
 				Driver.Ads(true);
 				Assert.True(On(E + "Props/Shield/BuyBtn"));
+				// Left and opened again, the panel offers once more.
+				Click(E + "BackBtn");
+				Click(G + "BottomButtons/EndlessMode");
+				Driver.Wait(1.5f);
+				Assert.True(On(E + "Props/Shield/FreeBtn"));
 			}
 		}
 	}
