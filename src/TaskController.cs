@@ -48,16 +48,12 @@ public class TaskController : MonoBehaviour
     {
         instance = this;
 
-        // Tasks are daily: they reset when the day of the month differs from the last saved time.
+        // Tasks are daily: they reset when the date differs from the last saved time's.
         // With no saved time, yesterday is assumed, so the first run resets.
         DateTime now = DateTime.Now;
-        int nowDay = now.Day;
         lastTime = Convert.ToDateTime(PlayerPrefs.GetString("lastTime", DateTime.Now.AddDays(-1).ToString()));//获取上次游戏时间
 
-        // Only the day number is compared, so the same date in two different months counts as the
-        // same day.
-        int lastDay = lastTime.Day;
-        if (nowDay != lastDay)//游戏时间不在同一天则刷新任务
+        if (now.Date != lastTime.Date)//游戏时间不在同一天则刷新任务
         {
             ResetTask();
             LoadTaskPanel();

@@ -57,6 +57,12 @@ namespace Tests
 				Assert.Equal("0/50", Job5.Count(Job5.TaskList, "Close call"));
 				Assert.Equal(0, PlayerPrefs.GetInt("completeCountOvertake"));
 			}
+			// Today's day number a year ago is another day too.
+			using (new Session("mainmenu", () => { Progress(true, (TaskType.Overtake, 7)); PlayerPrefs.SetString("lastTime", DateTime.Now.AddYears(-1).ToString()); }))
+			{
+				Driver.Wait(0.1f);
+				Assert.Equal("0/50", Job5.Count(Job5.TaskList, "Close call"));
+			}
 		}
 
 		// Near passes (as the rivals' near-miss check reports them) and the first chapter won, started from the chapter screen.
