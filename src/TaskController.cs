@@ -395,6 +395,11 @@ public class TaskController : MonoBehaviour
                 return true;
             }
         }
+        if (allOverTask.completeCount >= allOverTask.maxCount && !allOverTask.isGetReward)
+        {
+            redPoint_Task.SetActive(true);
+            return true;
+        }
         redPoint_Task.SetActive(false);
         return false;
     }
