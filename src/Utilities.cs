@@ -81,8 +81,8 @@ public class Utilities {
     {
         get
         {
-            // Counted from DateTime.Now, so the result follows the device's local clock.
-            TimeSpan timeSpan = DateTime.Now.Subtract(new DateTime(1970, 1, 1, 0, 0, 0));
+            // Unix seconds, counted in UTC whatever the device's time zone.
+            TimeSpan timeSpan = DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1, 0, 0, 0));
             return (int)timeSpan.TotalSeconds;
         }
     }

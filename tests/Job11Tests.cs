@@ -409,7 +409,7 @@ namespace Tests
 				Assert.Equal(5, child.layer);
 				Assert.Null(Utilities.AddChild(null, prefab).transform.parent);
 
-				int now = (int)DateTime.Now.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
+				int now = (int)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
 				Assert.InRange(Utilities.currentTimestamp, now - 2, now + 2);
 			}
 		}
