@@ -207,9 +207,9 @@ public class CarData
 			}
 			else
 			{
-				// Parsed with the current culture, matching the DateTime.ToString used in
-				// SetRepariTime.
-				DateTime time1 = System.Convert.ToDateTime(strLastTime);
+				// Parsed with the invariant culture, matching the DateTime.ToString used in
+				// SetRepariTime, so a change of device locale still reads it.
+				DateTime time1 = System.Convert.ToDateTime(strLastTime, System.Globalization.CultureInfo.InvariantCulture);
 				DateTime timeNow = System.DateTime.Now;
 				return (int)(timeNow - time1).TotalSeconds;
 			}
@@ -218,7 +218,7 @@ public class CarData
 
 	public void SetRepariTime(DateTime time)
     {
-		PlayerPrefs.SetString(this.name + "lastRepariTime",time.ToString());
+		PlayerPrefs.SetString(this.name + "lastRepariTime",time.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
 	public bool isReparing

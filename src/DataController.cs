@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -642,17 +643,17 @@ public class DataController : MonoBehaviour {
 			// reads as due at once.
 			string tempString = PlayerPrefs.GetString("nextBonusDate", "-");
 			if (tempString.Equals("-")) {
-				tempString = UnbiasedTime.Instance.Now().ToString();
+				tempString = UnbiasedTime.Instance.Now().ToString(CultureInfo.InvariantCulture);
 				PlayerPrefs.SetString("nextBonusDate", tempString);
 			}
 
-			// DateTime.Parse uses the current culture, matching the culture used by ToString and
-			// ToShortDateString when writing.
-			return DateTime.Parse(tempString);
+			// Read and written in the invariant culture, so a change of device locale still parses
+			// it.
+			return DateTime.Parse(tempString, CultureInfo.InvariantCulture);
 		}
 		set {
 			// Only the date part is kept, so a value read back is at midnight of that day.
-			PlayerPrefs.SetString("nextBonusDate", value.ToShortDateString());
+			PlayerPrefs.SetString("nextBonusDate", value.ToString("d", CultureInfo.InvariantCulture));
 		}
 	}
 
@@ -661,14 +662,14 @@ public class DataController : MonoBehaviour {
 			// "#" marks "never set". The first read stores local DateTime.Now, not UnbiasedTime.
 			string tempString = PlayerPrefs.GetString("nextfreeDate", "#");
 			if (tempString.Equals("#")) {
-				tempString = DateTime.Now.ToString();
+				tempString = DateTime.Now.ToString(CultureInfo.InvariantCulture);
 				PlayerPrefs.SetString("nextfreeDate", tempString);
 			}
 
-			return DateTime.Parse(tempString);
+			return DateTime.Parse(tempString, CultureInfo.InvariantCulture);
 		}
 		set {
-			PlayerPrefs.SetString("nextfreeDate", value.ToShortDateString());
+			PlayerPrefs.SetString("nextfreeDate", value.ToString("d", CultureInfo.InvariantCulture));
 		}
 	}
 
@@ -679,14 +680,14 @@ public class DataController : MonoBehaviour {
 			// "*" marks "never set". The first read stores local DateTime.Now.
 			string tempString = PlayerPrefs.GetString("nextfreeCoinDate", "*");
 			if (tempString.Equals("*")) {
-				tempString = DateTime.Now.ToString();
+				tempString = DateTime.Now.ToString(CultureInfo.InvariantCulture);
 				PlayerPrefs.SetString("nextfreeCoinDate", tempString);
 			}
 
-			return DateTime.Parse(tempString);
+			return DateTime.Parse(tempString, CultureInfo.InvariantCulture);
 		}
 		set {
-			PlayerPrefs.SetString("nextfreeCoinDate", value.ToShortDateString());
+			PlayerPrefs.SetString("nextfreeCoinDate", value.ToString("d", CultureInfo.InvariantCulture));
 		}
 	}
 	public bool offerFacebookCompleted {

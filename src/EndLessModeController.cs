@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -119,11 +120,11 @@ public class EndLessModeController : MonoBehaviour
 
         // With no saved time the default is one hour ago, which is longer than the default 300 s
         // cooldown, so a first offer is possible at once.
-        lastFreePropTime = Convert.ToDateTime(PlayerPrefs.GetString("lastFreePropTime", DateTime.Now.AddHours(-1).ToString()));
+        lastFreePropTime = Convert.ToDateTime(PlayerPrefs.GetString("lastFreePropTime", DateTime.Now.AddHours(-1).ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
         DateTime now = DateTime.Now;
         TimeSpan dateSub = now - lastFreePropTime;
-        // The stored time is a string, so it parses back with the same local culture it was saved
-        // with.
+        // The stored time is a string in the invariant culture, so a change of device locale still
+        // parses it.
         if (dateSub.TotalSeconds < freePropCD)
         {
             return;
@@ -192,7 +193,7 @@ public class EndLessModeController : MonoBehaviour
     {
         IvyCloud.Instance.Statistics("RewardAD", "FreeProp", "Success");
         hasFreePropFlag = false;
-        PlayerPrefs.SetString("lastFreePropTime",DateTime.Now.ToString());
+        PlayerPrefs.SetString("lastFreePropTime",DateTime.Now.ToString(CultureInfo.InvariantCulture));
         // freePropName holds the button's type ("MaxSpeed", etc.), not the "Prop_" key used for
         // the offer roll.
         switch (freePropName)
