@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -391,9 +392,7 @@ public class DataController : MonoBehaviour {
 			return PlayerPrefs.GetInt("HighScore", 0);
 		}
 		set {
-			// The value is compared against HighScoreOfEndless, not against HighScore's own stored
-			// value.
-			PlayerPrefs.SetInt("HighScore", Mathf.Max(value, this.HighScoreOfEndless));
+			PlayerPrefs.SetInt("HighScore", Mathf.Max(value, this.HighScore));
 		}
 	}
 	public int HighOverTakeOfEndless {
@@ -410,9 +409,7 @@ public class DataController : MonoBehaviour {
 			return PlayerPrefs.GetInt("HighOverTake");
 		}
 		set {
-			// The value is compared against HighOverTakeOfEndless, not against HighOverTake's own
-			// stored value.
-			PlayerPrefs.SetInt("HighOverTake", Mathf.Max(value, this.HighOverTakeOfEndless));
+			PlayerPrefs.SetInt("HighOverTake", Mathf.Max(value, this.HighOverTake));
 		}
 	}
 
@@ -646,17 +643,17 @@ public class DataController : MonoBehaviour {
 			// reads as due at once.
 			string tempString = PlayerPrefs.GetString("nextBonusDate", "-");
 			if (tempString.Equals("-")) {
-				tempString = UnbiasedTime.Instance.Now().ToString();
+				tempString = UnbiasedTime.Instance.Now().ToString(CultureInfo.InvariantCulture);
 				PlayerPrefs.SetString("nextBonusDate", tempString);
 			}
 
-			// DateTime.Parse uses the current culture, matching the culture used by ToString and
-			// ToShortDateString when writing.
-			return DateTime.Parse(tempString);
+			// Read and written in the invariant culture, so a change of device locale still parses
+			// it.
+			return DateTime.Parse(tempString, CultureInfo.InvariantCulture);
 		}
 		set {
 			// Only the date part is kept, so a value read back is at midnight of that day.
-			PlayerPrefs.SetString("nextBonusDate", value.ToShortDateString());
+			PlayerPrefs.SetString("nextBonusDate", value.ToString("d", CultureInfo.InvariantCulture));
 		}
 	}
 
@@ -665,14 +662,14 @@ public class DataController : MonoBehaviour {
 			// "#" marks "never set". The first read stores local DateTime.Now, not UnbiasedTime.
 			string tempString = PlayerPrefs.GetString("nextfreeDate", "#");
 			if (tempString.Equals("#")) {
-				tempString = DateTime.Now.ToString();
+				tempString = DateTime.Now.ToString(CultureInfo.InvariantCulture);
 				PlayerPrefs.SetString("nextfreeDate", tempString);
 			}
 
-			return DateTime.Parse(tempString);
+			return DateTime.Parse(tempString, CultureInfo.InvariantCulture);
 		}
 		set {
-			PlayerPrefs.SetString("nextfreeDate", value.ToShortDateString());
+			PlayerPrefs.SetString("nextfreeDate", value.ToString("d", CultureInfo.InvariantCulture));
 		}
 	}
 
@@ -683,14 +680,14 @@ public class DataController : MonoBehaviour {
 			// "*" marks "never set". The first read stores local DateTime.Now.
 			string tempString = PlayerPrefs.GetString("nextfreeCoinDate", "*");
 			if (tempString.Equals("*")) {
-				tempString = DateTime.Now.ToString();
+				tempString = DateTime.Now.ToString(CultureInfo.InvariantCulture);
 				PlayerPrefs.SetString("nextfreeCoinDate", tempString);
 			}
 
-			return DateTime.Parse(tempString);
+			return DateTime.Parse(tempString, CultureInfo.InvariantCulture);
 		}
 		set {
-			PlayerPrefs.SetString("nextfreeCoinDate", value.ToShortDateString());
+			PlayerPrefs.SetString("nextfreeCoinDate", value.ToString("d", CultureInfo.InvariantCulture));
 		}
 	}
 	public bool offerFacebookCompleted {
