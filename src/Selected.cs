@@ -1301,16 +1301,16 @@ public class Selected : MonoBehaviour
         noCarPanel.SetActive(true);
     }
     /// <summary>
-    /// Switches to the designated bike and buys it. A coin price above zero takes precedence over
-    /// the diamond price. On success the level starts. On failure the previously saved bike
-    /// selection is restored.
+    /// Switches to the designated bike and buys it. A diamond price above zero takes precedence
+    /// over the coin price, as the panel shows it. On success the level starts. On failure the
+    /// previously saved bike selection is restored.
     /// </summary>
     public void OnBuyDesignedCarButtonClick()
     {
         noCarPanel.SetActive(false);
         GarageController.instance.currentCarIndex = ApplicationController.instance.cars.IndexOf(designedCar);
         GarageController.instance.displaySelectedCar();
-        if (GarageController.instance.currentCar.carData.price > 0)
+        if (GarageController.instance.currentCar.carData.diamondsPrice <= 0)
         {
             if (GarageController.instance.currentCar.carData.price <= DataController.instance.coins)/*直接购买*/
             {

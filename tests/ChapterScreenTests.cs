@@ -193,6 +193,25 @@ namespace Tests
 			}
 		}
 
+		// Issue 27: a designated bike priced in both coins and diamonds is sold for the diamonds its panel shows.
+		[Fact]
+		public void ABikePricedInBothIsSoldForTheDiamondsShown()
+		{
+			using (Garage(() => { SixStars(); PlayerPrefs.SetInt("diamonds", 50); }))
+			{
+				ApplicationController.instance.cars[1].diamondsPrice = 20;
+				CarSelect.Instance.CarPrefab[1].GetComponent<CarController>().carData.diamondsPrice = 20;
+				OpenSection(2);
+				Click(Go, 0.1f);
+				Assert.Equal("20", Driver.Text(NoCar + "Price"));
+				Assert.True(Shown(NoCar + "Price/Dimond"));
+				Click(NoCar + "BuyBtn", 0.1f);
+				Assert.Equal("game", EngineLoop.activeScene);
+				Assert.Equal(30, PlayerPrefs.GetInt("diamonds"));
+				Assert.Equal(2018, DataController.instance.coins);
+			}
+		}
+
 		[Fact]
 		public void AnOwnedDesignatedBikeOrTheCurrentOneRides()
 		{
