@@ -681,7 +681,7 @@ public class Selected : MonoBehaviour
     {
         if (GarageController.popupState == PopupState.None && !StoryLineController.instance.isPlayingGarageTutorial)
         {
-            for (int i = 0; i < sectionGotStarArray.Length; i++)
+            for (int i = 0; i < ChapterConfigInFo.sectionList.Count; i++)
             {
                 if (sectionGotStarArray[i] >= sectionStarArray[i] && !PlayerPrefs.HasKey("sectionRewardGotPop" + (i + 1)))
                 {

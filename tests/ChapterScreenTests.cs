@@ -350,6 +350,21 @@ namespace Tests
 			}
 		}
 
+		// Issue 27: a config of two sections leaves the other star slots empty; they open no reward.
+		[Fact]
+		public void TwoSectionsOpenNoRewardForTheEmptySlots()
+		{
+			using (Garage())
+			{
+				GarageController.instance.chapterSelectedPanel.ChapterConfigInFo.sectionList.RemoveRange(2, 8);
+				Driver.Wait(0.5f);
+				Click(Play, 0.1f);
+				Assert.False(Shown(S + "SectionReward"));
+				Assert.Equal(PopupState.None, GarageController.popupState);
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
 		[Fact]
 		public void ARaceReturnsToItsSectionWithTheFiveStarPrompt()
 		{
