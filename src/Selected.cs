@@ -83,6 +83,7 @@ public class Selected : MonoBehaviour
         // to -1 so the next open picks a default chapter again.
         if (sectionIsShow)
         {
+            StopCoroutine("SectionMove");
             sectionBackGO.SetActive(false);
             DetailPage.gameObject.SetActive(false);
             sectionIsShow = false;
@@ -108,7 +109,7 @@ public class Selected : MonoBehaviour
             sectionIsShow = true;
             // Slides the content so the chosen section lands on the anchor. For section 3 the
             // target x is 1775 - 2 * 360 = 1055.
-            StartCoroutine(SectionMove(sectionAnchorX - (sectionIndex - 1) * sectionGridWidth));
+            StartCoroutine("SectionMove", sectionAnchorX - (sectionIndex - 1) * sectionGridWidth);
             UpdateSectionChapter();
             chapterLine.SetActive(true);
             chapterDetailAnima.SetBool("SectionClick", true);
@@ -120,7 +121,7 @@ public class Selected : MonoBehaviour
     /// <summary>
     /// Slides the section content to anchorPosX, then hides the following sections and slides in
     /// the chapter panel. The section button stays disabled until ChapterPanelShow finishes, which
-    /// blocks a second toggle mid-animation.
+    /// blocks a second toggle mid-animation. Started by name, so the back button stops it.
     /// </summary>
     IEnumerator SectionMove(float anchorPosX)
     {

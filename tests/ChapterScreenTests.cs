@@ -123,6 +123,23 @@ namespace Tests
 			}
 		}
 
+		// Issue 27: back while the sections still slide closes the section for good.
+		[Fact]
+		public void BackDuringTheSlideLeavesTheSectionsShown()
+		{
+			using (Garage())
+			{
+				Driver.Wait(0.5f);
+				Click(Play, 0.1f);
+				Click(Sec(1), 0.04f);
+				Click(S + "SectionBack", 2f);
+				for (int n = 2; n <= 5; n++) Assert.True(Shown(Sec(n)));
+				Assert.False(Shown(S + "Chapters"));
+				Assert.True(Get<ScrollRect>(S + "Sections").enabled);
+				Assert.True(Get<Button>(Sec(1)).interactable);
+			}
+		}
+
 		[Fact]
 		public void StartingAChapterCopiesItAndOpensTheRace()
 		{
