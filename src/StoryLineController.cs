@@ -227,7 +227,8 @@ public class StoryLineController : MonoBehaviour, MsgMediator
 
     /// <summary>
     /// Waits for any garage story to finish before taking over, and marks the type done in
-    /// PlayerPrefs only after every step has played.
+    /// PlayerPrefs only after every step has played. It counts as playing while it waits, so a
+    /// second request meanwhile is dropped.
     /// </summary>
     IEnumerator PlayGarageTutorial()
     {
@@ -238,12 +239,12 @@ public class StoryLineController : MonoBehaviour, MsgMediator
 
         GarageController.instance.transform.Find("TutorialMask").gameObject.SetActive(true);
 
+        isPlayingGarageTutorial = true;
+
         while (isPlayingStoryInGarage)
         {
             yield return null;
         }
-
-        isPlayingGarageTutorial = true;
 
         RiseSdk.Instance.UM_onEvent("Teaching_" + currentGarageTutorialItem.garageType.ToString());
         IvyCloud.Instance.Statistics("Game", "Tutorial", "Teaching_" + currentGarageTutorialItem.garageType.ToString(), 0, null);

@@ -117,6 +117,25 @@ namespace Tests
 			}
 		}
 
+		// Issue 27: a tutorial asked during a garage story waits for it; one more asked meanwhile is dropped.
+		[Fact]
+		public void ATutorialWaitingForAStoryDropsTheNextRequest()
+		{
+			using (new Session("mainmenu", () => PlayerPrefs.SetInt("FirstOpen", 1)))
+			{
+				Driver.Wait(1.5f);
+				Assert.True(Job8.Story.CheckGarageTutorial(Tut.Repair));
+				Assert.False(Job8.Story.CheckGarageTutorial(Tut.Endless));
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Driver.Wait(1.5f);
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Driver.Wait(1.5f);
+				Assert.StartsWith("Races wear", Job8.Say());
+				Assert.Equal(Tut.Repair, Job8.Story.currentGarageTutorialItem.garageType);
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
 		[Fact]
 		public void EarnedStarsPlayTheEndlessTutorialThenAskTheName()
 		{
