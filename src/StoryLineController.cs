@@ -285,6 +285,7 @@ public class StoryLineController : MonoBehaviour, MsgMediator
         }
 
         TutorialMask.instance.Hide();
+        GarageController.instance.transform.Find("TutorialMask").gameObject.SetActive(false);
         isPlayingGarageTutorial = false;
 
         PlayerPrefs.SetInt(currentGarageTutorialItem.garageType.ToString(), 1);
@@ -307,8 +308,6 @@ public class StoryLineController : MonoBehaviour, MsgMediator
                 RankController.instance.OpenNameInputField();                
             }
         }
-
-        GarageController.instance.transform.Find("TutorialMask").gameObject.SetActive(false);
     }
         
     IEnumerator PlayStoryInGarage()

@@ -117,6 +117,21 @@ namespace Tests
 			}
 		}
 
+		// Issue 27: the upgrade tutorial that next-click chains into keeps the garage's input mask.
+		[Fact]
+		public void TheChainedUpgradeTutorialKeepsTheMask()
+		{
+			using (new Session("mainmenu", () => { Job8.Seen(); PlayerPrefs.SetInt("Repair", 1); PlayerPrefs.SetInt("lockNum", 1); }))
+			{
+				Driver.Wait(1.5f);
+				Assert.Equal("Tap > to look at the next bike.", Job8.Say());
+				Job8.Click("UI/MENU/garageContainer/BottomButtons/NextBike");
+				Driver.Wait(1f);
+				Assert.StartsWith("Too slow", Job8.Say());
+				Assert.True(Job8.On("UI/MENU/TutorialMask"));
+			}
+		}
+
 		// Issue 27: a tutorial asked during a garage story waits for it; one more asked meanwhile is dropped.
 		[Fact]
 		public void ATutorialWaitingForAStoryDropsTheNextRequest()
