@@ -74,11 +74,12 @@ public class DialoguePlayer : MonoBehaviour
         }
 
         // Started by name below, so it has to be stopped by name; stopping by a new IEnumerator
-        // would not affect the running one.
+        // would not affect the running one. The last line's pending auto-hide is stopped too.
         if (isPlaying)
         {
             StopCoroutine("Play");
         }
+        StopCoroutine("HideDelay");
         showDelayTime = delayTime;
 
         hideAuto = hideAUTO;

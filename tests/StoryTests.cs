@@ -279,6 +279,23 @@ namespace Tests
 
 	public class Job8DialogueTests
 	{
+		// Issue 27: a line that hides itself, then the first-open tutorial's line before that hide is due: the old
+		// hide neither hides the new line nor moves the tutorial on.
+		[Fact]
+		public void ANewLineCancelsTheLastLinesAutoHide()
+		{
+			using (new Session("mainmenu"))
+			{
+				Driver.Wait(0.1f);
+				DialoguePlayer.instance.PlayDialogue("Look!", CharacterType.Handsome, true, true, true, 0f, 0.02f, 0.6f);
+				Driver.Wait(1.5f);
+				Assert.Equal("Hi, I'm Mia, your guide.", Job8.Say());
+				Assert.True(Job8.On("UI/MENU/DialoguePlayer"));
+				Assert.Equal(0, Job8.Story.currentGarageTutorialItemIndex);
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
 		// Types one character each 0.02 s of real time (time stands still), skip shows it all, a click hides it and
 		// the portrait; the spotlight opens over the canvas and shrinks to its diameter.
 		[Fact]
