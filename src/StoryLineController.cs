@@ -114,7 +114,10 @@ public class StoryLineController : MonoBehaviour, MsgMediator
                     // Started by name so InGameConfirm and other callers can stop it with
                     // StopCoroutine by the same string.
                     StartCoroutine("PlayGarageTutorial");
-                    DeliciousAD.instance.CloseDeliciousIconAD();
+                    if (DeliciousAD.instance != null)
+                    {
+                        DeliciousAD.instance.CloseDeliciousIconAD();
+                    }
                     return true;
                 }
             }
