@@ -210,6 +210,7 @@ public class Selected : MonoBehaviour
     }
     public void HideChapterPanel()
     {
+        StopCoroutine("ChapterPanelShow");
         StopCoroutine("ChapterPanelHide");
         StartCoroutine("ChapterPanelHide");
     }
