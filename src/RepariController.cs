@@ -237,6 +237,8 @@ public class RepariController : MonoBehaviour {
                 GarageController.instance.currentCar.carData.isReparing = false;
                 GarageController.instance.currentCar.carData.CurrentHealthValue =
                     GarageController.instance.currentCar.carData.maxHealthValue;
+                maintainAnima.SetBool("reparing",false);
+                CheckDialogue();
                 SetVideoButtonActive(false);
                 backButtonGO.SetActive(true);
                 moneyText.text = 0.ToString();
