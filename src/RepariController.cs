@@ -142,9 +142,9 @@ public class RepariController : MonoBehaviour {
                 lastRepairedTime = repairedTime * GarageController.instance.currentCar.carData.allRepariTime -
                                    GarageController.instance.currentCar.carData.RepariTime;
 
-                // Shown as MM:SS; minutes are floored, seconds use the float remainder as is.
+                // Shown as MM:SS; minutes and seconds are floored.
                 time.text = Mathf.FloorToInt(lastRepairedTime / 60).ToString().PadLeft(2, '0') + ":" +
-                            (lastRepairedTime % 60).ToString().PadLeft(2, '0');
+                            Mathf.FloorToInt(lastRepairedTime % 60).ToString().PadLeft(2, '0');
 
                 isRepair = true;
                 
@@ -193,7 +193,7 @@ public class RepariController : MonoBehaviour {
                                             / GarageController.instance.currentCar.carData.maxHealthValue
                                             * GarageController.instance.currentCar.carData.allRepariTime);
                 time.text = Mathf.FloorToInt(nowVideoRepairTime / 60).ToString().PadLeft(2, '0') + ":" +
-                            (nowVideoRepairTime % 60).ToString().PadLeft(2, '0');
+                            Mathf.FloorToInt(nowVideoRepairTime % 60).ToString().PadLeft(2, '0');
             }
             else {
                 moneyText.text = 0.ToString();
@@ -222,7 +222,7 @@ public class RepariController : MonoBehaviour {
     /// </summary>
     IEnumerator UpdateShow() {
         time.text = Mathf.FloorToInt(lastRepairedTime / 60).ToString().PadLeft(2, '0') + ":" +
-                    (lastRepairedTime % 60).ToString().PadLeft(2, '0');
+                    Mathf.FloorToInt(lastRepairedTime % 60).ToString().PadLeft(2, '0');
         SetFillAmount(1 - lastRepairedTime / GarageController.instance.currentCar.carData.allRepariTime);
         // Local flag that ends the loop; the isRepair field is left as it is.
         bool isRepair = true;
@@ -249,7 +249,7 @@ public class RepariController : MonoBehaviour {
             else{
                 SetFillAmount(1- lastRepairedTime / GarageController.instance.currentCar.carData.allRepariTime);
                 time.text = Mathf.FloorToInt(lastRepairedTime / 60).ToString().PadLeft(2, '0') + ":" +
-                            (lastRepairedTime % 60).ToString().PadLeft(2, '0');
+                            Mathf.FloorToInt(lastRepairedTime % 60).ToString().PadLeft(2, '0');
             }
            
         }
