@@ -62,6 +62,11 @@ public class DialoguePlayer : MonoBehaviour
     /// </summary>
     public void PlayDialogue(string words, CharacterType character = CharacterType.None, bool hide = true, bool hideAUTO = false, bool hideCharacter = false, float delayTime = 0.3f,float deltaCD = 0.02f, float hideTime =0.1f)
     {
+        // The last line's portrait goes before the new one is shown.
+        if (characterGO != null)
+        {
+            characterGO.SetActive(false);
+        }
         characterGO = null;
         hideFlag = hide;
 
