@@ -184,10 +184,10 @@ public class GarageCameraController : MonoBehaviour
 	public void ResumeCameraFromPose()
 	{
 		targetPos_camera = lastPos_camera;
-		targetEuler = new Vector3(0, -45, 0);
+		targetEuler = lastEuler;
 
-		// Pitch is kept in 0.1..60, inside the range the drag limit accepts.
-		targetEuler = new Vector3(Mathf.Clamp(targetEuler.x, 0.1f, 60), targetEuler.y, 0);
+		// Pitch is read in -180..180 and kept in 0.1..60, inside the range the drag limit accepts.
+		targetEuler = new Vector3(Mathf.Clamp(Mathf.DeltaAngle(0, targetEuler.x), 0.1f, 60), targetEuler.y, 0);
 		targetEulerCar = lastEulerCar;
 
 
