@@ -158,11 +158,11 @@ public class TutorialController : MonoBehaviour
 				gasLabel.color = Color.white;
 
 				brakeLabel.color = new Color32(255, 255, 255, 128);
+
+				// The continue button only appears after one full gas-and-brake cycle, which takes
+				// 3 seconds.
+				buttonGO.SetActive(true);
 			}
-			
-			// The continue button only appears after one full gas-and-brake cycle, which takes 3
-			// seconds.
-			buttonGO.SetActive(true);
 		}
 
 	}
