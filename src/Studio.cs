@@ -77,6 +77,7 @@ public class Studio : MonoBehaviour
         Destroy(renderTexture);
 
         byte[] bytes = t.EncodeToPNG();
+        Destroy(t);
         // Written to the working directory; a file with the same car name is overwritten.
         File.WriteAllBytes(cars[current] + ".png", bytes);
     }
