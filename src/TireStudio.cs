@@ -50,8 +50,10 @@ public class TireStudio : MonoBehaviour
         screenShot.ReadPixels(new Rect(0, 0, width, height), 0, 0, false);
         RenderTexture.active = null;
         Camera.main.targetTexture = null;
+        Destroy(rt);
 
         byte[] bytes = screenShot.EncodeToPNG();
+        Destroy(screenShot);
         // Overwrites the icon for the tire on display; the relative path resolves under the
         // project folder in the editor.
         File.WriteAllBytes("Assets/Resources/Tires/" + cars[current] + "/icon.png", bytes);
