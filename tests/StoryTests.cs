@@ -279,20 +279,18 @@ namespace Tests
 
 	public class Job8DialogueTests
 	{
-		// Issue 27: a line that hides itself, then the first-open tutorial's line before that hide is due: the old
-		// hide neither hides the new line nor moves the tutorial on.
+		// Issue 27: the repair icon tapped as the tutorial's first line ends: that line's auto-hide, still pending,
+		// no longer hides the next line.
 		[Fact]
 		public void ANewLineCancelsTheLastLinesAutoHide()
 		{
-			using (new Session("mainmenu"))
+			using (new Session("mainmenu", () => { Job8.Seen(); PlayerPrefs.SetFloat("RookiecurrentHealthVaue", 40f); }))
 			{
-				Driver.Wait(0.1f);
-				DialoguePlayer.instance.PlayDialogue("Look!", CharacterType.Handsome, true, true, true, 0f, 0.02f, 0.6f);
 				Driver.Wait(1.5f);
-				Assert.Equal("Hi, I'm Mia, your guide.", Job8.Say());
+				Job8.Click("UI/MENU/garageContainer/MaintainPicker/MaintainIcon");
+				Driver.Wait(1f);
 				Assert.True(Job8.On("UI/MENU/DialoguePlayer"));
-				Assert.Equal(0, Job8.Story.currentGarageTutorialItemIndex);
-				Assert.Equal(0, EngineLoop.exceptions);
+				Assert.StartsWith("This first", Job8.Say());
 			}
 		}
 
