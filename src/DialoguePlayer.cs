@@ -62,6 +62,11 @@ public class DialoguePlayer : MonoBehaviour
     /// </summary>
     public void PlayDialogue(string words, CharacterType character = CharacterType.None, bool hide = true, bool hideAUTO = false, bool hideCharacter = false, float delayTime = 0.3f,float deltaCD = 0.02f, float hideTime =0.1f)
     {
+        // The last line's portrait goes before the new one is shown.
+        if (characterGO != null)
+        {
+            characterGO.SetActive(false);
+        }
         characterGO = null;
         hideFlag = hide;
 
@@ -74,11 +79,12 @@ public class DialoguePlayer : MonoBehaviour
         }
 
         // Started by name below, so it has to be stopped by name; stopping by a new IEnumerator
-        // would not affect the running one.
+        // would not affect the running one. The last line's pending auto-hide is stopped too.
         if (isPlaying)
         {
             StopCoroutine("Play");
         }
+        StopCoroutine("HideDelay");
         showDelayTime = delayTime;
 
         hideAuto = hideAUTO;

@@ -83,6 +83,7 @@ public class Selected : MonoBehaviour
         // to -1 so the next open picks a default chapter again.
         if (sectionIsShow)
         {
+            StopCoroutine("SectionMove");
             sectionBackGO.SetActive(false);
             DetailPage.gameObject.SetActive(false);
             sectionIsShow = false;
@@ -108,7 +109,7 @@ public class Selected : MonoBehaviour
             sectionIsShow = true;
             // Slides the content so the chosen section lands on the anchor. For section 3 the
             // target x is 1775 - 2 * 360 = 1055.
-            StartCoroutine(SectionMove(sectionAnchorX - (sectionIndex - 1) * sectionGridWidth));
+            StartCoroutine("SectionMove", sectionAnchorX - (sectionIndex - 1) * sectionGridWidth);
             UpdateSectionChapter();
             chapterLine.SetActive(true);
             chapterDetailAnima.SetBool("SectionClick", true);
@@ -120,7 +121,7 @@ public class Selected : MonoBehaviour
     /// <summary>
     /// Slides the section content to anchorPosX, then hides the following sections and slides in
     /// the chapter panel. The section button stays disabled until ChapterPanelShow finishes, which
-    /// blocks a second toggle mid-animation.
+    /// blocks a second toggle mid-animation. Started by name, so the back button stops it.
     /// </summary>
     IEnumerator SectionMove(float anchorPosX)
     {
@@ -209,6 +210,7 @@ public class Selected : MonoBehaviour
     }
     public void HideChapterPanel()
     {
+        StopCoroutine("ChapterPanelShow");
         StopCoroutine("ChapterPanelHide");
         StartCoroutine("ChapterPanelHide");
     }
@@ -681,7 +683,7 @@ public class Selected : MonoBehaviour
     {
         if (GarageController.popupState == PopupState.None && !StoryLineController.instance.isPlayingGarageTutorial)
         {
-            for (int i = 0; i < sectionGotStarArray.Length; i++)
+            for (int i = 0; i < ChapterConfigInFo.sectionList.Count; i++)
             {
                 if (sectionGotStarArray[i] >= sectionStarArray[i] && !PlayerPrefs.HasKey("sectionRewardGotPop" + (i + 1)))
                 {
@@ -1301,16 +1303,16 @@ public class Selected : MonoBehaviour
         noCarPanel.SetActive(true);
     }
     /// <summary>
-    /// Switches to the designated bike and buys it. A coin price above zero takes precedence over
-    /// the diamond price. On success the level starts. On failure the previously saved bike
-    /// selection is restored.
+    /// Switches to the designated bike and buys it. A diamond price above zero takes precedence
+    /// over the coin price, as the panel shows it. On success the level starts. On failure the
+    /// previously saved bike selection is restored.
     /// </summary>
     public void OnBuyDesignedCarButtonClick()
     {
         noCarPanel.SetActive(false);
         GarageController.instance.currentCarIndex = ApplicationController.instance.cars.IndexOf(designedCar);
         GarageController.instance.displaySelectedCar();
-        if (GarageController.instance.currentCar.carData.price > 0)
+        if (GarageController.instance.currentCar.carData.diamondsPrice <= 0)
         {
             if (GarageController.instance.currentCar.carData.price <= DataController.instance.coins)/*直接购买*/
             {

@@ -114,7 +114,10 @@ public class StoryLineController : MonoBehaviour, MsgMediator
                     // Started by name so InGameConfirm and other callers can stop it with
                     // StopCoroutine by the same string.
                     StartCoroutine("PlayGarageTutorial");
-                    DeliciousAD.instance.CloseDeliciousIconAD();
+                    if (DeliciousAD.instance != null)
+                    {
+                        DeliciousAD.instance.CloseDeliciousIconAD();
+                    }
                     return true;
                 }
             }
@@ -227,7 +230,8 @@ public class StoryLineController : MonoBehaviour, MsgMediator
 
     /// <summary>
     /// Waits for any garage story to finish before taking over, and marks the type done in
-    /// PlayerPrefs only after every step has played.
+    /// PlayerPrefs only after every step has played. It counts as playing while it waits, so a
+    /// second request meanwhile is dropped.
     /// </summary>
     IEnumerator PlayGarageTutorial()
     {
@@ -238,12 +242,12 @@ public class StoryLineController : MonoBehaviour, MsgMediator
 
         GarageController.instance.transform.Find("TutorialMask").gameObject.SetActive(true);
 
+        isPlayingGarageTutorial = true;
+
         while (isPlayingStoryInGarage)
         {
             yield return null;
         }
-
-        isPlayingGarageTutorial = true;
 
         RiseSdk.Instance.UM_onEvent("Teaching_" + currentGarageTutorialItem.garageType.ToString());
         IvyCloud.Instance.Statistics("Game", "Tutorial", "Teaching_" + currentGarageTutorialItem.garageType.ToString(), 0, null);
@@ -284,6 +288,7 @@ public class StoryLineController : MonoBehaviour, MsgMediator
         }
 
         TutorialMask.instance.Hide();
+        GarageController.instance.transform.Find("TutorialMask").gameObject.SetActive(false);
         isPlayingGarageTutorial = false;
 
         PlayerPrefs.SetInt(currentGarageTutorialItem.garageType.ToString(), 1);
@@ -306,8 +311,6 @@ public class StoryLineController : MonoBehaviour, MsgMediator
                 RankController.instance.OpenNameInputField();                
             }
         }
-
-        GarageController.instance.transform.Find("TutorialMask").gameObject.SetActive(false);
     }
         
     IEnumerator PlayStoryInGarage()

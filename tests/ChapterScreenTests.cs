@@ -123,6 +123,23 @@ namespace Tests
 			}
 		}
 
+		// Issue 27: back while the sections still slide closes the section for good.
+		[Fact]
+		public void BackDuringTheSlideLeavesTheSectionsShown()
+		{
+			using (Garage())
+			{
+				Driver.Wait(0.5f);
+				Click(Play, 0.1f);
+				Click(Sec(1), 0.04f);
+				Click(S + "SectionBack", 2f);
+				for (int n = 2; n <= 5; n++) Assert.True(Shown(Sec(n)));
+				Assert.False(Shown(S + "Chapters"));
+				Assert.True(Get<ScrollRect>(S + "Sections").enabled);
+				Assert.True(Get<Button>(Sec(1)).interactable);
+			}
+		}
+
 		[Fact]
 		public void StartingAChapterCopiesItAndOpensTheRace()
 		{
@@ -190,6 +207,25 @@ namespace Tests
 				Assert.Equal("game", EngineLoop.activeScene);
 				Assert.Equal(20, PlayerPrefs.GetInt("diamonds"));
 				Assert.Equal(2, ApplicationController.curentcarindex);
+			}
+		}
+
+		// Issue 27: a designated bike priced in both coins and diamonds is sold for the diamonds its panel shows.
+		[Fact]
+		public void ABikePricedInBothIsSoldForTheDiamondsShown()
+		{
+			using (Garage(() => { SixStars(); PlayerPrefs.SetInt("diamonds", 50); }))
+			{
+				ApplicationController.instance.cars[1].diamondsPrice = 20;
+				CarSelect.Instance.CarPrefab[1].GetComponent<CarController>().carData.diamondsPrice = 20;
+				OpenSection(2);
+				Click(Go, 0.1f);
+				Assert.Equal("20", Driver.Text(NoCar + "Price"));
+				Assert.True(Shown(NoCar + "Price/Dimond"));
+				Click(NoCar + "BuyBtn", 0.1f);
+				Assert.Equal("game", EngineLoop.activeScene);
+				Assert.Equal(30, PlayerPrefs.GetInt("diamonds"));
+				Assert.Equal(2018, DataController.instance.coins);
 			}
 		}
 
@@ -328,6 +364,21 @@ namespace Tests
 				Click(Reward + "ReceiveBtn", 0.1f);
 				Assert.Equal(3018, DataController.instance.coins);
 				Assert.Equal(10, DataController.instance.diamonds);
+			}
+		}
+
+		// Issue 27: a config of two sections leaves the other star slots empty; they open no reward.
+		[Fact]
+		public void TwoSectionsOpenNoRewardForTheEmptySlots()
+		{
+			using (Garage())
+			{
+				GarageController.instance.chapterSelectedPanel.ChapterConfigInFo.sectionList.RemoveRange(2, 8);
+				Driver.Wait(0.5f);
+				Click(Play, 0.1f);
+				Assert.False(Shown(S + "SectionReward"));
+				Assert.Equal(PopupState.None, GarageController.popupState);
+				Assert.Equal(0, EngineLoop.exceptions);
 			}
 		}
 

@@ -117,6 +117,40 @@ namespace Tests
 			}
 		}
 
+		// Issue 27: the upgrade tutorial that next-click chains into keeps the garage's input mask.
+		[Fact]
+		public void TheChainedUpgradeTutorialKeepsTheMask()
+		{
+			using (new Session("mainmenu", () => { Job8.Seen(); PlayerPrefs.SetInt("Repair", 1); PlayerPrefs.SetInt("lockNum", 1); }))
+			{
+				Driver.Wait(1.5f);
+				Assert.Equal("Tap > to look at the next bike.", Job8.Say());
+				Job8.Click("UI/MENU/garageContainer/BottomButtons/NextBike");
+				Driver.Wait(1f);
+				Assert.StartsWith("Too slow", Job8.Say());
+				Assert.True(Job8.On("UI/MENU/TutorialMask"));
+			}
+		}
+
+		// Issue 27: a tutorial asked during a garage story waits for it; one more asked meanwhile is dropped.
+		[Fact]
+		public void ATutorialWaitingForAStoryDropsTheNextRequest()
+		{
+			using (new Session("mainmenu", () => PlayerPrefs.SetInt("FirstOpen", 1)))
+			{
+				Driver.Wait(1.5f);
+				Assert.True(Job8.Story.CheckGarageTutorial(Tut.Repair));
+				Assert.False(Job8.Story.CheckGarageTutorial(Tut.Endless));
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Driver.Wait(1.5f);
+				Job8.Click("UI/MENU/DialoguePlayer");
+				Driver.Wait(1.5f);
+				Assert.StartsWith("Races wear", Job8.Say());
+				Assert.Equal(Tut.Repair, Job8.Story.currentGarageTutorialItem.garageType);
+				Assert.Equal(0, EngineLoop.exceptions);
+			}
+		}
+
 		[Fact]
 		public void EarnedStarsPlayTheEndlessTutorialThenAskTheName()
 		{
@@ -245,6 +279,21 @@ namespace Tests
 
 	public class Job8DialogueTests
 	{
+		// Issue 27: the repair icon tapped as the tutorial's first line ends: that line's auto-hide, still pending,
+		// no longer hides the next line.
+		[Fact]
+		public void ANewLineCancelsTheLastLinesAutoHide()
+		{
+			using (new Session("mainmenu", () => { Job8.Seen(); PlayerPrefs.SetFloat("RookiecurrentHealthVaue", 40f); }))
+			{
+				Driver.Wait(1.5f);
+				Job8.Click("UI/MENU/garageContainer/MaintainPicker/MaintainIcon");
+				Driver.Wait(1f);
+				Assert.True(Job8.On("UI/MENU/DialoguePlayer"));
+				Assert.StartsWith("This first", Job8.Say());
+			}
+		}
+
 		// Types one character each 0.02 s of real time (time stands still), skip shows it all, a click hides it and
 		// the portrait; the spotlight opens over the canvas and shrinks to its diameter.
 		[Fact]
