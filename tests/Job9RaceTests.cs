@@ -258,13 +258,7 @@ namespace Tests
 
 				for (int i = 0; i < 2; i++)
 				{
-					Driver.Touch(1400f, 300f);
-					Driver.Wait(0.1f);
-					Driver.Drag(1400f, 600f);
-					Driver.Wait(0.1f);
-					Driver.Untouch();
-					Driver.Wait(0.1f);
-					Assert.True(Motor.isN2O);
+					SwipeUp();
 					Assert.Equal(1, PlayerPrefs.GetInt("Prop_TurboUP"));
 				}
 
