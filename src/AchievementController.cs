@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
@@ -79,7 +80,7 @@ public class AchievementController : MonoBehaviour
                 {
                     // With no stored time the default is ten days ago, so a first run counts as a
                     // missed day and resets the streak.
-                    DateTime lastTime = Convert.ToDateTime(PlayerPrefs.GetString("lastTime", DateTime.Now.AddDays(-10).ToString(System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture);
+                    DateTime lastTime = Convert.ToDateTime(PlayerPrefs.GetString("lastTime", DateTime.Now.AddDays(-10).ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
                     DateTime nowTime = DateTime.Now;
                     // Compares calendar dates only, so yesterday gives 1 and keeps the streak,
                     // while two days back gives 2 and resets it.
@@ -132,7 +133,7 @@ public class AchievementController : MonoBehaviour
         {
             // Stamping the time on each finish is what lets the next launch decide whether the
             // streak still holds.
-            PlayerPrefs.SetString("lastTime", DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            PlayerPrefs.SetString("lastTime", DateTime.Now.ToString(CultureInfo.InvariantCulture));
         }
         UpdateItemInfo(type);
         SortAchievementPanel(true, type);

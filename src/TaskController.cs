@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
@@ -51,7 +52,7 @@ public class TaskController : MonoBehaviour
         // Tasks are daily: they reset when the date differs from the last saved time's.
         // With no saved time, yesterday is assumed, so the first run resets.
         DateTime now = DateTime.Now;
-        lastTime = Convert.ToDateTime(PlayerPrefs.GetString("lastTime", DateTime.Now.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture);//获取上次游戏时间
+        lastTime = Convert.ToDateTime(PlayerPrefs.GetString("lastTime", DateTime.Now.AddDays(-1).ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);//获取上次游戏时间
 
         if (now.Date != lastTime.Date)//游戏时间不在同一天则刷新任务
         {
@@ -86,7 +87,7 @@ public class TaskController : MonoBehaviour
         PlayerPrefs.SetInt("completeCount" + allOverTask.type.ToString(), 0);
         allOverTask.isGetReward = false;
         PlayerPrefs.SetInt("isGetReward" + allOverTask.type.ToString(), 0);
-        PlayerPrefs.SetString("lastTime", DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));//保存当前游戏时间
+        PlayerPrefs.SetString("lastTime", DateTime.Now.ToString(CultureInfo.InvariantCulture));//保存当前游戏时间
     }
     void InitTask()
     {
