@@ -141,11 +141,11 @@ public class AIController : MonoBehaviour
 			{
 				// These are the overlap depths on each side. The shallower axis decides the hit
 				// side: a 0.4 overlap along z against 1.2 along x counts as FRONT or BACK.
-				float num = carController.rect.max.x - rect.min.x;
-				float num2 = rect.max.x - carController.rect.min.x;
-				float num3 = rect.max.y - carController.rect.min.y;
-				float num4 = carController.rect.max.y - rect.min.y;
-				if (Mathf.Min(num3, num4) < Mathf.Min(num2, num))
+				float leftDepth = carController.rect.max.x - rect.min.x;
+				float rightDepth = rect.max.x - carController.rect.min.x;
+				float frontDepth = rect.max.y - carController.rect.min.y;
+				float backDepth = carController.rect.max.y - rect.min.y;
+				if (Mathf.Min(frontDepth, backDepth) < Mathf.Min(rightDepth, leftDepth))
 				{
 					if (rect.center.y > carController.rect.center.y)
 					{
