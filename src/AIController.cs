@@ -121,12 +121,12 @@ public class AIController : MonoBehaviour
 		if (ApplicationController.LowGraphicQuality)
 		{
 			transform.Find("Body").Find("Body").Find("shadow")
-				.gameObject.SetActive(value: false);
+				.gameObject.SetActive(false);
 		}
 		else
 		{
 			transform.Find("Body").Find("Body").Find("shadow")
-				.gameObject.SetActive(value: true);
+				.gameObject.SetActive(true);
 		}
 		aiMotor.halfLength = halfLength;
 	}
@@ -196,7 +196,7 @@ public class AIController : MonoBehaviour
 	{
 		// Only cars less than 50 units ahead are tested, and every car behind the player passes
 		// this test.
-		if ((GameController.gameStatus == GameStatus.INGAME || GameController.gameStatus == GameStatus.STARTING) && aiMotor.isActive && base.transform.position.z - carController.transform.position.z < 50f)
+		if ((GameController.gameStatus == GameStatus.INGAME || GameController.gameStatus == GameStatus.STARTING) && aiMotor.isActive && transform.position.z - carController.transform.position.z < 50f)
 		{
 			checkCollisions();
 		}
@@ -205,7 +205,7 @@ public class AIController : MonoBehaviour
 	private void OnDrawGizmosSelected()
 	{
 		Gizmos.color = Color.yellow;
-		Gizmos.DrawWireCube(base.transform.position + new Vector3(0f, 0.75f, 0f), new Vector3(halfWidth * 2f, 1.5f, halfLength * 2f));
+		Gizmos.DrawWireCube(transform.position + new Vector3(0f, 0.75f, 0f), new Vector3(halfWidth * 2f, 1.5f, halfLength * 2f));
 	}
 
 	public void setSameDirection(bool isSame)
@@ -227,7 +227,7 @@ public class AIController : MonoBehaviour
 		playerTransform = CarController.instance.transform;
 		// Example: a player max speed of 150 gives 10 extra. Any max speed of 100 or less gives 0.
 		extraSpeed = Mathf.Max(0f, (carController.carData.maxSpeed - 100f) * 0.2f);
-		aiTransform = base.transform;
+		aiTransform = transform;
 		if (shadowTransform != null)
 		{
 			originalShadowPosition = shadowTransform.localPosition;
