@@ -435,9 +435,9 @@ public class CarMotor : MonoBehaviour
 		InitCarData();
 		// This object path must exist in the bike prefab, or Start throws and the camera is never
 		// linked.
-		cameraPatent = base.transform.Find("Moto0").Find("Cam").Find("CameraParent");
+		cameraPatent = transform.Find("Moto0").Find("Cam").Find("CameraParent");
 		GameObject.Find("Main Camera").GetComponent<CameraController>().cameraPos = cameraPatent.GetChild(0);
-		motoHead = base.transform.Find("Moto0/Body/Headstock");
+		motoHead = transform.Find("Moto0/Body/Headstock");
 		rigid = GetComponent<Rigidbody>();
 		rigid.centerOfMass = COM.localPosition;
 		moveSpeedTemp = moveSpeed;
@@ -466,7 +466,7 @@ public class CarMotor : MonoBehaviour
 			SoundController.instance.playFromPool(AudioType.GLASS_BROKEN, false);
 			GameObject.Find("Camera_UI").transform.GetChild(0).GetComponent<ParticleSystem>().Play();
 			SoundController.instance.playFromPool(AudioType.FUEL_PLUS, false);
-			InGameController.instance.FuelPlusAnima.gameObject.SetActive(value: true);
+			InGameController.instance.FuelPlusAnima.gameObject.SetActive(true);
 			Invoke("HideFuelPlus", 2f);
 			nowFuel += ApplicationController.instance.fuel;
 			nowFuel = Mathf.Clamp(nowFuel, 0f, baseFuel);
@@ -475,7 +475,7 @@ public class CarMotor : MonoBehaviour
 
 	private void HideFuelPlus()
 	{
-		InGameController.instance.FuelPlusAnima.gameObject.SetActive(value: false);
+		InGameController.instance.FuelPlusAnima.gameObject.SetActive(false);
 	}
 
 	/// <summary>
@@ -559,7 +559,7 @@ public class CarMotor : MonoBehaviour
 			}
 			else
 			{
-				rigid.AddForce(base.transform.forward * (moveSpeed + speedFactor * carAccel + extraAccel) * Time.deltaTime * 10f);
+				rigid.AddForce(transform.forward * (moveSpeed + speedFactor * carAccel + extraAccel) * Time.deltaTime * 10f);
 			}
 		}
 		tempLeanValue = Mathf.Lerp(tempLeanValue, steerInput, motoLeanCurve.Evaluate(Mathf.Abs(steerInput)));
@@ -708,7 +708,7 @@ public class CarMotor : MonoBehaviour
 				showSpark = false;
 				if (spark.activeSelf)
 				{
-					spark.SetActive(value: false);
+					spark.SetActive(false);
 				}
 			}
 		}
@@ -720,7 +720,7 @@ public class CarMotor : MonoBehaviour
 		{
 			if (!speedParticle.activeSelf)
 			{
-				speedParticle.SetActive(value: true);
+				speedParticle.SetActive(true);
 				// The emission rate is only chosen when the particle is switched on, so crossing
 				// 150 while it is already active keeps the old rate.
 				if (currentSpeedForShow >= 150f)
@@ -740,7 +740,7 @@ public class CarMotor : MonoBehaviour
 		}
 		else if (speedParticle.activeSelf)
 		{
-			speedParticle.SetActive(value: false);
+			speedParticle.SetActive(false);
 		}
 	}
 
@@ -895,7 +895,7 @@ public class CarMotor : MonoBehaviour
 			}
 			else if (currentSpeedForShow >= 80f)
 			{
-				if (base.transform.position.x > 0f)
+				if (transform.position.x > 0f)
 				{
 					carController.Rollover(true, false);
 					PrepareForRollover();
@@ -929,10 +929,10 @@ public class CarMotor : MonoBehaviour
 		{
 			if (!spark.activeSelf)
 			{
-				spark.SetActive(value: true);
+				spark.SetActive(true);
 			}
 			Vector3 point = collision.contacts[0].point;
-			if (point.x - base.transform.position.x < 0f)
+			if (point.x - transform.position.x < 0f)
 			{
 				spark.transform.position = sparkLeft.position;
 				flag = true;
@@ -948,14 +948,14 @@ public class CarMotor : MonoBehaviour
 			Vector3 position = collision.transform.position;
 			// Traffic hits only spark when the bike is not clearly ahead of the car's front end,
 			// which allows a 0.8 margin.
-			if (position.z + collision.transform.GetComponent<AIController>().halfLength + 0.8f >= base.transform.position.z)
+			if (position.z + collision.transform.GetComponent<AIController>().halfLength + 0.8f >= transform.position.z)
 			{
 				if (!spark.activeSelf)
 				{
-					spark.SetActive(value: true);
+					spark.SetActive(true);
 				}
 				Vector3 point2 = collision.contacts[0].point;
-				if (point2.x - base.transform.position.x < 0f)
+				if (point2.x - transform.position.x < 0f)
 				{
 					spark.transform.position = sparkLeft.position;
 					flag = true;
@@ -971,10 +971,10 @@ public class CarMotor : MonoBehaviour
 		{
 			if (!spark.activeSelf)
 			{
-				spark.SetActive(value: true);
+				spark.SetActive(true);
 			}
 			Vector3 point3 = collision.contacts[0].point;
-			if (point3.x - base.transform.position.x < 0f)
+			if (point3.x - transform.position.x < 0f)
 			{
 				spark.transform.position = sparkLeft.position;
 				flag = true;
