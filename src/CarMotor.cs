@@ -574,18 +574,18 @@ public class CarMotor : MonoBehaviour
 				}
 				// The steering force grows with speed between 1x and 2x: 80 or below gives 1, 120
 				// gives 1.5, and 160 or above gives 2.
-				float num = Mathf.Clamp(currentSpeedForShow / 80f, 1f, 2f);
+				float speedScale = Mathf.Clamp(currentSpeedForShow / 80f, 1f, 2f);
 				if (canControl)
 				{
-					float magnitude = 1f;
+					float counterSteer = 1f;
 					Vector3 velocity = rigid.velocity;
 					// Steering against the current sideways drift gets twice the force, so a
 					// change of direction is quicker.
 					if (velocity.x < 0f)
 					{
-						magnitude = 2f;
+						counterSteer = 2f;
 					}
-					rigid.AddForce(rigid.transform.right * steerCurve.Evaluate(Mathf.Abs(steerInput)) * num * magnitude * 103200f);
+					rigid.AddForce(rigid.transform.right * steerCurve.Evaluate(Mathf.Abs(steerInput)) * speedScale * counterSteer * 103200f);
 				}
 			}
 			if (steerInput < 0f)
@@ -594,16 +594,16 @@ public class CarMotor : MonoBehaviour
 				{
 					carBody.Rotate(new Vector3(0f, 0f, motoLeanValue * tempLeanValue), Space.Self);
 				}
-				float num2 = Mathf.Clamp(currentSpeedForShow / 80f, 1f, 2f);
+				float speedScale = Mathf.Clamp(currentSpeedForShow / 80f, 1f, 2f);
 				if (canControl)
 				{
-					float magnitude2 = 1f;
+					float counterSteer = 1f;
 					Vector3 velocity2 = rigid.velocity;
 					if (velocity2.x > 0f)
 					{
-						magnitude2 = 2f;
+						counterSteer = 2f;
 					}
-					rigid.AddForce(-rigid.transform.right * steerCurve.Evaluate(Mathf.Abs(steerInput)) * num2 * magnitude2 * 103200f);
+					rigid.AddForce(-rigid.transform.right * steerCurve.Evaluate(Mathf.Abs(steerInput)) * speedScale * counterSteer * 103200f);
 				}
 			}
 			if (steerInput == 0f)
