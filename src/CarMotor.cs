@@ -578,10 +578,9 @@ public class CarMotor : MonoBehaviour
 				if (canControl)
 				{
 					float counterSteer = 1f;
-					Vector3 velocity = rigid.velocity;
 					// Steering against the current sideways drift gets twice the force, so a
 					// change of direction is quicker.
-					if (velocity.x < 0f)
+					if (rigid.velocity.x < 0f)
 					{
 						counterSteer = 2f;
 					}
@@ -598,8 +597,7 @@ public class CarMotor : MonoBehaviour
 				if (canControl)
 				{
 					float counterSteer = 1f;
-					Vector3 velocity2 = rigid.velocity;
-					if (velocity2.x > 0f)
+					if (rigid.velocity.x > 0f)
 					{
 						counterSteer = 2f;
 					}
@@ -678,10 +676,9 @@ public class CarMotor : MonoBehaviour
 		if (steerInput > 0f)
 		{
 			motoHead.localRotation = Quaternion.Euler(new Vector3(motoHeadAngleX, 0f, (0f - motoHeadOffset) * motoHeadSteerCurve.Evaluate(Mathf.Abs(steerInput))));
-			Vector3 velocity3 = rigid.velocity;
 			// Cuts drift against the steering direction to 40% each step, for snappier lane
 			// changes.
-			if (velocity3.x < 0f)
+			if (rigid.velocity.x < 0f)
 			{
 				rigid.velocity = new Vector3(rigid.velocity.x * 0.4f, rigid.velocity.y, rigid.velocity.z);
 			}
@@ -689,8 +686,7 @@ public class CarMotor : MonoBehaviour
 		else if (steerInput < 0f)
 		{
 			motoHead.localRotation = Quaternion.Euler(new Vector3(motoHeadAngleX, 0f, motoHeadOffset * motoHeadSteerCurve.Evaluate(Mathf.Abs(steerInput))));
-			Vector3 velocity4 = rigid.velocity;
-			if (velocity4.x > 0f)
+			if (rigid.velocity.x > 0f)
 			{
 				rigid.velocity = new Vector3(rigid.velocity.x * 0.4f, rigid.velocity.y, rigid.velocity.z);
 			}
@@ -945,10 +941,9 @@ public class CarMotor : MonoBehaviour
 		}
 		else if (collision.gameObject.layer == LayerMask.NameToLayer("TrafficCar"))
 		{
-			Vector3 position = collision.transform.position;
 			// Traffic hits only spark when the bike is not clearly ahead of the car's front end,
 			// which allows a 0.8 margin.
-			if (position.z + collision.transform.GetComponent<AIController>().halfLength + 0.8f >= transform.position.z)
+			if (collision.transform.position.z + collision.transform.GetComponent<AIController>().halfLength + 0.8f >= transform.position.z)
 			{
 				if (!spark.activeSelf)
 				{
