@@ -920,7 +920,7 @@ public class CarMotor : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
+		bool scraped = false;
 		if (collision.gameObject.layer == LayerMask.NameToLayer("Scene"))
 		{
 			if (!spark.activeSelf)
@@ -931,12 +931,12 @@ public class CarMotor : MonoBehaviour
 			if (point.x - transform.position.x < 0f)
 			{
 				spark.transform.position = sparkLeft.position;
-				flag = true;
+				scraped = true;
 			}
 			else
 			{
 				spark.transform.position = sparkRight.position;
-				flag = true;
+				scraped = true;
 			}
 		}
 		else if (collision.gameObject.layer == LayerMask.NameToLayer("TrafficCar"))
@@ -949,16 +949,16 @@ public class CarMotor : MonoBehaviour
 				{
 					spark.SetActive(true);
 				}
-				Vector3 point2 = collision.contacts[0].point;
-				if (point2.x - transform.position.x < 0f)
+				Vector3 point = collision.contacts[0].point;
+				if (point.x - transform.position.x < 0f)
 				{
 					spark.transform.position = sparkLeft.position;
-					flag = true;
+					scraped = true;
 				}
 				else
 				{
 					spark.transform.position = sparkRight.position;
-					flag = true;
+					scraped = true;
 				}
 			}
 		}
@@ -968,19 +968,19 @@ public class CarMotor : MonoBehaviour
 			{
 				spark.SetActive(true);
 			}
-			Vector3 point3 = collision.contacts[0].point;
-			if (point3.x - transform.position.x < 0f)
+			Vector3 point = collision.contacts[0].point;
+			if (point.x - transform.position.x < 0f)
 			{
 				spark.transform.position = sparkLeft.position;
-				flag = true;
+				scraped = true;
 			}
 			else
 			{
 				spark.transform.position = sparkRight.position;
-				flag = true;
+				scraped = true;
 			}
 		}
-		if (flag)
+		if (scraped)
 		{
 			showSpark = true;
 			sparkTimer = 0f;
