@@ -125,7 +125,7 @@ public class AIMotorController : MonoBehaviour
     /// <summary>
     /// 最远AI对象数组
     /// </summary>
-    private AIMotorController[] fartherstAI = new AIMotorController[4];
+    private AIMotorController[] nearestAheadPerLane = new AIMotorController[4];
     /// <summary>
     /// 意图车道
     /// </summary>
@@ -890,28 +890,27 @@ public class AIMotorController : MonoBehaviour
     private AIMotorController nocarFarthestCar;
     bool FindSuitableLaneAheadOfTime()
     {
-        fartherstAI[0] = null;
-        fartherstAI[1] = null;
-        fartherstAI[2] = null;
-        fartherstAI[3] = null;
+        nearestAheadPerLane[0] = null;
+        nearestAheadPerLane[1] = null;
+        nearestAheadPerLane[2] = null;
+        nearestAheadPerLane[3] = null;
         for (int i = 0; i < TrafficController.instance.activeAI.Count; i++)
         {
             // For each lane this keeps the nearest car ahead, the smallest z greater than this
-            // car's z. The field name says farthest, but it holds the nearest per lane. A lane
-            // with no car ahead stays null and is skipped below.
+            // car's z. A lane with no car ahead stays null and is skipped below.
             if (TrafficController.instance.activeAI[i].transform.position.z > transform.position.z)
             {
                 // The car's lane index is used directly as the array index, so it must stay within
                 // 0 to 3.
-                if (fartherstAI[TrafficController.instance.activeAI[i].aiMotor.currentLanIndex] == null)
+                if (nearestAheadPerLane[TrafficController.instance.activeAI[i].aiMotor.currentLanIndex] == null)
                 {
-                    fartherstAI[TrafficController.instance.activeAI[i].aiMotor.currentLanIndex] = TrafficController.instance.activeAI[i].aiMotor;
+                    nearestAheadPerLane[TrafficController.instance.activeAI[i].aiMotor.currentLanIndex] = TrafficController.instance.activeAI[i].aiMotor;
                 }
                 else
                 {
-                    if (TrafficController.instance.activeAI[i].transform.position.z < fartherstAI[TrafficController.instance.activeAI[i].aiMotor.currentLanIndex].transform.position.z)
+                    if (TrafficController.instance.activeAI[i].transform.position.z < nearestAheadPerLane[TrafficController.instance.activeAI[i].aiMotor.currentLanIndex].transform.position.z)
                     {
-                        fartherstAI[TrafficController.instance.activeAI[i].aiMotor.currentLanIndex] = TrafficController.instance.activeAI[i].aiMotor;
+                        nearestAheadPerLane[TrafficController.instance.activeAI[i].aiMotor.currentLanIndex] = TrafficController.instance.activeAI[i].aiMotor;
                     }
                 }
             }
@@ -923,15 +922,15 @@ public class AIMotorController : MonoBehaviour
             {
                 if(transform.position.z < MultiplayerModeController.instance.AIMotorList[i].transform.position.z)
                 {
-                    if (fartherstAI[MultiplayerModeController.instance.AIMotorList[i].currentLanIndex] == null)
+                    if (nearestAheadPerLane[MultiplayerModeController.instance.AIMotorList[i].currentLanIndex] == null)
                     {
-                        fartherstAI[MultiplayerModeController.instance.AIMotorList[i].currentLanIndex] = MultiplayerModeController.instance.AIMotorList[i];
+                        nearestAheadPerLane[MultiplayerModeController.instance.AIMotorList[i].currentLanIndex] = MultiplayerModeController.instance.AIMotorList[i];
                     }
                     else
                     {
-                        if (MultiplayerModeController.instance.AIMotorList[i].transform.position.z < fartherstAI[MultiplayerModeController.instance.AIMotorList[i].currentLanIndex].transform.position.z)
+                        if (MultiplayerModeController.instance.AIMotorList[i].transform.position.z < nearestAheadPerLane[MultiplayerModeController.instance.AIMotorList[i].currentLanIndex].transform.position.z)
                         {
-                            fartherstAI[MultiplayerModeController.instance.AIMotorList[i].currentLanIndex] = MultiplayerModeController.instance.AIMotorList[i];
+                            nearestAheadPerLane[MultiplayerModeController.instance.AIMotorList[i].currentLanIndex] = MultiplayerModeController.instance.AIMotorList[i];
                         }
                     }
                 }
@@ -940,15 +939,15 @@ public class AIMotorController : MonoBehaviour
         nocarFarthestCar = null;
         for (int i = 0; i < 4; i++)
         {
-            if (fartherstAI[i] != null)
+            if (nearestAheadPerLane[i] != null)
             {
                 if (nocarFarthestCar == null)
                 {
-                    nocarFarthestCar = fartherstAI[i];
+                    nocarFarthestCar = nearestAheadPerLane[i];
                 }
-                else if (nocarFarthestCar.transform.position.z < fartherstAI[i].transform.position.z)
+                else if (nocarFarthestCar.transform.position.z < nearestAheadPerLane[i].transform.position.z)
                 {
-                    nocarFarthestCar = fartherstAI[i];
+                    nocarFarthestCar = nearestAheadPerLane[i];
                 }
             }
         }
