@@ -1011,11 +1011,11 @@ public class AIMotorController : MonoBehaviour
             {
                 if (currentLanIndex != 0)
                 {
-                    bool canTurnLeft = false;
+                    bool leftBlocked = false;
                     //最多检测1格
                     for (int j = 0; j < 1; j++)
                     {
-                        if (canTurnLeft) break;
+                        if (leftBlocked) break;
                         //左检测
                         distance = (j + 1.5f) * lanWidth - 2;
                         for (int p = 0; p < leftRayPointList.Count; p++)
@@ -1024,12 +1024,12 @@ public class AIMotorController : MonoBehaviour
                             // the left move. With lanWidth 4.5 the ray length is 1.5*4.5-2 = 4.75.
                             if (Physics.Raycast(leftRayPointList[p].position, -leftRayPointList[p].right, distance, checkLayer))
                             {
-                                canTurnLeft = true;
+                                leftBlocked = true;
                                 break;
                             }
                         }
                         //如果左射线都没碰撞到
-                        if (!canTurnLeft)
+                        if (!leftBlocked)
                         {
                             //左侧后下方是否有车
                             pointParent.position = new Vector3(TrafficController.instance.lanePositions[currentLanIndex - 1 - j], pointParent.position.y, pointParent.position.z);
@@ -1052,23 +1052,23 @@ public class AIMotorController : MonoBehaviour
             {
                 if (currentLanIndex != 3)
                 {
-                    bool canTurnRight = false;
+                    bool rightBlocked = false;
                     //最多检测1格
                     for (int k = 0; k < 1; k++)
                     {
-                        if (canTurnRight) break;
+                        if (rightBlocked) break;
                         //右检测
                         distance = (k + 1.5f) * lanWidth - 2;
                         for (int p = 0; p < rightRayPointList.Count; p++)
                         {
                             if (Physics.Raycast(rightRayPointList[p].position, rightRayPointList[p].right, distance, checkLayer))
                             {
-                                canTurnRight = true;
+                                rightBlocked = true;
                                 break;
                             }
                         }
                         //如果右射线都没碰撞到
-                        if (!canTurnRight)
+                        if (!rightBlocked)
                         {
                             //右侧后下方是否有车
                             pointParent.position = new Vector3(TrafficController.instance.lanePositions[currentLanIndex + 1 + k], pointParent.position.y, pointParent.position.z);
