@@ -1254,21 +1254,21 @@ public class AIMotorController : MonoBehaviour
     {
         // When targetLanIndex equals currentLanIndex, laneGap is 0 and nothing is probed.
         int laneGap = targetLanIndex - currentLanIndex;
-        int tlan = 0;
+        int laneStep = 0;
         if (laneGap > 0)
         {
-            tlan = 1;
+            laneStep = 1;
         }
         else
         {
-            tlan = -1;
+            laneStep = -1;
             laneGap = -laneGap;
         }
         // Each lane crossed is probed backwards 15 units at two x offsets, one unit either side of
         // the lane centre. A trailing AI that is faster is slowed to this car's speed.
         for (int j = 1; j <= laneGap; j++)
         {
-            Vector3 pos = new Vector3(TrafficController.instance.lanePositions[currentLanIndex + tlan * j], 1.2f, backRayPointList[0].position.z);
+            Vector3 pos = new Vector3(TrafficController.instance.lanePositions[currentLanIndex + laneStep * j], 1.2f, backRayPointList[0].position.z);
             for (int i = 0; i < 2; i++)
             {
                 RaycastHit hit;
