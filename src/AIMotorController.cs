@@ -1225,10 +1225,8 @@ public class AIMotorController : MonoBehaviour
         while (true)
         {
             count++;
-            // The count starts at 2, so the light turns on at once on the first step at 3...
-            // Corrected: the count starts at 2 and is incremented before the test, so the first
-            // value is 3 and the light starts off, then toggles every 0.1 s until the coroutine is
-            // stopped.
+            // The count starts at 2 and is incremented before the test, so the first value is 3
+            // and the light starts off, then toggles every 0.1 s until the coroutine is stopped.
             if (count % 2 == 0)
             {
                 isEnable = true;
