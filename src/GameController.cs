@@ -889,9 +889,9 @@ public class GameController : MonoBehaviour
 		gameStatus = GameStatus.STARTING;
 		levelController = FindObjectOfType<LevelController> ();
 		String s = "General/TrafficControllerLow";
-		trafficController = ((GameObject)Instantiate (Resources.Load (s) as GameObject)).GetComponent<TrafficController> ();
+		trafficController = Instantiate (Resources.Load (s) as GameObject).GetComponent<TrafficController> ();
 		
-		GameObject car = Instantiate (CarSelect.Instance.CarPrefabMainView [ApplicationController.curentcarindex]) as GameObject;
+		GameObject car = Instantiate (CarSelect.Instance.CarPrefabMainView [ApplicationController.curentcarindex]);
 		carController = car.GetComponent<CarController> ();
 		carController.SetColor (carController.carData.CarColor);
 		
@@ -903,7 +903,7 @@ public class GameController : MonoBehaviour
 		car.transform.position = new Vector3 (1.9f, 0, -20f);
 		if (ApplicationController.isPreferences && ApplicationController.everyParts != null && ApplicationController.passType == PassType.ArriveInTime)
 			for (int i = 0; i < ApplicationController.everyParts.Length; i++) {
-				GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint) as GameObject;
+				GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint);
 				checkGameObject.transform.position = new Vector3 (checkGameObject.transform.position.x, checkGameObject.transform.position.y, (float)ApplicationController.everyParts [i]);
 				if (i == ApplicationController.everyParts.Length - 1) {
 					checkGameObject.transform.GetChild (0).Find ("Finish").gameObject.SetActive (true);
@@ -916,7 +916,7 @@ public class GameController : MonoBehaviour
 		if (ApplicationController.passType == PassType.Chase && ApplicationController.isPreferences) {
 			GameObject multiplayerMode = new GameObject ("MultiplayerModeController");
 			multiplayerMode.AddComponent<MultiplayerModeController> ();
-			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint) as GameObject;
+			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint);
 			checkGameObject.transform.GetChild (0).Find ("Finish").gameObject.SetActive (true);
 			checkGameObject.transform.position = new Vector3 (0, 0, (float)ApplicationController.leftDistance);
 			for (int i = 0; i < ApplicationController.aiPlayerList.Count; i++) {
@@ -949,11 +949,11 @@ public class GameController : MonoBehaviour
 			}
 			eliminationCount = MultiplayerModeController.instance.AIMotorList.Count;
 		} else if (ApplicationController.passType == PassType.TravelingDistanceInTime && ApplicationController.isPreferences) {
-			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint) as GameObject;
+			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint);
 			checkGameObject.transform.GetChild (0).Find ("Finish").gameObject.SetActive (true);
 			checkGameObject.transform.position = new Vector3 (0, 0, (float)ApplicationController.leftDistance);
 		} else if (ApplicationController.passType == PassType.Police && ApplicationController.isPreferences) {
-			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint) as GameObject;
+			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint);
 			checkGameObject.transform.GetChild (0).Find ("Finish").gameObject.SetActive (true);
 			checkGameObject.transform.position = new Vector3 (0, 0, (float)ApplicationController.leftDistance);
 			for (int i = 0; i < ApplicationController.aiPlayerList.Count; i++) {
@@ -961,7 +961,7 @@ public class GameController : MonoBehaviour
 			}
 			trafficController.StartPoliceMode ();
 		} else if (ApplicationController.passType == PassType.Follow && ApplicationController.isPreferences) {
-			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint) as GameObject;
+			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint);
 			checkGameObject.transform.GetChild (0).Find ("Finish").gameObject.SetActive (true);
 			checkGameObject.transform.position = new Vector3 (0, 0, (float)ApplicationController.leftDistance);
 			followState = 0;
@@ -978,8 +978,8 @@ public class GameController : MonoBehaviour
 		}
 
 		if (ApplicationController.gameType == GameType.TIME_ATTACK && !ApplicationController.isPreferences) {
-			fuelStation = ((GameObject)Instantiate (ApplicationController.instance.checkPoint, 
-				new Vector3 (0, 0, ApplicationController.instance.fuelStationDistance), Quaternion.identity)).transform;
+			fuelStation = Instantiate (ApplicationController.instance.checkPoint, 
+				new Vector3 (0, 0, ApplicationController.instance.fuelStationDistance), Quaternion.identity).transform;
 			fuelStation.GetChild (0).Find ("CheckPoint").gameObject.SetActive (true);
 		}
 
