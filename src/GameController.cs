@@ -888,8 +888,7 @@ public class GameController : MonoBehaviour
 		timeAttackLeftDistances = ApplicationController.leftDistance;
 		gameStatus = GameStatus.STARTING;
 		levelController = FindObjectOfType<LevelController> ();
-		String s = "General/TrafficControllerLow";
-		trafficController = Instantiate (Resources.Load (s) as GameObject).GetComponent<TrafficController> ();
+		trafficController = Instantiate (Resources.Load ("General/TrafficControllerLow") as GameObject).GetComponent<TrafficController> ();
 		
 		GameObject car = Instantiate (CarSelect.Instance.CarPrefabMainView [ApplicationController.curentcarindex]);
 		carController = car.GetComponent<CarController> ();
