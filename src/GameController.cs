@@ -391,10 +391,10 @@ public class GameController : MonoBehaviour
 			InputController.instance.homeClicked ();
 			return;
 		}
-		StoryLineController.GarageTutorialType _garageTurtorialType;
+		StoryLineController.GarageTutorialType garageTutorialType;
 		if (!PlayerPrefs.HasKey (StoryLineController.GarageTutorialType.Upgrade.ToString ())) {
-			_garageTurtorialType = StoryLineController.GarageTutorialType.Upgrade;
-			PlayerPrefs.SetInt (_garageTurtorialType.ToString (), 1);
+			garageTutorialType = StoryLineController.GarageTutorialType.Upgrade;
+			PlayerPrefs.SetInt (garageTutorialType.ToString (), 1);
 			PlayerPrefs.SetInt (StoryLineController.GarageTutorialType.NextClick.ToString (), 1);
 		}
        
@@ -723,11 +723,11 @@ public class GameController : MonoBehaviour
 				MultiplayerModeController.instance.AIMotorList [i].ResetMotor ();
 				// Same lane cycle as at race start: AI i = 0, 1, 2 gets lane 1, 3, 0, so a restart
 				// puts each AI back in the lane it started in.
-				int tmp = (i + 1) % 3;
-				if (tmp == 2) {
-					tmp = 3;
+				int laneIndex = (i + 1) % 3;
+				if (laneIndex == 2) {
+					laneIndex = 3;
 				}
-				MultiplayerModeController.instance.AIMotorList [i].Init (tmp, ApplicationController.aiPlayerList [i]);
+				MultiplayerModeController.instance.AIMotorList [i].Init (laneIndex, ApplicationController.aiPlayerList [i]);
 				// Invoke is called once per AI, so ActivateAIPlayer runs once per AI and calls GO
 				// on every AI each time; the delay is 4.5 s here against 4 s at first start.
 				Invoke ("ActivateAIPlayer", 4.5f);
@@ -894,9 +894,9 @@ public class GameController : MonoBehaviour
 		carController = car.GetComponent<CarController> ();
 		carController.SetColor (carController.carData.CarColor);
 		
-		GameObject obj = GameObject.Find ("UI");
-		InGameController h = obj.GetComponent<InGameController> ();		
-		h.Init (carController);
+		GameObject uiObject = GameObject.Find ("UI");
+		InGameController uiController = uiObject.GetComponent<InGameController> ();		
+		uiController.Init (carController);
         
 		car.transform.position = Vector3.zero;
 		car.transform.position = new Vector3 (1.9f, 0, -20f);
@@ -920,13 +920,13 @@ public class GameController : MonoBehaviour
 			checkGameObject.transform.position = new Vector3 (0, 0, (float)ApplicationController.leftDistance);
 			for (int i = 0; i < ApplicationController.aiPlayerList.Count; i++) {
 				AIMotorController ai = Instantiate (Resources.Load<GameObject> ("AISon/" + ApplicationController.aiPlayerList [i].carType.ToString ())).GetComponent<AIMotorController> ();
-				int tmp = (i + 1) % 3;
+				int laneIndex = (i + 1) % 3;
 				// Lane index pattern from (i + 1) % 3 with 2 mapped to 3: i = 0 gives 1, i = 1
 				// gives 3, i = 2 gives 0, then it repeats.
-				if (tmp == 2) {
-					tmp = 3;
+				if (laneIndex == 2) {
+					laneIndex = 3;
 				}
-				ai.Init (tmp, ApplicationController.aiPlayerList [i]);
+				ai.Init (laneIndex, ApplicationController.aiPlayerList [i]);
 				MultiplayerModeController.instance.AIMotorList.Add (ai);
 				// One Invoke per AI means ActivateAIPlayer runs AIMotorList.Count times, each pass
 				// calling GO on the whole list.
@@ -938,11 +938,11 @@ public class GameController : MonoBehaviour
 			multiplayerMode.AddComponent<MultiplayerModeController> ();
 			for (int i = 0; i < ApplicationController.aiPlayerList.Count; i++) {
 				AIMotorController ai = Instantiate (Resources.Load<GameObject> ("AISon/" + ApplicationController.aiPlayerList [i].carType.ToString ())).GetComponent<AIMotorController> ();
-				int tmp = (i + 1) % 3;
-				if (tmp == 2) {
-					tmp = 3;
+				int laneIndex = (i + 1) % 3;
+				if (laneIndex == 2) {
+					laneIndex = 3;
 				}
-				ai.Init (tmp, ApplicationController.aiPlayerList [i]);
+				ai.Init (laneIndex, ApplicationController.aiPlayerList [i]);
 				MultiplayerModeController.instance.AIMotorList.Add (ai);
 				Invoke ("ActivateAIPlayer", 4f);
 			}
