@@ -184,7 +184,7 @@ public class GameController : MonoBehaviour
 		}
 	}
 
-	IEnumerator UpdateCoutine ()
+	IEnumerator ShowResult ()
 	{
 		float start = Time.realtimeSinceStartup;
 		inGameController.hideUI ();
@@ -213,8 +213,8 @@ public class GameController : MonoBehaviour
 		InGameController.stopTimeAttackTimerAnimation ();
 		// StopCoroutine is passed a new enumerator instance, so it does not stop a coroutine that
 		// is already running.
-		StopCoroutine (UpdateCoutine ());
-		StartCoroutine (UpdateCoutine ());
+		StopCoroutine (ShowResult ());
+		StartCoroutine (ShowResult ());
 	}
 
 	#endregion
