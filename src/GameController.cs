@@ -1063,7 +1063,7 @@ public class GameController : MonoBehaviour
 		if (!ApplicationController.isPreferences) {
 			otherModesForUpdate ();
 		} else {
-			prefencesModesForUpdate ();
+			preferencesModesForUpdate ();
 		}
 	}
 
@@ -1157,7 +1157,7 @@ public class GameController : MonoBehaviour
 		}
 	}
 
-	void prefencesModesForUpdate ()
+	void preferencesModesForUpdate ()
 	{
 		switch (ApplicationController.passType) {
 		case PassType.ArriveInTime:
