@@ -73,19 +73,19 @@ public class DataController : MonoBehaviour {
 	/// written back after it, so this order must hold.
 	/// </summary>
 	public void clearAll() {
-		DateTime tempValue1 = this.nextBonusDate;
-		int tempValue2 = this.lastClaimedDailyBonusDayNumber;
-		int tempValue3 = this.installTimeStamp;
-		bool tempValue4 = this.offerPlusOneCompleted;
-		bool tempValue5 = this.offerRateCompleted;
+		DateTime savedNextBonusDate = this.nextBonusDate;
+		int savedBonusDayNumber = this.lastClaimedDailyBonusDayNumber;
+		int savedInstallTimeStamp = this.installTimeStamp;
+		bool savedPlusOneCompleted = this.offerPlusOneCompleted;
+		bool savedRateCompleted = this.offerRateCompleted;
 
 		PlayerPrefs.DeleteAll();
 
-		this.nextBonusDate = tempValue1;
-		this.installTimeStamp = tempValue3;
-		this.lastClaimedDailyBonusDayNumber = tempValue2;
-		this.offerRateCompleted = tempValue5;
-		this.offerPlusOneCompleted = tempValue4;
+		this.nextBonusDate = savedNextBonusDate;
+		this.installTimeStamp = savedInstallTimeStamp;
+		this.lastClaimedDailyBonusDayNumber = savedBonusDayNumber;
+		this.offerRateCompleted = savedRateCompleted;
+		this.offerPlusOneCompleted = savedPlusOneCompleted;
 		// Setting the caches back to -1 makes the next coins and diamonds reads fall back to the
 		// PlayerPrefs defaults, since the keys were just deleted. Listeners are then told so their
 		// displays pick up that value.
