@@ -712,8 +712,7 @@ public class DataController : MonoBehaviour {
 		get {
             // A missing key defaults to 1, so this offer counts as completed until it is set to
             // false.
-            bool offerGoolePlus = PlayerPrefs.GetInt("offerGoogleComplete", 1) == 1;
-			return offerGoolePlus;
+			return PlayerPrefs.GetInt("offerGoogleComplete", 1) == 1;
 		}
 		set {
 			PlayerPrefs.SetInt("offerGoogleComplete", value ? 1 : 0);
@@ -722,8 +721,7 @@ public class DataController : MonoBehaviour {
 
 	public bool offerPlusOneCompleted {
 		get {
-            bool offerPlusOne = PlayerPrefs.GetInt("offerPlusOneComplete", 0) == 1;
-            return offerPlusOne;
+			return PlayerPrefs.GetInt("offerPlusOneComplete", 0) == 1;
 		}
 		set {
 			PlayerPrefs.SetInt("offerPlusOneComplete", value ? 1 : 0);
