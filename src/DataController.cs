@@ -557,7 +557,6 @@ public class DataController : MonoBehaviour {
 	public void SubmitScore()
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>();
-		data = new Dictionary<string, object>();
 
 		// Car name source: the live car while driving, a saved name in the garage, otherwise the
 		// literal "null".
