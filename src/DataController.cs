@@ -309,8 +309,6 @@ public class DataController : MonoBehaviour {
 		// the balance below zero. A negative balance then makes the getter reload from PlayerPrefs
 		// on each access.
 		set {
-			int removedCoins = this._coins - value;
-
 			this._coins = value;
 			PlayerPrefs.SetInt("coins", this._coins);
 			if (coinsChanged != null) {
