@@ -18,11 +18,11 @@ public class GameLoader : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		timer = loadTime;
-		StartCoroutine(loadScence("mainmenu"));
+		StartCoroutine(loadScene("mainmenu"));
 	}
 
 
-	IEnumerator loadScence(string sceneName){
+	IEnumerator loadScene(string sceneName){
 		async = SceneManager.LoadSceneAsync (sceneName);
 		// Holds the scene at 0.9 progress until Update allows activation.
 		async.allowSceneActivation = false;
