@@ -11,7 +11,7 @@ public class GameLoader : MonoBehaviour {
 	private bool isDone;
 
 
-	private float value;
+	private float progress;
 
 	float timer;
 	float loadTime = 10;
@@ -40,24 +40,24 @@ public class GameLoader : MonoBehaviour {
 
 
 				timer -= Time.deltaTime;
-				value = (loadTime - timer) / loadTime;
+				progress = (loadTime - timer) / loadTime;
 
 				// Unity reports 0.9 once loading finishes while activation is held back.
 				if (async.progress >= 0.9f) {
-					value = 1;
+					progress = 1;
 					async.allowSceneActivation = true;
 					isDone = true;
 				}
 			} else {
 				if (async.progress >= 0.9f) {
-					value = 1;
+					progress = 1;
 					async.allowSceneActivation = true;
 					isDone = true;
 				}
 			}
 
-			// 1600 is the full bar width; value 0.5 gives 800.
-			fillImage.sizeDelta = new Vector2 (1600 * value, fillImage.sizeDelta.y);
+			// 1600 is the full bar width; progress 0.5 gives 800.
+			fillImage.sizeDelta = new Vector2 (1600 * progress, fillImage.sizeDelta.y);
 
 		}
 	}
