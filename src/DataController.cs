@@ -73,19 +73,19 @@ public class DataController : MonoBehaviour {
 	/// written back after it, so this order must hold.
 	/// </summary>
 	public void clearAll() {
-		DateTime tempValue1 = this.nextBonusDate;
-		int tempValue2 = this.lastClaimedDailyBonusDayNumber;
-		int tempValue3 = this.installTimeStamp;
-		bool tempValue4 = this.offerPlusOneCompleted;
-		bool tempValue5 = this.offerRateCompleted;
+		DateTime savedNextBonusDate = this.nextBonusDate;
+		int savedBonusDayNumber = this.lastClaimedDailyBonusDayNumber;
+		int savedInstallTimeStamp = this.installTimeStamp;
+		bool savedPlusOneCompleted = this.offerPlusOneCompleted;
+		bool savedRateCompleted = this.offerRateCompleted;
 
 		PlayerPrefs.DeleteAll();
 
-		this.nextBonusDate = tempValue1;
-		this.installTimeStamp = tempValue3;
-		this.lastClaimedDailyBonusDayNumber = tempValue2;
-		this.offerRateCompleted = tempValue5;
-		this.offerPlusOneCompleted = tempValue4;
+		this.nextBonusDate = savedNextBonusDate;
+		this.installTimeStamp = savedInstallTimeStamp;
+		this.lastClaimedDailyBonusDayNumber = savedBonusDayNumber;
+		this.offerRateCompleted = savedRateCompleted;
+		this.offerPlusOneCompleted = savedPlusOneCompleted;
 		// Setting the caches back to -1 makes the next coins and diamonds reads fall back to the
 		// PlayerPrefs defaults, since the keys were just deleted. Listeners are then told so their
 		// displays pick up that value.
@@ -309,8 +309,6 @@ public class DataController : MonoBehaviour {
 		// the balance below zero. A negative balance then makes the getter reload from PlayerPrefs
 		// on each access.
 		set {
-			int removedCoins = this._coins - value;
-
 			this._coins = value;
 			PlayerPrefs.SetInt("coins", this._coins);
 			if (coinsChanged != null) {
@@ -557,7 +555,6 @@ public class DataController : MonoBehaviour {
 	public void SubmitScore()
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>();
-		data = new Dictionary<string, object>();
 
 		// Car name source: the live car while driving, a saved name in the garage, otherwise the
 		// literal "null".
@@ -712,8 +709,7 @@ public class DataController : MonoBehaviour {
 		get {
             // A missing key defaults to 1, so this offer counts as completed until it is set to
             // false.
-            bool offerGoolePlus = PlayerPrefs.GetInt("offerGoogleComplete", 1) == 1;
-			return offerGoolePlus;
+			return PlayerPrefs.GetInt("offerGoogleComplete", 1) == 1;
 		}
 		set {
 			PlayerPrefs.SetInt("offerGoogleComplete", value ? 1 : 0);
@@ -722,8 +718,7 @@ public class DataController : MonoBehaviour {
 
 	public bool offerPlusOneCompleted {
 		get {
-            bool offerPlusOne = PlayerPrefs.GetInt("offerPlusOneComplete", 0) == 1;
-            return offerPlusOne;
+			return PlayerPrefs.GetInt("offerPlusOneComplete", 0) == 1;
 		}
 		set {
 			PlayerPrefs.SetInt("offerPlusOneComplete", value ? 1 : 0);

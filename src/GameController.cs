@@ -184,7 +184,7 @@ public class GameController : MonoBehaviour
 		}
 	}
 
-	IEnumerator UpdateCoutine ()
+	IEnumerator ShowResult ()
 	{
 		float start = Time.realtimeSinceStartup;
 		inGameController.hideUI ();
@@ -213,8 +213,8 @@ public class GameController : MonoBehaviour
 		InGameController.stopTimeAttackTimerAnimation ();
 		// StopCoroutine is passed a new enumerator instance, so it does not stop a coroutine that
 		// is already running.
-		StopCoroutine (UpdateCoutine ());
-		StartCoroutine (UpdateCoutine ());
+		StopCoroutine (ShowResult ());
+		StartCoroutine (ShowResult ());
 	}
 
 	#endregion
@@ -391,10 +391,10 @@ public class GameController : MonoBehaviour
 			InputController.instance.homeClicked ();
 			return;
 		}
-		StoryLineController.GarageTutorialType _garageTurtorialType;
+		StoryLineController.GarageTutorialType garageTutorialType;
 		if (!PlayerPrefs.HasKey (StoryLineController.GarageTutorialType.Upgrade.ToString ())) {
-			_garageTurtorialType = StoryLineController.GarageTutorialType.Upgrade;
-			PlayerPrefs.SetInt (_garageTurtorialType.ToString (), 1);
+			garageTutorialType = StoryLineController.GarageTutorialType.Upgrade;
+			PlayerPrefs.SetInt (garageTutorialType.ToString (), 1);
 			PlayerPrefs.SetInt (StoryLineController.GarageTutorialType.NextClick.ToString (), 1);
 		}
        
@@ -723,11 +723,11 @@ public class GameController : MonoBehaviour
 				MultiplayerModeController.instance.AIMotorList [i].ResetMotor ();
 				// Same lane cycle as at race start: AI i = 0, 1, 2 gets lane 1, 3, 0, so a restart
 				// puts each AI back in the lane it started in.
-				int tmp = (i + 1) % 3;
-				if (tmp == 2) {
-					tmp = 3;
+				int laneIndex = (i + 1) % 3;
+				if (laneIndex == 2) {
+					laneIndex = 3;
 				}
-				MultiplayerModeController.instance.AIMotorList [i].Init (tmp, ApplicationController.aiPlayerList [i]);
+				MultiplayerModeController.instance.AIMotorList [i].Init (laneIndex, ApplicationController.aiPlayerList [i]);
 				// Invoke is called once per AI, so ActivateAIPlayer runs once per AI and calls GO
 				// on every AI each time; the delay is 4.5 s here against 4 s at first start.
 				Invoke ("ActivateAIPlayer", 4.5f);
@@ -888,22 +888,21 @@ public class GameController : MonoBehaviour
 		timeAttackLeftDistances = ApplicationController.leftDistance;
 		gameStatus = GameStatus.STARTING;
 		levelController = FindObjectOfType<LevelController> ();
-		String s = "General/TrafficControllerLow";
-		trafficController = ((GameObject)Instantiate (Resources.Load (s) as GameObject)).GetComponent<TrafficController> ();
+		trafficController = Instantiate (Resources.Load ("General/TrafficControllerLow") as GameObject).GetComponent<TrafficController> ();
 		
-		GameObject car = Instantiate (CarSelect.Instance.CarPrefabMainView [ApplicationController.curentcarindex]) as GameObject;
+		GameObject car = Instantiate (CarSelect.Instance.CarPrefabMainView [ApplicationController.curentcarindex]);
 		carController = car.GetComponent<CarController> ();
 		carController.SetColor (carController.carData.CarColor);
 		
-		GameObject obj = GameObject.Find ("UI");
-		InGameController h = obj.GetComponent<InGameController> ();		
-		h.Init (carController);
+		GameObject uiObject = GameObject.Find ("UI");
+		InGameController uiController = uiObject.GetComponent<InGameController> ();		
+		uiController.Init (carController);
         
 		car.transform.position = Vector3.zero;
 		car.transform.position = new Vector3 (1.9f, 0, -20f);
 		if (ApplicationController.isPreferences && ApplicationController.everyParts != null && ApplicationController.passType == PassType.ArriveInTime)
 			for (int i = 0; i < ApplicationController.everyParts.Length; i++) {
-				GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint) as GameObject;
+				GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint);
 				checkGameObject.transform.position = new Vector3 (checkGameObject.transform.position.x, checkGameObject.transform.position.y, (float)ApplicationController.everyParts [i]);
 				if (i == ApplicationController.everyParts.Length - 1) {
 					checkGameObject.transform.GetChild (0).Find ("Finish").gameObject.SetActive (true);
@@ -916,18 +915,18 @@ public class GameController : MonoBehaviour
 		if (ApplicationController.passType == PassType.Chase && ApplicationController.isPreferences) {
 			GameObject multiplayerMode = new GameObject ("MultiplayerModeController");
 			multiplayerMode.AddComponent<MultiplayerModeController> ();
-			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint) as GameObject;
+			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint);
 			checkGameObject.transform.GetChild (0).Find ("Finish").gameObject.SetActive (true);
 			checkGameObject.transform.position = new Vector3 (0, 0, (float)ApplicationController.leftDistance);
 			for (int i = 0; i < ApplicationController.aiPlayerList.Count; i++) {
 				AIMotorController ai = Instantiate (Resources.Load<GameObject> ("AISon/" + ApplicationController.aiPlayerList [i].carType.ToString ())).GetComponent<AIMotorController> ();
-				int tmp = (i + 1) % 3;
+				int laneIndex = (i + 1) % 3;
 				// Lane index pattern from (i + 1) % 3 with 2 mapped to 3: i = 0 gives 1, i = 1
 				// gives 3, i = 2 gives 0, then it repeats.
-				if (tmp == 2) {
-					tmp = 3;
+				if (laneIndex == 2) {
+					laneIndex = 3;
 				}
-				ai.Init (tmp, ApplicationController.aiPlayerList [i]);
+				ai.Init (laneIndex, ApplicationController.aiPlayerList [i]);
 				MultiplayerModeController.instance.AIMotorList.Add (ai);
 				// One Invoke per AI means ActivateAIPlayer runs AIMotorList.Count times, each pass
 				// calling GO on the whole list.
@@ -939,21 +938,21 @@ public class GameController : MonoBehaviour
 			multiplayerMode.AddComponent<MultiplayerModeController> ();
 			for (int i = 0; i < ApplicationController.aiPlayerList.Count; i++) {
 				AIMotorController ai = Instantiate (Resources.Load<GameObject> ("AISon/" + ApplicationController.aiPlayerList [i].carType.ToString ())).GetComponent<AIMotorController> ();
-				int tmp = (i + 1) % 3;
-				if (tmp == 2) {
-					tmp = 3;
+				int laneIndex = (i + 1) % 3;
+				if (laneIndex == 2) {
+					laneIndex = 3;
 				}
-				ai.Init (tmp, ApplicationController.aiPlayerList [i]);
+				ai.Init (laneIndex, ApplicationController.aiPlayerList [i]);
 				MultiplayerModeController.instance.AIMotorList.Add (ai);
 				Invoke ("ActivateAIPlayer", 4f);
 			}
 			eliminationCount = MultiplayerModeController.instance.AIMotorList.Count;
 		} else if (ApplicationController.passType == PassType.TravelingDistanceInTime && ApplicationController.isPreferences) {
-			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint) as GameObject;
+			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint);
 			checkGameObject.transform.GetChild (0).Find ("Finish").gameObject.SetActive (true);
 			checkGameObject.transform.position = new Vector3 (0, 0, (float)ApplicationController.leftDistance);
 		} else if (ApplicationController.passType == PassType.Police && ApplicationController.isPreferences) {
-			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint) as GameObject;
+			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint);
 			checkGameObject.transform.GetChild (0).Find ("Finish").gameObject.SetActive (true);
 			checkGameObject.transform.position = new Vector3 (0, 0, (float)ApplicationController.leftDistance);
 			for (int i = 0; i < ApplicationController.aiPlayerList.Count; i++) {
@@ -961,7 +960,7 @@ public class GameController : MonoBehaviour
 			}
 			trafficController.StartPoliceMode ();
 		} else if (ApplicationController.passType == PassType.Follow && ApplicationController.isPreferences) {
-			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint) as GameObject;
+			GameObject checkGameObject = Instantiate (ApplicationController.instance.checkPoint);
 			checkGameObject.transform.GetChild (0).Find ("Finish").gameObject.SetActive (true);
 			checkGameObject.transform.position = new Vector3 (0, 0, (float)ApplicationController.leftDistance);
 			followState = 0;
@@ -978,8 +977,8 @@ public class GameController : MonoBehaviour
 		}
 
 		if (ApplicationController.gameType == GameType.TIME_ATTACK && !ApplicationController.isPreferences) {
-			fuelStation = ((GameObject)Instantiate (ApplicationController.instance.checkPoint, 
-				new Vector3 (0, 0, ApplicationController.instance.fuelStationDistance), Quaternion.identity)).transform;
+			fuelStation = Instantiate (ApplicationController.instance.checkPoint, 
+				new Vector3 (0, 0, ApplicationController.instance.fuelStationDistance), Quaternion.identity).transform;
 			fuelStation.GetChild (0).Find ("CheckPoint").gameObject.SetActive (true);
 		}
 
@@ -1064,7 +1063,7 @@ public class GameController : MonoBehaviour
 		if (!ApplicationController.isPreferences) {
 			otherModesForUpdate ();
 		} else {
-			prefencesModesForUpdate ();
+			preferencesModesForUpdate ();
 		}
 	}
 
@@ -1158,7 +1157,7 @@ public class GameController : MonoBehaviour
 		}
 	}
 
-	void prefencesModesForUpdate ()
+	void preferencesModesForUpdate ()
 	{
 		switch (ApplicationController.passType) {
 		case PassType.ArriveInTime:

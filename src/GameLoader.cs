@@ -11,18 +11,18 @@ public class GameLoader : MonoBehaviour {
 	private bool isDone;
 
 
-	private float value;
+	private float progress;
 
 	float timer;
 	float loadTime = 10;
 	// Use this for initialization
 	void Start () {
 		timer = loadTime;
-		StartCoroutine(loadScence("mainmenu"));
+		StartCoroutine(loadScene("mainmenu"));
 	}
 
 
-	IEnumerator loadScence(string sceneName){
+	IEnumerator loadScene(string sceneName){
 		async = SceneManager.LoadSceneAsync (sceneName);
 		// Holds the scene at 0.9 progress until Update allows activation.
 		async.allowSceneActivation = false;
@@ -40,24 +40,24 @@ public class GameLoader : MonoBehaviour {
 
 
 				timer -= Time.deltaTime;
-				value = (loadTime - timer) / loadTime;
+				progress = (loadTime - timer) / loadTime;
 
 				// Unity reports 0.9 once loading finishes while activation is held back.
 				if (async.progress >= 0.9f) {
-					value = 1;
+					progress = 1;
 					async.allowSceneActivation = true;
 					isDone = true;
 				}
 			} else {
 				if (async.progress >= 0.9f) {
-					value = 1;
+					progress = 1;
 					async.allowSceneActivation = true;
 					isDone = true;
 				}
 			}
 
-			// 1600 is the full bar width; value 0.5 gives 800.
-			fillImage.sizeDelta = new Vector2 (1600 * value, fillImage.sizeDelta.y);
+			// 1600 is the full bar width; progress 0.5 gives 800.
+			fillImage.sizeDelta = new Vector2 (1600 * progress, fillImage.sizeDelta.y);
 
 		}
 	}
