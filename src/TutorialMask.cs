@@ -39,24 +39,24 @@ public class TutorialMask : MonoBehaviour {
             target.transform.position = pos.position;
         }
 
-        Canvas target_Car = GameObject.FindObjectOfType <Canvas> ();
+        Canvas canvas = GameObject.FindObjectOfType <Canvas> ();
         target.rectTransform.GetWorldCorners (corners);
         float worldCenterX = corners [0].x + (corners [3].x - corners [0].x) / 2;
         float worldCenterY = corners [0].y + (corners [1].y - corners [0].y) / 2;
 
         Vector3 screenCenter = new Vector3 (worldCenterX, worldCenterY, 0f);
         Vector2 locationInCanvas = Vector2.zero;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle (target_Car.transform as RectTransform, screenCenter, target_Car.GetComponent<Camera> (), out locationInCanvas);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle (canvas.transform as RectTransform, screenCenter, canvas.GetComponent<Camera> (), out locationInCanvas);
 
         screenCenter = new Vector4 (locationInCanvas.x, locationInCanvas.y, 0, 0);
         material = GetComponent<Image> ().material;
         material.SetVector ("_Center", screenCenter);
 
-        (target_Car.transform as RectTransform).GetWorldCorners (corners);
+        (canvas.transform as RectTransform).GetWorldCorners (corners);
         // The starting radius is the largest distance from the center to any canvas corner, so the
         // spotlight opens over the whole canvas and then shrinks.
         for (int i = 0; i < corners.Length; i++) {
-            current = Mathf.Max (Vector3.Distance (WordToCanvasPos (target_Car, corners [i]), screenCenter), current);
+            current = Mathf.Max (Vector3.Distance (WorldToCanvasPos (canvas, corners [i]), screenCenter), current);
         }
         material.SetFloat ("_Silder", current);
 
@@ -74,7 +74,7 @@ public class TutorialMask : MonoBehaviour {
     public void Awake () {
     }
 
-    private float yVelocity = 0f;
+    private float radiusVelocity = 0f;
     void Update () {
         // Recomputed every frame so the spotlight follows target if it moves.
         center = new Vector4 (target.transform.localPosition.x, target.transform.localPosition.y, 0, 0);
@@ -82,7 +82,7 @@ public class TutorialMask : MonoBehaviour {
 
         // Uses unscaled time so the shrink still plays when Time.timeScale is 0. The radius eases
         // over about 0.3 seconds, at no more than 2000 units per second.
-        float nextRadius = Mathf.SmoothDamp (current, diameter, ref yVelocity, 0.3f, 2000, Time.unscaledDeltaTime);
+        float nextRadius = Mathf.SmoothDamp (current, diameter, ref radiusVelocity, 0.3f, 2000, Time.unscaledDeltaTime);
         if (!Mathf.Approximately (nextRadius, current)) {
             current = nextRadius;
 
@@ -94,7 +94,7 @@ public class TutorialMask : MonoBehaviour {
     /// Uses the canvas's own Camera component; with none, the null camera makes Unity treat the
     /// canvas as screen-space overlay.
     /// </summary>
-    private Vector2 WordToCanvasPos (Canvas canvas, Vector3 world) {
+    private Vector2 WorldToCanvasPos (Canvas canvas, Vector3 world) {
         Vector2 locationInCanvas = Vector2.zero;
 
         RectTransformUtility.ScreenPointToLocalPointInRectangle (canvas.transform as RectTransform, world, canvas.GetComponent<Camera> (), out locationInCanvas);
