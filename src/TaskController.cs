@@ -142,7 +142,7 @@ public class TaskController : MonoBehaviour
             {
                 taskPool[i].item = Instantiate(itemPrefab, taskList).GetComponent<TaskItem>();
                 taskPool[i].item.info = taskPool[i];
-                ((RectTransform)taskPool[i].item.transform.GetComponent<RectTransform>()).localScale = Vector3.one;                
+                taskPool[i].item.transform.GetComponent<RectTransform>().localScale = Vector3.one;                
             }
             taskPool[i].item.Init();
         }
@@ -150,7 +150,7 @@ public class TaskController : MonoBehaviour
         {
             allOverTask.item = Instantiate(itemPrefab, taskList).GetComponent<TaskItem>();
             allOverTask.item.info = allOverTask;
-            ((RectTransform)allOverTask.item.transform.GetComponent<RectTransform>()).localScale = Vector3.one;
+            allOverTask.item.transform.GetComponent<RectTransform>().localScale = Vector3.one;
         }
         // Runs before the all-tasks item's Init so that it shows the state just computed.
         CheckAllTaskOver();
