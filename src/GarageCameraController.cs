@@ -270,28 +270,28 @@ public class GarageCameraController : MonoBehaviour
 		GarageController.instance.HideTop() ;
 		// Gyro sway and the change flags are switched off during the cinematic. They are restored
 		// only if they were on before.
-		bool resumeGYOFlag = false;
+		bool restoreGyroSway = false;
 		if(swayByGyro)
 		{
 			swayByGyro = false;
-			resumeGYOFlag = true;
+			restoreGyroSway = true;
 		}
 		// The pause lets the hidden panels clear before the fade starts.
 		yield return new WaitForSeconds(0.4f);
 
-		Vector3 _euler = GarageController.instance.currentCar.transform.localEulerAngles;
+		Vector3 savedCarEuler = GarageController.instance.currentCar.transform.localEulerAngles;
 
-		bool _carChange = false;
+		bool restoreCarChange = false;
 		if(carCanChange)
 		{
-			_carChange = true;
+			restoreCarChange = true;
 			carCanChange = false;
 		}
 
-		bool _cameraChange = false;
+		bool restoreCameraChange = false;
 		if(cameraCanChange)
 		{
-			_cameraChange = true;
+			restoreCameraChange = true;
 			cameraCanChange = false;
 		}
 		
@@ -339,7 +339,7 @@ public class GarageCameraController : MonoBehaviour
 		// The camera returns to the same local position used as the default resume pose.
 		_camera.localPosition = new UnityEngine.Vector3(-0.6f, 0.75f, -2.5f);
 		_camera.localEulerAngles = UnityEngine.Vector3.zero;
-		GarageController.instance.currentCar.transform.localEulerAngles = _euler;
+		GarageController.instance.currentCar.transform.localEulerAngles = savedCarEuler;
 		timer = 0.5f;
 		while(timer > 0f)
 		{
@@ -355,15 +355,15 @@ public class GarageCameraController : MonoBehaviour
 
 		mask.gameObject.SetActive(false);
 
-		if(_carChange)
+		if(restoreCarChange)
 		{
 			carCanChange = true;
 		}
-		if(_cameraChange)
+		if(restoreCameraChange)
 		{
 			cameraCanChange = true;
 		}
-		if(resumeGYOFlag)
+		if(restoreGyroSway)
 		{
 			swayByGyro = true;
 		}
