@@ -103,13 +103,13 @@ public class RepariController : MonoBehaviour {
         if (GarageController.instance.currentCar.carData.isReparing == true) {
             // Fraction of health missing, 0..1; it scales allRepariTime into this repair's length.
             // Example: 30 of 100 missing with allRepariTime 600 gives 180 seconds.
-            float repairedTime = (GarageController.instance.currentCar.carData.maxHealthValue
+            float missingHealthFraction = (GarageController.instance.currentCar.carData.maxHealthValue
                                   - GarageController.instance.currentCar.carData.CurrentHealthValue) /
                                  GarageController.instance.currentCar.carData.maxHealthValue;
             // Elapsed repair time already covers the needed length, so the repair finished while
             // the panel was away; restore full health here.
             if (GarageController.instance.currentCar.carData.RepariTime >
-                GarageController.instance.currentCar.carData.allRepariTime * repairedTime) {
+                GarageController.instance.currentCar.carData.allRepariTime * missingHealthFraction) {
                     maintainAnima.SetBool("reparing",false);
                      backButtonGO.SetActive(true);
 
@@ -139,7 +139,7 @@ public class RepariController : MonoBehaviour {
                 maintainAnima.SetBool("reparing",true);
                 // Remaining seconds = needed length minus RepariTime. Example: 180 needed, 50
                 // elapsed, 130 left.
-                lastRepairedTime = repairedTime * GarageController.instance.currentCar.carData.allRepariTime -
+                lastRepairedTime = missingHealthFraction * GarageController.instance.currentCar.carData.allRepariTime -
                                    GarageController.instance.currentCar.carData.RepariTime;
 
                 // Shown as MM:SS; minutes and seconds are floored.
@@ -225,13 +225,13 @@ public class RepariController : MonoBehaviour {
                     Mathf.FloorToInt(lastRepairedTime % 60).ToString().PadLeft(2, '0');
         SetFillAmount(1 - lastRepairedTime / GarageController.instance.currentCar.carData.allRepariTime);
         // Local flag that ends the loop; the isRepair field is left as it is.
-        bool isRepair = true;
-        while (isRepair) {
+        bool counting = true;
+        while (counting) {
             yield return new WaitForSeconds(1f);
             lastRepairedTime -= 1; 
             // Finishing here restores health and the buttons before RepariOver hides the panel.
             if (lastRepairedTime <= 0) {
-                isRepair = false;
+                counting = false;
               
                 
                 GarageController.instance.currentCar.carData.isReparing = false;
