@@ -209,9 +209,9 @@ public class CarData
 			{
 				// Parsed with the invariant culture, matching the DateTime.ToString used in
 				// SetRepariTime, so a change of device locale still reads it.
-				DateTime time1 = System.Convert.ToDateTime(strLastTime, System.Globalization.CultureInfo.InvariantCulture);
+				DateTime repairStart = System.Convert.ToDateTime(strLastTime, System.Globalization.CultureInfo.InvariantCulture);
 				DateTime timeNow = System.DateTime.Now;
-				return (int)(timeNow - time1).TotalSeconds;
+				return (int)(timeNow - repairStart).TotalSeconds;
 			}
 		}
 	}
@@ -226,14 +226,14 @@ public class CarData
 		get
 		{
 			// Missing key (-1) and 0 both read as not repairing; only 1 means repairing.
-			int i = PlayerPrefs.GetInt(this.name + "isRepari",-1);
-			if (i == -1)
+			int stored = PlayerPrefs.GetInt(this.name + "isRepari",-1);
+			if (stored == -1)
 			{
 				return false;
 			}
 			else
 			{
-				if (i==1)
+				if (stored==1)
 				{
 					return true;
 				}
