@@ -154,11 +154,11 @@ public class AchievementController : MonoBehaviour
     }
 
     //对成就item进行排序
-    public void SortAchievementPanel(bool sortAll = false, AchievementType type = AchievementType.CarCollection)
+    public void SortAchievementPanel(bool onlyThisType = false, AchievementType type = AchievementType.CarCollection)
     {
-        // With sortAll true only entries of the given type are moved. With it false every entry is
-        // checked. The flag name suggests the opposite.
-        if (sortAll)
+        // With onlyThisType true only entries of the given type are moved. With it false every
+        // entry is checked.
+        if (onlyThisType)
         {
             for (int i = 0; i < achievementPool.Count; i++)
             {
