@@ -111,15 +111,15 @@ public class AchievementController : MonoBehaviour
     {
         for (int i = 0; i < achievementPool.Count; i++)
         {
-            var tmpItem = Instantiate(achievementItemPrefab, achievementList).GetComponent<AchievementItem>();
-            tmpItem.info = achievementPool[i];
+            var item = Instantiate(achievementItemPrefab, achievementList).GetComponent<AchievementItem>();
+            item.info = achievementPool[i];
             // Scale is reset to one after parenting, since instantiating under a scaled parent can
             // leave a different scale.
-            tmpItem.gameObject.GetComponent<RectTransform>().localScale = Vector3.one;
-            tmpItem.Init();
+            item.gameObject.GetComponent<RectTransform>().localScale = Vector3.one;
+            item.Init();
             // The back reference is needed later by UpdateItemInfo and the sort, which move and
             // refresh this item.
-            achievementPool[i].item = tmpItem;
+            achievementPool[i].item = item;
         }
     }
 
