@@ -152,25 +152,21 @@ public class DailyBonusController : MonoBehaviour
         // todayGotFlag.
         for (int i = 0; i < currentIndex; i++)
         {
-            var reward = rewardList[i];
-            reward.claimedGO.SetActive(true);
+            rewardList[i].claimedGO.SetActive(true);
 
         }
         if (todayGotFlag == true)
         {
-            var reward = rewardList[currentIndex];
-            reward.claimedGO.SetActive(true);
+            rewardList[currentIndex].claimedGO.SetActive(true);
         }
         else 
         {
-            var reward = rewardList[currentIndex];
-            reward.claimedGO.SetActive(false);
+            rewardList[currentIndex].claimedGO.SetActive(false);
         }
 
         for (int i = currentIndex+1; i < rewardList.Count; i++)
         {
-            var reward = rewardList[i];
-            reward.claimedGO.SetActive(false);
+            rewardList[i].claimedGO.SetActive(false);
         }
 
         // Days with the double flag set show their base amount, coins first, else diamonds.
@@ -212,8 +208,7 @@ public class DailyBonusController : MonoBehaviour
 
         PlayerPrefs.SetString(key, System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
-        var reward = rewardList[currentIndex];
-        reward.claimedGO.SetActive(true);
+        rewardList[currentIndex].claimedGO.SetActive(true);
         rewardList[currentIndex].claimedGO.GetComponent<Animator>().SetTrigger("Trigger");
         // The double flag doubles both coins and diamonds. A 50 coin day gives 100.
         if (PlayerPrefs.GetInt("DoubleFlag" + currentIndex) == 1)
