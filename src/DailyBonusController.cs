@@ -302,31 +302,31 @@ public class DailyBonusController : MonoBehaviour
     IEnumerator PlayDoubleCoins()
     {
         float timer = 1.5f;
-        float initReward;
+        float shownReward;
         if (rewardList[currentIndex].rewardCoins > 0)
         {
-            initReward = rewardList[currentIndex].rewardCoins; 
+            shownReward = rewardList[currentIndex].rewardCoins; 
         }
         else
         {
-            initReward = rewardList[currentIndex].rewardDiamonds;
+            shownReward = rewardList[currentIndex].rewardDiamonds;
         }
 
-        var tarReward = 2 * initReward;
+        var targetReward = 2 * shownReward;
 
-        var speed = initReward / 10;
+        var speed = shownReward / 10;
         // The loop stops after at most 1.5 s, or once less than 1 is left to add.
-        while (timer > 0 && (tarReward - initReward) >=1)
+        while (timer > 0 && (targetReward - shownReward) >=1)
         {
             timer -= 0.02f;
-            initReward = Mathf.MoveTowards(initReward, tarReward, speed);
-            rewardList[currentIndex].rewardNumText.text = "+" + ((int)initReward).ToString();
+            shownReward = Mathf.MoveTowards(shownReward, targetReward, speed);
+            rewardList[currentIndex].rewardNumText.text = "+" + ((int)shownReward).ToString();
 
             yield return new WaitForSecondsRealtime(0.02f);
         }
 
         // Ends on the exact doubled value, whatever the loop stopped at.
-        rewardList[currentIndex].rewardNumText.text = "+" + tarReward.ToString();
+        rewardList[currentIndex].rewardNumText.text = "+" + targetReward.ToString();
     }
 
 
