@@ -122,10 +122,10 @@ public class EndLessModeController : MonoBehaviour
         // cooldown, so a first offer is possible at once.
         lastFreePropTime = Convert.ToDateTime(PlayerPrefs.GetString("lastFreePropTime", DateTime.Now.AddHours(-1).ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
         DateTime now = DateTime.Now;
-        TimeSpan dateSub = now - lastFreePropTime;
+        TimeSpan sinceLastFreeProp = now - lastFreePropTime;
         // The stored time is a string in the invariant culture, so a change of device locale still
         // parses it.
-        if (dateSub.TotalSeconds < freePropCD)
+        if (sinceLastFreeProp.TotalSeconds < freePropCD)
         {
             return;
         }
@@ -149,16 +149,16 @@ public class EndLessModeController : MonoBehaviour
         {
             freeList.Add("Prop_Shield");
         }
-        string freeString = "null";
+        string offeredProp = "null";
         if (freeList.Count > 0)
         {
             // Picks one at random; Random.Range with ints excludes the upper bound, so every index
             // is valid.
-            freeString = freeList[UnityEngine.Random.Range(0, freeList.Count)];
+            offeredProp = freeList[UnityEngine.Random.Range(0, freeList.Count)];
         }
 
         // "null" when nothing qualifies falls through to default and no offer is shown.
-        switch (freeString)
+        switch (offeredProp)
         {
             case "Prop_MaxSpeed":
                 Prop_MaxSpeedButtonGo.SetActive(false);
