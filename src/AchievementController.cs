@@ -111,15 +111,15 @@ public class AchievementController : MonoBehaviour
     {
         for (int i = 0; i < achievementPool.Count; i++)
         {
-            var tmpItem = Instantiate(achievementItemPrefab, achievementList).GetComponent<AchievementItem>();
-            tmpItem.info = achievementPool[i];
+            var item = Instantiate(achievementItemPrefab, achievementList).GetComponent<AchievementItem>();
+            item.info = achievementPool[i];
             // Scale is reset to one after parenting, since instantiating under a scaled parent can
             // leave a different scale.
-            tmpItem.gameObject.GetComponent<RectTransform>().localScale = Vector3.one;
-            tmpItem.Init();
+            item.gameObject.GetComponent<RectTransform>().localScale = Vector3.one;
+            item.Init();
             // The back reference is needed later by UpdateItemInfo and the sort, which move and
             // refresh this item.
-            achievementPool[i].item = tmpItem;
+            achievementPool[i].item = item;
         }
     }
 
@@ -154,11 +154,11 @@ public class AchievementController : MonoBehaviour
     }
 
     //对成就item进行排序
-    public void SortAchievementPanel(bool sortAll = false, AchievementType type = AchievementType.CarCollection)
+    public void SortAchievementPanel(bool onlyThisType = false, AchievementType type = AchievementType.CarCollection)
     {
-        // With sortAll true only entries of the given type are moved. With it false every entry is
-        // checked. The flag name suggests the opposite.
-        if (sortAll)
+        // With onlyThisType true only entries of the given type are moved. With it false every
+        // entry is checked.
+        if (onlyThisType)
         {
             for (int i = 0; i < achievementPool.Count; i++)
             {

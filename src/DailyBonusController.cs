@@ -152,25 +152,21 @@ public class DailyBonusController : MonoBehaviour
         // todayGotFlag.
         for (int i = 0; i < currentIndex; i++)
         {
-            var reward = rewardList[i];
-            reward.claimedGO.SetActive(true);
+            rewardList[i].claimedGO.SetActive(true);
 
         }
         if (todayGotFlag == true)
         {
-            var reward = rewardList[currentIndex];
-            reward.claimedGO.SetActive(true);
+            rewardList[currentIndex].claimedGO.SetActive(true);
         }
         else 
         {
-            var reward = rewardList[currentIndex];
-            reward.claimedGO.SetActive(false);
+            rewardList[currentIndex].claimedGO.SetActive(false);
         }
 
         for (int i = currentIndex+1; i < rewardList.Count; i++)
         {
-            var reward = rewardList[i];
-            reward.claimedGO.SetActive(false);
+            rewardList[i].claimedGO.SetActive(false);
         }
 
         // Days with the double flag set show their base amount, coins first, else diamonds.
@@ -212,8 +208,7 @@ public class DailyBonusController : MonoBehaviour
 
         PlayerPrefs.SetString(key, System.DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
-        var reward = rewardList[currentIndex];
-        reward.claimedGO.SetActive(true);
+        rewardList[currentIndex].claimedGO.SetActive(true);
         rewardList[currentIndex].claimedGO.GetComponent<Animator>().SetTrigger("Trigger");
         // The double flag doubles both coins and diamonds. A 50 coin day gives 100.
         if (PlayerPrefs.GetInt("DoubleFlag" + currentIndex) == 1)
@@ -307,31 +302,31 @@ public class DailyBonusController : MonoBehaviour
     IEnumerator PlayDoubleCoins()
     {
         float timer = 1.5f;
-        float initReward;
+        float shownReward;
         if (rewardList[currentIndex].rewardCoins > 0)
         {
-            initReward = rewardList[currentIndex].rewardCoins; 
+            shownReward = rewardList[currentIndex].rewardCoins; 
         }
         else
         {
-            initReward = rewardList[currentIndex].rewardDiamonds;
+            shownReward = rewardList[currentIndex].rewardDiamonds;
         }
 
-        var tarReward = 2 * initReward;
+        var targetReward = 2 * shownReward;
 
-        var speed = initReward / 10;
+        var speed = shownReward / 10;
         // The loop stops after at most 1.5 s, or once less than 1 is left to add.
-        while (timer > 0 && (tarReward - initReward) >=1)
+        while (timer > 0 && (targetReward - shownReward) >=1)
         {
             timer -= 0.02f;
-            initReward = Mathf.MoveTowards(initReward, tarReward, speed);
-            rewardList[currentIndex].rewardNumText.text = "+" + ((int)initReward).ToString();
+            shownReward = Mathf.MoveTowards(shownReward, targetReward, speed);
+            rewardList[currentIndex].rewardNumText.text = "+" + ((int)shownReward).ToString();
 
             yield return new WaitForSecondsRealtime(0.02f);
         }
 
         // Ends on the exact doubled value, whatever the loop stopped at.
-        rewardList[currentIndex].rewardNumText.text = "+" + tarReward.ToString();
+        rewardList[currentIndex].rewardNumText.text = "+" + targetReward.ToString();
     }
 
 
