@@ -12,7 +12,7 @@ public class FlareHelper : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        flare = GetComponent<LensFlare>() as LensFlare;
+        flare = GetComponent<LensFlare>();
     }
 
     // Update is called once per frame

@@ -23,7 +23,7 @@ public class GameFlareController : MonoBehaviour {
 		for(int i=0; i<flares.Length; i++) {
 			// Calling prepare twice makes new flares and leaves the earlier ones parented but
 			// untracked.
-			GameObject inst = Instantiate(flarePrefab) as GameObject;
+			GameObject inst = Instantiate(flarePrefab);
 			flares[i].flare = inst.transform;
 			inst.transform.parent = flares[i].container;
 		}

@@ -11,7 +11,7 @@ public class Utilities {
     /// </summary>
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = MonoBehaviour.Instantiate(prefab) as GameObject;
+        GameObject go = MonoBehaviour.Instantiate(prefab);
         if (go != null && parent != null)
         {
             Transform t = go.transform;
