@@ -19,31 +19,31 @@ public class PrefabLightmapData
         public Vector4 lightmapOffsetScale;
     }
 
-    public static void SetLightMap(PrefabLightmapData obj, GameObject scr)
+    public static void SetLightMap(PrefabLightmapData data, GameObject prefab)
     {
         // Nothing was baked for this prefab, so scene lightmaps stay untouched.
-        if (obj.m_RendererInfo == null || obj.m_RendererInfo.Length == 0)
+        if (data.m_RendererInfo == null || data.m_RendererInfo.Length == 0)
             return;
 
         // Merge light maps.
         var lightmaps = LightmapSettings.lightmaps;
         // Prefab lightmaps are appended after the scene's existing ones, so their indices shift by
         // the current count.
-        var combinedLightmaps = new LightmapData[lightmaps.Length + obj.m_Lightmaps.Length];
+        var combinedLightmaps = new LightmapData[lightmaps.Length + data.m_Lightmaps.Length];
 
         lightmaps.CopyTo(combinedLightmaps, 0);
-        for (int i = 0; i < obj.m_Lightmaps.Length; i++)
+        for (int i = 0; i < data.m_Lightmaps.Length; i++)
         {
             combinedLightmaps[i + lightmaps.Length] = new LightmapData();
-            combinedLightmaps[i + lightmaps.Length].lightmapColor = obj.m_Lightmaps[i];
+            combinedLightmaps[i + lightmaps.Length].lightmapColor = data.m_Lightmaps[i];
         }
 
         // Apply big lightmaps to the prefab.
-        ApplyRendererInfo(obj.m_RendererInfo, lightmaps.Length, scr);
+        ApplyRendererInfo(data.m_RendererInfo, lightmaps.Length, prefab);
         LightmapSettings.lightmaps = combinedLightmaps;
     }
 
-    static void ApplyRendererInfo(RendererInfo[] infos, int lightmapOffsetIndex, GameObject scr)
+    static void ApplyRendererInfo(RendererInfo[] infos, int lightmapOffsetIndex, GameObject prefab)
     {
         // Each stored info goes to the renderer it was recorded from (an instance of the prefab
         // holds its own renderers there), so unlit and non-mesh renderers keep their own values.
@@ -56,14 +56,13 @@ public class PrefabLightmapData
         }
     }
 
-    public static void GenerateLightmapInfo(PrefabLightmapData instance, GameObject obj)
+    public static void GenerateLightmapInfo(PrefabLightmapData data, GameObject root)
     {
-        var root = obj;
         var rendererInfos = new List<RendererInfo>();
         var lightmaps = new List<Texture2D>();
         GenerateLightmapInfo(root, rendererInfos, lightmaps);
-        instance.m_RendererInfo = rendererInfos.ToArray();
-        instance.m_Lightmaps = lightmaps.ToArray();
+        data.m_RendererInfo = rendererInfos.ToArray();
+        data.m_Lightmaps = lightmaps.ToArray();
     }
 
 
