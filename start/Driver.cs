@@ -33,7 +33,7 @@ namespace Start
 		// Runs frames (0.02 s each) for that much real time; says when the scene changes; stops early on Application.Quit.
 		public static void Wait(float seconds)
 		{
-			int frames = (int)Math.Ceiling(seconds / 0.02 - 1e-6);
+			int frames = (int)Math.Ceiling(seconds / Time.frameSeconds - 1e-6);
 			for (int i = 0; i < frames && !Application.quitRequested; i++)
 			{
 				EngineLoop.Frame();
