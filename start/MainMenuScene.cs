@@ -205,7 +205,7 @@ namespace Start
 			GameObject propsContent = B.Ui("Props", et);
 			var buyGO = new GameObject[4];
 			var freeGO = new GameObject[4];
-			var num = new Text[4];
+			var propNums = new Text[4];
 			var particle = new ParticleSystem[4];
 			int[] prices = { Content.PropMaxSpeedPrice, Content.PropExtraFuelPrice, Content.PropTurboUPPrice, Content.PropShieldPrice };
 			string[] propNames = { "Max speed", "Extra fuel", "Turbo up", "Shield" };
@@ -213,8 +213,8 @@ namespace Start
 			{
 				Transform p = B.Ui(Props[i], propsContent.transform).transform;
 				B.Text("Name", p, propNames[i]);
-				num[i] = B.Text("Num", p);
-				B.Text("Label", num[i].transform, "owned");
+				propNums[i] = B.Text("Num", p);
+				B.Text("Label", propNums[i].transform, "owned");
 				B.Text("Price", p, prices[i] + " coins");
 				buyGO[i] = Btn("BuyBtn", p, "Buy").gameObject;
 				UnityEventTools.AddStringPersistentListener(buyGO[i].GetComponent<Button>().onClick, endlessMode.OnBuyButtonClick, Props[i]);
@@ -229,10 +229,10 @@ namespace Start
 			Btn("StartBtn", et, "Start", endlessMode.OnEndlessStartButtonClick);
 			Btn("BackBtn", et, "Back", endlessMode.OnEndlessExitButtonClick);
 			Toggle endlessTask = LabeledToggle("TaskToggle", et, "Tasks");
-			endlessMode.propNum_MaxSpeed = num[0];
-			endlessMode.propNum_ExtraFuel = num[1];
-			endlessMode.propNum_TurboUP = num[2];
-			endlessMode.propNum_Shield = num[3];
+			endlessMode.propNum_MaxSpeed = propNums[0];
+			endlessMode.propNum_ExtraFuel = propNums[1];
+			endlessMode.propNum_TurboUP = propNums[2];
+			endlessMode.propNum_Shield = propNums[3];
 			endlessMode.HighestScore = highScore;
 			endlessMode.HighestDistance = highDistance;
 			endlessMode.HighestOverTake = highOvertake;
