@@ -8,13 +8,13 @@ namespace Tests
 {
 	public class Job5AchievementTests
 	{
-		const string L = Job5.AchievementList;
+		const string L = Menu.AchievementList;
 
 		[Fact]
 		public void CountsComeFromTheSavedStatsAndAFinishedOneHintsMovesUpAndPaysOnce()
 		{
 			using (new Session("mainmenu", () => {
-				Job5.Quiet();
+				Menu.Quiet();
 				PlayerPrefs.SetInt("isGetRewardCollector", 0);
 				PlayerPrefs.SetInt("HighScoreOfEndless", 12000);
 				PlayerPrefs.SetFloat("TotalDistance", 40.7f);
@@ -28,33 +28,33 @@ namespace Tests
 			}))
 			{
 				Driver.Wait(0.5f);
-				Driver.Click(Job5.DailyClose);
+				Driver.Click(Menu.DailyClose);
 				// The finished, unclaimed ones hint as the garage opens, one after the other.
-				Assert.Equal("\"Collector\" is Completed", Driver.Text(Job5.Hint));
+				Assert.Equal("\"Collector\" is Completed", Driver.Text(Menu.Hint));
 				Driver.Wait(1.5f);
-				Assert.Equal("\"High scorer\" is Completed", Driver.Text(Job5.Hint));
+				Assert.Equal("\"High scorer\" is Completed", Driver.Text(Menu.Hint));
 				Driver.Wait(1.5f);
-				Assert.False(Job5.Shown(Job5.Hint));
+				Assert.False(Menu.Shown(Menu.Hint));
 				string[] names = { "Collector", "High scorer", "Long rider", "Slalom", "Passer-by", "Finisher", "Explorer", "Viewer", "Careful" };
 				string[] counts = { "1/1", "10000/10000", "40/100", "12/30", "80/500", "3/20", "2/8", "4/5", "4/5" };
-				for (int i = 0; i < names.Length; i++) Assert.Equal(counts[i], Job5.Count(L, names[i]));
-				Assert.True(Job5.Index(L, "High scorer") < 2 && Job5.Index(L, "Collector") < 2);
+				for (int i = 0; i < names.Length; i++) Assert.Equal(counts[i], Menu.Count(L, names[i]));
+				Assert.True(Menu.Index(L, "High scorer") < 2 && Menu.Index(L, "Collector") < 2);
 
-				Job5.Repair();
-				Assert.Equal("5/5", Job5.Count(L, "Careful"));
-				Assert.Equal(0, Job5.Index(L, "Careful"));
+				Menu.Repair();
+				Assert.Equal("5/5", Menu.Count(L, "Careful"));
+				Assert.Equal(0, Menu.Index(L, "Careful"));
 				Driver.Wait(1.6f);
-				Assert.Equal("\"Careful\" is Completed", Driver.Text(Job5.Hint));
+				Assert.Equal("\"Careful\" is Completed", Driver.Text(Menu.Hint));
 				Driver.Wait(1.6f);
-				Assert.False(Job5.Shown(Job5.Hint));
+				Assert.False(Menu.Shown(Menu.Hint));
 
 				int coins = DataController.instance.coins;
-				Assert.Equal("", Driver.Click(Job5.Tasks));
-				Assert.Equal("", Driver.Click(Job5.Picker + "/Tabs/Achievement"));
+				Assert.Equal("", Driver.Click(Menu.Tasks));
+				Assert.Equal("", Driver.Click(Menu.Picker + "/Tabs/Achievement"));
 				Assert.Equal("", Driver.Click(L + "/AchievementItem(Clone)/GetBtn"));
 				Assert.Equal(coins + 300, DataController.instance.coins);
-				Assert.Equal(Driver.Find(L).transform.childCount - 1, Job5.Index(L, "Careful"));
-				Assert.False(Job5.Item(L, "Careful").Find("GetBtn").gameObject.activeSelf);
+				Assert.Equal(Driver.Find(L).transform.childCount - 1, Menu.Index(L, "Careful"));
+				Assert.False(Menu.Item(L, "Careful").Find("GetBtn").gameObject.activeSelf);
 			}
 		}
 
@@ -63,7 +63,7 @@ namespace Tests
 		{
 			foreach (int daysAgo in new[] { 1, 2 })
 				using (new Session("mainmenu", () => {
-					Job5.Quiet();
+					Menu.Quiet();
 					PlayerPrefs.SetString("lastTime", DateTime.Now.AddDays(-daysAgo).ToString());
 					PlayerPrefs.SetInt("completeCountContinueFinishDaily", 2);
 				}))
@@ -78,15 +78,15 @@ namespace Tests
 		public void ThreeDaysAwayResetTheTasksAndTheStreak()
 		{
 			using (new Session("mainmenu", () => {
-				Job5.Quiet();
+				Menu.Quiet();
 				PlayerPrefs.SetString("lastTime", DateTime.Now.AddDays(-3).ToString());
 				PlayerPrefs.SetInt("completeCountContinueFinishDaily", 2);
 				PlayerPrefs.SetInt("completeCountOvertake", 7);
 			}))
 			{
 				Driver.Wait(0.1f);
-				Assert.Equal("0/50", Job5.Count(Job5.TaskList, "Close call"));
-				Assert.Equal("0/3", Job5.Count(L, "Regular"));
+				Assert.Equal("0/50", Menu.Count(Menu.TaskList, "Close call"));
+				Assert.Equal("0/3", Menu.Count(L, "Regular"));
 				Assert.Equal(0, PlayerPrefs.GetInt("completeCountContinueFinishDaily"));
 			}
 		}
@@ -97,32 +97,32 @@ namespace Tests
 		static void OpenAndClose(string toggle, string hidden)
 		{
 			Assert.Equal("", Driver.Click(toggle));
-			Assert.True(Job5.Shown(Job5.Picker));
-			Assert.False(Job5.Shown(hidden));
-			Assert.Equal("", Driver.Click(Job5.Picker + "/ExitBtn"));
-			Assert.False(Job5.Shown(Job5.Picker));
-			Assert.True(Job5.Shown(hidden));
+			Assert.True(Menu.Shown(Menu.Picker));
+			Assert.False(Menu.Shown(hidden));
+			Assert.Equal("", Driver.Click(Menu.Picker + "/ExitBtn"));
+			Assert.False(Menu.Shown(Menu.Picker));
+			Assert.True(Menu.Shown(hidden));
 		}
 
 		[Fact]
 		public void ThePanelHidesAndRestoresTheGarageChaptersAndEndlessAndTheTabsSwitchLists()
 		{
-			using (new Session("mainmenu", Job5.Quiet))
+			using (new Session("mainmenu", Menu.Quiet))
 			{
 				Driver.Wait(0.5f);
-				Driver.Click(Job5.DailyClose);
-				Assert.Equal("", Driver.Click(Job5.Tasks));
-				Assert.False(Job5.Shown("UI/MENU/garageContainer/CarData"));
-				Assert.True(Job5.Shown(Job5.Picker));
-				Assert.Equal("", Driver.Click(Job5.Picker + "/Tabs/Achievement"));
-				Assert.True(Job5.Shown(Job5.AchievementList));
-				Assert.False(Job5.Shown(Job5.TaskList));
-				Assert.Equal("", Driver.Click(Job5.Picker + "/Tabs/Task"));
-				Assert.True(Job5.Shown(Job5.TaskList));
-				Assert.False(Job5.Shown(Job5.AchievementList));
-				Assert.Equal("", Driver.Click(Job5.Picker + "/ExitBtn"));
-				Assert.True(Job5.Shown("UI/MENU/garageContainer/CarData"));
-				Assert.True(Job5.Shown("UI/MENU/garageContainer/BottomButtons"));
+				Driver.Click(Menu.DailyClose);
+				Assert.Equal("", Driver.Click(Menu.Tasks));
+				Assert.False(Menu.Shown("UI/MENU/garageContainer/CarData"));
+				Assert.True(Menu.Shown(Menu.Picker));
+				Assert.Equal("", Driver.Click(Menu.Picker + "/Tabs/Achievement"));
+				Assert.True(Menu.Shown(Menu.AchievementList));
+				Assert.False(Menu.Shown(Menu.TaskList));
+				Assert.Equal("", Driver.Click(Menu.Picker + "/Tabs/Task"));
+				Assert.True(Menu.Shown(Menu.TaskList));
+				Assert.False(Menu.Shown(Menu.AchievementList));
+				Assert.Equal("", Driver.Click(Menu.Picker + "/ExitBtn"));
+				Assert.True(Menu.Shown("UI/MENU/garageContainer/CarData"));
+				Assert.True(Menu.Shown("UI/MENU/garageContainer/BottomButtons"));
 
 				Assert.Equal("", Driver.Click("UI/MENU/garageContainer/BottomButtons/Play"));
 				OpenAndClose("UI/MENU/ChapterScreen/TaskToggle", "UI/MENU/ChapterScreen");

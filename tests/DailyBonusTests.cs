@@ -15,7 +15,7 @@ namespace Tests
 		static string Day(int n, string part) { return P + "/Bg/Panel/bg/Content/Day" + n + "/" + part; }
 
 		static Action Claimed(int lastDay) { return () => {
-			Job5.Quiet();
+			Menu.Quiet();
 			PlayerPrefs.SetString("lastGetRewardDay", DateTime.Now.AddDays(-1).ToString());
 			PlayerPrefs.SetInt("lastRewardID", lastDay);
 			PlayerPrefs.SetInt("DoubleFlag3", 1);
@@ -24,29 +24,29 @@ namespace Tests
 		[Fact]
 		public void AFirstLaunchClaimPaysDayOneOnceAndClosesThePanel()
 		{
-			using (Session s = new Session("mainmenu", Job5.Quiet))
+			using (Session s = new Session("mainmenu", Menu.Quiet))
 			{
 				Driver.Wait(0.5f);
-				Assert.True(Job5.Shown(Claim));
-				Assert.True(Job5.Shown(Day(1, "Selected")));
+				Assert.True(Menu.Shown(Claim));
+				Assert.True(Menu.Shown(Day(1, "Selected")));
 				Assert.Equal("100", Driver.Text(Day(1, "Num")));
 				Assert.True(Driver.Find(Dot).activeSelf);
 				Assert.Equal("", Driver.Click(Claim));
-				Assert.Equal("2118", Driver.Text(Job5.Coins));
-				Assert.Equal("get 100 coins", Driver.Text(Job5.Hint));
-				Assert.True(Job5.Shown(Day(1, "Claimed")));
+				Assert.Equal("2118", Driver.Text(Menu.Coins));
+				Assert.Equal("get 100 coins", Driver.Text(Menu.Hint));
+				Assert.True(Menu.Shown(Day(1, "Claimed")));
 				Driver.Wait(1.1f);
-				Assert.False(Job5.Shown(P));
+				Assert.False(Menu.Shown(P));
 				Assert.False(Driver.Find(Dot).activeSelf);
 				DailyBonusController.instance.OnClaimButtonClick();
 				Assert.Equal(2118, DataController.instance.coins);
 
 				s.Restart("mainmenu");
 				Driver.Wait(0.5f);
-				Assert.False(Job5.Shown(P));
+				Assert.False(Menu.Shown(P));
 				Assert.Equal("", Driver.Click("UI/MENU/garageContainer/DailyIcon"));
-				Assert.True(Job5.Shown(Day(1, "Claimed")));
-				Assert.False(Job5.Shown(Claim));
+				Assert.True(Menu.Shown(Day(1, "Claimed")));
+				Assert.False(Menu.Shown(Claim));
 			}
 		}
 
@@ -56,8 +56,8 @@ namespace Tests
 			using (new Session("mainmenu", Claimed(0)))
 			{
 				Driver.Wait(0.5f);
-				Assert.True(Job5.Shown(Day(2, "Selected")));
-				Assert.True(Job5.Shown(Day(1, "Claimed")));
+				Assert.True(Menu.Shown(Day(2, "Selected")));
+				Assert.True(Menu.Shown(Day(1, "Claimed")));
 				Driver.Click(Claim);
 				Assert.Equal(2218, DataController.instance.coins);
 				Assert.Equal(1, PlayerPrefs.GetInt("lastRewardID"));
@@ -65,8 +65,8 @@ namespace Tests
 			using (new Session("mainmenu", Claimed(6)))
 			{
 				Driver.Wait(0.5f);
-				Assert.True(Job5.Shown(Day(1, "Selected")));
-				Assert.False(Job5.Shown(Day(1, "Claimed")));
+				Assert.True(Menu.Shown(Day(1, "Selected")));
+				Assert.False(Menu.Shown(Day(1, "Claimed")));
 				Assert.Equal(0, PlayerPrefs.GetInt("DoubleFlag3"));
 				Driver.Click(Claim);
 				Assert.Equal(2118, DataController.instance.coins);
@@ -76,19 +76,19 @@ namespace Tests
 		[Fact]
 		public void TheDoubleClaimPaysTwiceAfterTheVideoAndTellsWhenNoVideoIsReady()
 		{
-			using (new Session("mainmenu", Job5.Quiet))
+			using (new Session("mainmenu", Menu.Quiet))
 			{
 				Driver.Wait(0.5f);
 				Driver.Ads(false);
 				Assert.Equal("", Driver.Click(Double));
-				Assert.Equal("No video available, please check the network", Driver.Text(Job5.Hint));
+				Assert.Equal("No video available, please check the network", Driver.Text(Menu.Hint));
 				Assert.Equal(2018, DataController.instance.coins);
 				Driver.Ads(true);
 				Assert.Equal("", Driver.Click(Double));
 				Driver.Wait(0.1f);
 				Assert.Equal(2218, DataController.instance.coins);
-				Assert.False(Job5.Shown(Claim));
-				Assert.False(Job5.Shown(Double));
+				Assert.False(Menu.Shown(Claim));
+				Assert.False(Menu.Shown(Double));
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace Tests
 		[Fact]
 		public void WithNoVideoThePlainClaimPaysSingle()
 		{
-			using (new Session("mainmenu", Job5.Quiet))
+			using (new Session("mainmenu", Menu.Quiet))
 			{
 				Driver.Wait(0.5f);
 				Driver.Ads(false);
@@ -113,7 +113,7 @@ namespace Tests
 			using (new Session("mainmenu", () => { Claimed(0)(); PlayerPrefs.SetString("lastGetRewardDay", DateTime.Now.AddYears(-1).ToString()); }))
 			{
 				Driver.Wait(0.5f);
-				Assert.True(Job5.Shown(Day(2, "Selected")));
+				Assert.True(Menu.Shown(Day(2, "Selected")));
 				Assert.Equal("", Driver.Click(Claim));
 				Assert.Equal(2218, DataController.instance.coins);
 			}

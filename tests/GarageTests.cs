@@ -5,11 +5,11 @@ using Start;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Tests.Job6;
+using static Tests.GarageMenu;
 
 namespace Tests
 {
-	static class Job6
+	static class GarageMenu
 	{
 		public const string G = "UI/MENU/garageContainer/", R = G + "MaintainPicker/RepairPanel/", E = "UI/MENU/EndlessMode/";
 		public const string HintText = "UI/MENU/Hint/Container/Text", NoVideo = "No video available, please check the network";

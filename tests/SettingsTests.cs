@@ -14,7 +14,7 @@ namespace Tests
 		static void Open()
 		{
 			Driver.Wait(0.5f);
-			Driver.Click(Job5.DailyClose);
+			Driver.Click(Menu.DailyClose);
 			Assert.Equal("", Driver.Click("UI/MENU/garageContainer/Top/SettingsBtn"));
 			Driver.Wait(0.1f);
 		}
@@ -22,7 +22,7 @@ namespace Tests
 		[Fact]
 		public void SlidersSaveTheVolumesAndTheArrowFlipsQualityAndResolution()
 		{
-			using (Session s = new Session("mainmenu", Job5.Quiet))
+			using (Session s = new Session("mainmenu", Menu.Quiet))
 			{
 				Open();
 				Assert.Equal("High", Driver.Text(S + "Quality"));
@@ -58,7 +58,7 @@ namespace Tests
 		public void ARelaunchKeepsLow()
 		{
 			using (new Session("mainmenu", () => {
-				Job5.Quiet();
+				Menu.Quiet();
 				PlayerPrefs.SetInt("FistOpenGame", 1);
 				PlayerPrefs.SetInt("Screen_Width", 1920);
 				PlayerPrefs.SetInt("Screen_Height", 1080);

@@ -8,7 +8,7 @@ using Tut = StoryLineController.GarageTutorialType;
 
 namespace Tests
 {
-	static class Job8
+	static class StoryMenu
 	{
 		public static string Say() { return Driver.Text("UI/MENU/DialoguePlayer/Text"); }
 		public static bool On(string path) { return Driver.Find(path).activeInHierarchy; }
@@ -41,30 +41,30 @@ namespace Tests
 			using (Session s = new Session("mainmenu"))
 			{
 				Driver.Wait(1f);
-				Assert.True(Job8.Story.isPlayingGarageTutorial);
-				Assert.True(Job8.On("UI/MENU/TutorialMask"));
-				Assert.False(Job8.On("UI/MENU/DailyBonus/Content"));
-				Assert.StartsWith("Hi", Job8.Say());
-				Job8.Click("UI/MENU/DialoguePlayer");
+				Assert.True(StoryMenu.Story.isPlayingGarageTutorial);
+				Assert.True(StoryMenu.On("UI/MENU/TutorialMask"));
+				Assert.False(StoryMenu.On("UI/MENU/DailyBonus/Content"));
+				Assert.StartsWith("Hi", StoryMenu.Say());
+				StoryMenu.Click("UI/MENU/DialoguePlayer");
 				Driver.Wait(1.5f);
-				Assert.Equal("A bonus waits here every day. Tap it!", Job8.Say());
-				Assert.False(Job8.On("UI/MENU/DialoguePlayer"));
-				Assert.True(Job8.On("UI/MENU/GameTutorialContainer/TutorialMask"));
+				Assert.Equal("A bonus waits here every day. Tap it!", StoryMenu.Say());
+				Assert.False(StoryMenu.On("UI/MENU/DialoguePlayer"));
+				Assert.True(StoryMenu.On("UI/MENU/GameTutorialContainer/TutorialMask"));
 				Assert.Equal(Driver.Find("UI/MENU/garageContainer/DailyIcon").transform.position, Driver.Find("UI/MENU/GameTutorialContainer/Hand").transform.position);
 				Assert.Equal(0f, Time.timeScale);
 				Assert.Equal("FirstOpen: no such key", Driver.Prefs("FirstOpen"));
-				Job8.Click("UI/MENU/garageContainer/DailyIcon");
+				StoryMenu.Click("UI/MENU/garageContainer/DailyIcon");
 				Driver.Wait(0.5f);
 				Assert.Equal("FirstOpen = 1", Driver.Prefs("FirstOpen"));
-				Assert.False(Job8.Story.isPlayingGarageTutorial);
-				Assert.False(Job8.On("UI/MENU/GameTutorialContainer/TutorialMask"));
-				Assert.False(Job8.On("UI/MENU/TutorialMask"));
+				Assert.False(StoryMenu.Story.isPlayingGarageTutorial);
+				Assert.False(StoryMenu.On("UI/MENU/GameTutorialContainer/TutorialMask"));
+				Assert.False(StoryMenu.On("UI/MENU/TutorialMask"));
 				Assert.Equal(0, EngineLoop.exceptions);
 
 				s.Restart("mainmenu");
 				Driver.Wait(1f);
-				Assert.False(Job8.Story.isPlayingGarageTutorial);
-				Assert.True(Job8.On("UI/MENU/DailyBonus/Content"));
+				Assert.False(StoryMenu.Story.isPlayingGarageTutorial);
+				Assert.True(StoryMenu.On("UI/MENU/DailyBonus/Content"));
 			}
 		}
 
@@ -73,16 +73,16 @@ namespace Tests
 		[Fact]
 		public void RepairThenNextClickChainsIntoUpgrade()
 		{
-			using (Session s = new Session("mainmenu", () => { Job8.Seen(); PlayerPrefs.SetFloat("RookiecurrentHealthVaue", 40f); PlayerPrefs.SetInt("lockNum", 1); }))
+			using (Session s = new Session("mainmenu", () => { StoryMenu.Seen(); PlayerPrefs.SetFloat("RookiecurrentHealthVaue", 40f); PlayerPrefs.SetInt("lockNum", 1); }))
 			{
 				Driver.Wait(1f);
-				Assert.StartsWith("Races wear", Job8.Say());
-				Assert.False(Job8.Story.CheckGarageTutorial(Tut.NextClick));
+				Assert.StartsWith("Races wear", StoryMenu.Say());
+				Assert.False(StoryMenu.Story.CheckGarageTutorial(Tut.NextClick));
 				int coins = DataController.instance.coins;
-				Job8.Click("UI/MENU/garageContainer/MaintainPicker/MaintainIcon");
+				StoryMenu.Click("UI/MENU/garageContainer/MaintainPicker/MaintainIcon");
 				Driver.Wait(1.5f);
-				Assert.Equal("This first repair is on me: tap Repair.", Job8.Say());
-				Job8.Click("UI/MENU/garageContainer/MaintainPicker/RepairPanel/Bg/RepairBtn");
+				Assert.Equal("This first repair is on me: tap Repair.", StoryMenu.Say());
+				StoryMenu.Click("UI/MENU/garageContainer/MaintainPicker/RepairPanel/Bg/RepairBtn");
 				Driver.Wait(1f);
 				Assert.Equal("Repair = 1", Driver.Prefs("Repair"));
 				Assert.Equal(coins, DataController.instance.coins);
@@ -91,28 +91,28 @@ namespace Tests
 
 				s.Restart("mainmenu");
 				Driver.Wait(1.5f);
-				Assert.Equal("Tap > to look at the next bike.", Job8.Say());
-				Job8.Click("UI/MENU/garageContainer/BottomButtons/NextBike");
+				Assert.Equal("Tap > to look at the next bike.", StoryMenu.Say());
+				StoryMenu.Click("UI/MENU/garageContainer/BottomButtons/NextBike");
 				Driver.Wait(1f);
 				Assert.True(PlayerPrefs.HasKey("NextClick"));
-				Assert.StartsWith("Too slow", Job8.Say());
-				Job8.Click("UI/MENU/garageContainer/BottomButtons/UpgradeBtn");
+				Assert.StartsWith("Too slow", StoryMenu.Say());
+				StoryMenu.Click("UI/MENU/garageContainer/BottomButtons/UpgradeBtn");
 				Driver.Wait(1.5f);
-				Assert.Equal("Upgrade the top speed of your bike.", Job8.Say());
-				Assert.Same(Driver.Find("UI/MENU/garageContainer/Upgrade/MaxSpeed/UpgradeBtn").GetComponent<UnityEngine.UI.Image>(), Job8.Story.currentItem.posUI);
-				Job8.Click("UI/MENU/garageContainer/Upgrade/MaxSpeed/UpgradeBtn");
+				Assert.Equal("Upgrade the top speed of your bike.", StoryMenu.Say());
+				Assert.Same(Driver.Find("UI/MENU/garageContainer/Upgrade/MaxSpeed/UpgradeBtn").GetComponent<UnityEngine.UI.Image>(), StoryMenu.Story.currentItem.posUI);
+				StoryMenu.Click("UI/MENU/garageContainer/Upgrade/MaxSpeed/UpgradeBtn");
 				Driver.Wait(0.2f);
 				Assert.True(PlayerPrefs.HasKey("Upgrade"));
 				Assert.Equal(1, GarageController.instance.currentCar.carData.maxSpeedUpgradeLevel);
-				Assert.False(Job8.Story.isPlayingGarageTutorial);
+				Assert.False(StoryMenu.Story.isPlayingGarageTutorial);
 				Assert.Equal(1f, Time.timeScale);
 
 				PlayerPrefs.DeleteKey("Upgrade");
 				PlayerPrefs.SetInt("carMaxSpeed_" + GarageController.instance.currentCar.carData.model, 5);
-				Assert.False(Job8.Story.CheckGarageTutorial(Tut.Upgrade));
+				Assert.False(StoryMenu.Story.CheckGarageTutorial(Tut.Upgrade));
 				Assert.True(PlayerPrefs.HasKey("Upgrade"));
-				Assert.False(Job8.Story.isPlayingGarageTutorial);
-				Assert.False(Job8.Story.CheckGarageTutorial(Tut.Repair));
+				Assert.False(StoryMenu.Story.isPlayingGarageTutorial);
+				Assert.False(StoryMenu.Story.CheckGarageTutorial(Tut.Repair));
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
 		}
@@ -121,14 +121,14 @@ namespace Tests
 		[Fact]
 		public void TheChainedUpgradeTutorialKeepsTheMask()
 		{
-			using (new Session("mainmenu", () => { Job8.Seen(); PlayerPrefs.SetInt("Repair", 1); PlayerPrefs.SetInt("lockNum", 1); }))
+			using (new Session("mainmenu", () => { StoryMenu.Seen(); PlayerPrefs.SetInt("Repair", 1); PlayerPrefs.SetInt("lockNum", 1); }))
 			{
 				Driver.Wait(1.5f);
-				Assert.Equal("Tap > to look at the next bike.", Job8.Say());
-				Job8.Click("UI/MENU/garageContainer/BottomButtons/NextBike");
+				Assert.Equal("Tap > to look at the next bike.", StoryMenu.Say());
+				StoryMenu.Click("UI/MENU/garageContainer/BottomButtons/NextBike");
 				Driver.Wait(1f);
-				Assert.StartsWith("Too slow", Job8.Say());
-				Assert.True(Job8.On("UI/MENU/TutorialMask"));
+				Assert.StartsWith("Too slow", StoryMenu.Say());
+				Assert.True(StoryMenu.On("UI/MENU/TutorialMask"));
 			}
 		}
 
@@ -139,14 +139,14 @@ namespace Tests
 			using (new Session("mainmenu", () => PlayerPrefs.SetInt("FirstOpen", 1)))
 			{
 				Driver.Wait(1.5f);
-				Assert.True(Job8.Story.CheckGarageTutorial(Tut.Repair));
-				Assert.False(Job8.Story.CheckGarageTutorial(Tut.Endless));
-				Job8.Click("UI/MENU/DialoguePlayer");
+				Assert.True(StoryMenu.Story.CheckGarageTutorial(Tut.Repair));
+				Assert.False(StoryMenu.Story.CheckGarageTutorial(Tut.Endless));
+				StoryMenu.Click("UI/MENU/DialoguePlayer");
 				Driver.Wait(1.5f);
-				Job8.Click("UI/MENU/DialoguePlayer");
+				StoryMenu.Click("UI/MENU/DialoguePlayer");
 				Driver.Wait(1.5f);
-				Assert.StartsWith("Races wear", Job8.Say());
-				Assert.Equal(Tut.Repair, Job8.Story.currentGarageTutorialItem.garageType);
+				Assert.StartsWith("Races wear", StoryMenu.Say());
+				Assert.Equal(Tut.Repair, StoryMenu.Story.currentGarageTutorialItem.garageType);
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
 		}
@@ -154,19 +154,19 @@ namespace Tests
 		[Fact]
 		public void EarnedStarsPlayTheEndlessTutorialThenAskTheName()
 		{
-			using (new Session("mainmenu", () => { Job8.Seen(); foreach (string k in new[] { "", "_0", "_1" }) PlayerPrefs.SetInt("section1chapter1" + k, 1); }))
+			using (new Session("mainmenu", () => { StoryMenu.Seen(); foreach (string k in new[] { "", "_0", "_1" }) PlayerPrefs.SetInt("section1chapter1" + k, 1); }))
 			{
 				Driver.Wait(1f);
-				Job8.Click("UI/MENU/DailyBonus/Content/Bg/CloseBtn");
-				Job8.Click("UI/MENU/garageContainer/BottomButtons/Play");
-				Job8.Click("UI/MENU/ChapterScreen/BackBtn");
+				StoryMenu.Click("UI/MENU/DailyBonus/Content/Bg/CloseBtn");
+				StoryMenu.Click("UI/MENU/garageContainer/BottomButtons/Play");
+				StoryMenu.Click("UI/MENU/ChapterScreen/BackBtn");
 				Driver.Wait(1.5f);
-				Assert.StartsWith("Endless mode is open!", Job8.Say());
-				Assert.False(Job8.On("UI/MENU/Rank/NameInput"));
-				Job8.Click("UI/MENU/DialoguePlayer");
+				Assert.StartsWith("Endless mode is open!", StoryMenu.Say());
+				Assert.False(StoryMenu.On("UI/MENU/Rank/NameInput"));
+				StoryMenu.Click("UI/MENU/DialoguePlayer");
 				Driver.Wait(0.2f);
 				Assert.True(PlayerPrefs.HasKey("Endless"));
-				Assert.True(Job8.On("UI/MENU/Rank/NameInput"));
+				Assert.True(StoryMenu.On("UI/MENU/Rank/NameInput"));
 				Assert.True(GarageController.instance.endlessModeButton.interactable);
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
@@ -183,22 +183,22 @@ namespace Tests
 			using (Session s = new Session("mainmenu", () => PlayerPrefs.SetInt("FirstOpen", 1)))
 			{
 				Driver.Wait(2f);
-				Assert.StartsWith("Welcome to the garage!", Job8.Say());
-				Job8.Click("UI/MENU/DialoguePlayer");
+				Assert.StartsWith("Welcome to the garage!", StoryMenu.Say());
+				StoryMenu.Click("UI/MENU/DialoguePlayer");
 				Driver.Wait(0.1f);
 				Assert.Equal(0f, Time.timeScale);
 				Driver.Wait(1.4f);
-				Assert.StartsWith("Open the chapters", Job8.Say());
+				Assert.StartsWith("Open the chapters", StoryMenu.Say());
 				s.Restart("mainmenu");
 				Driver.Wait(2f);
-				Assert.StartsWith("Welcome to the garage!", Job8.Say());
-				Job8.Click("UI/MENU/DialoguePlayer");
+				Assert.StartsWith("Welcome to the garage!", StoryMenu.Say());
+				StoryMenu.Click("UI/MENU/DialoguePlayer");
 				Driver.Wait(1.5f);
 				Assert.Equal("currentStoryInGarageIndex: no such key", Driver.Prefs("currentStoryInGarageIndex"));
-				Job8.Click("UI/MENU/DialoguePlayer");
+				StoryMenu.Click("UI/MENU/DialoguePlayer");
 				Driver.Wait(0.2f);
 				Assert.Equal("currentStoryInGarageIndex = 1", Driver.Prefs("currentStoryInGarageIndex"));
-				Assert.False(Job8.Story.isPlayingStoryInGarage);
+				Assert.False(StoryMenu.Story.isPlayingStoryInGarage);
 				Assert.Equal(1f, Time.timeScale);
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
@@ -211,12 +211,12 @@ namespace Tests
 			using (Session s = new Session("mainmenu", () => { PlayerPrefs.SetInt("FirstOpen", 1); PlayerPrefs.SetInt("NextClick", 1); PlayerPrefs.SetInt("currentStoryInGarageIndex", 1); }))
 			{
 				Driver.Wait(2f);
-				Assert.False(Job8.Story.isPlayingStoryInGarage);
+				Assert.False(StoryMenu.Story.isPlayingStoryInGarage);
 				PlayerPrefs.SetInt("lockNum", 1);
 				s.Restart("mainmenu");
 				Driver.Wait(2f);
-				Assert.StartsWith("Nice ride!", Job8.Say());
-				Job8.Click("UI/MENU/DialoguePlayer");
+				Assert.StartsWith("Nice ride!", StoryMenu.Say());
+				StoryMenu.Click("UI/MENU/DialoguePlayer");
 				Driver.Wait(0.2f);
 				Assert.Equal(2, PlayerPrefs.GetInt("currentStoryInGarageIndex"));
 				Assert.Equal(1f, Time.timeScale);
@@ -231,40 +231,40 @@ namespace Tests
 		{
 			try
 			{
-				using (new Session("mainmenu", Job8.Seen))
+				using (new Session("mainmenu", StoryMenu.Seen))
 				{
 					Driver.Wait(1f);
-					Job8.Click("UI/MENU/DailyBonus/Content/Bg/CloseBtn");
-					Job8.Click("UI/MENU/garageContainer/BottomButtons/Play");
-					Job8.Click("UI/MENU/ChapterScreen/Sections/Content/Section1");
+					StoryMenu.Click("UI/MENU/DailyBonus/Content/Bg/CloseBtn");
+					StoryMenu.Click("UI/MENU/garageContainer/BottomButtons/Play");
+					StoryMenu.Click("UI/MENU/ChapterScreen/Sections/Content/Section1");
 					Driver.Wait(1f);
-					Job8.Click("UI/MENU/ChapterScreen/Chapters/Content/Chapter1");
+					StoryMenu.Click("UI/MENU/ChapterScreen/Chapters/Content/Chapter1");
 					Driver.Wait(1f);
-					Job8.Click("UI/MENU/ChapterScreen/DetailPage/StartBtn");
+					StoryMenu.Click("UI/MENU/ChapterScreen/DetailPage/StartBtn");
 					Driver.Wait(5f);
 					Assert.Equal("game", EngineLoop.activeScene);
 					Assert.Equal("Reach the finish before the timer runs out!", Driver.Text("UI/DialoguePlayer/Text"));
 					Assert.NotNull(Driver.Find("UI/DialoguePlayer/Timer"));
 					Assert.Equal(0f, Time.timeScale);
 					Assert.Equal(GameStatus.STARTING, GameController.gameStatus);
-					Job8.Click("UI/DialoguePlayer");
+					StoryMenu.Click("UI/DialoguePlayer");
 					Driver.Wait(0.1f);
 					Assert.NotNull(Driver.Find("UI/HUD/Timer"));
 					Driver.Wait(1f);
 					Assert.Equal(0f, Time.timeScale);
 					Assert.StartsWith("Overtake", Driver.Text("UI/DialoguePlayer/Text"));
-					Job8.Click("UI/DialoguePlayer");
+					StoryMenu.Click("UI/DialoguePlayer");
 					Driver.Wait(0.2f);
 					Assert.Equal(GameStatus.INGAME, GameController.gameStatus);
-					Assert.True(Job8.On("UI/Control_Guide"));
+					Assert.True(StoryMenu.On("UI/Control_Guide"));
 					Assert.Equal(1, PlayerPrefs.GetInt("currentStoryInGameIndex"));
 					Assert.Equal(0f, Time.timeScale);
 					string timer = Driver.Text("UI/HUD/Timer");
-					Job8.Click("UI/Control_Guide/CloseBtn");
+					StoryMenu.Click("UI/Control_Guide/CloseBtn");
 					Driver.Wait(1f);
 					Assert.NotEqual(timer, Driver.Text("UI/HUD/Timer"));
-					Job8.Story.CheckStoryInGame(1, 1);
-					Assert.False(Job8.Story.isPlayingStoryInGame);
+					StoryMenu.Story.CheckStoryInGame(1, 1);
+					Assert.False(StoryMenu.Story.isPlayingStoryInGame);
 					Assert.True(PlayerPrefs.HasKey("Control_Guide"));
 					Assert.Equal(0, EngineLoop.exceptions);
 				}
@@ -284,13 +284,13 @@ namespace Tests
 		[Fact]
 		public void ANewLineCancelsTheLastLinesAutoHide()
 		{
-			using (new Session("mainmenu", () => { Job8.Seen(); PlayerPrefs.SetFloat("RookiecurrentHealthVaue", 40f); }))
+			using (new Session("mainmenu", () => { StoryMenu.Seen(); PlayerPrefs.SetFloat("RookiecurrentHealthVaue", 40f); }))
 			{
 				Driver.Wait(1.5f);
-				Job8.Click("UI/MENU/garageContainer/MaintainPicker/MaintainIcon");
+				StoryMenu.Click("UI/MENU/garageContainer/MaintainPicker/MaintainIcon");
 				Driver.Wait(1f);
-				Assert.True(Job8.On("UI/MENU/DialoguePlayer"));
-				Assert.StartsWith("This first", Job8.Say());
+				Assert.True(StoryMenu.On("UI/MENU/DialoguePlayer"));
+				Assert.StartsWith("This first", StoryMenu.Say());
 			}
 		}
 
@@ -302,16 +302,16 @@ namespace Tests
 			using (new Session("mainmenu", () => PlayerPrefs.SetInt("FirstOpen", 1)))
 			{
 				Driver.Wait(1.5f);
-				int typed = Job8.Say().Length;
+				int typed = StoryMenu.Say().Length;
 				Driver.Wait(0.1f);
-				Assert.Equal(typed + 5, Job8.Say().Length);
+				Assert.Equal(typed + 5, StoryMenu.Say().Length);
 				Assert.Equal(0f, Time.timeScale);
-				Assert.True(Job8.On("UI/MENU/DialoguePlayer/Npc/Handsome"));
-				Job8.Click("UI/MENU/DialoguePlayer/SkipBtn");
-				Assert.Equal("Welcome to the garage! This bike is yours.", Job8.Say());
-				Job8.Click("UI/MENU/DialoguePlayer");
-				Assert.False(Job8.On("UI/MENU/DialoguePlayer"));
-				Assert.False(Job8.On("UI/MENU/DialoguePlayer/Npc/Handsome"));
+				Assert.True(StoryMenu.On("UI/MENU/DialoguePlayer/Npc/Handsome"));
+				StoryMenu.Click("UI/MENU/DialoguePlayer/SkipBtn");
+				Assert.Equal("Welcome to the garage! This bike is yours.", StoryMenu.Say());
+				StoryMenu.Click("UI/MENU/DialoguePlayer");
+				Assert.False(StoryMenu.On("UI/MENU/DialoguePlayer"));
+				Assert.False(StoryMenu.On("UI/MENU/DialoguePlayer/Npc/Handsome"));
 
 				TutorialMask mask = TutorialMask.instance;
 				mask.Show(Driver.Find("UI/MENU/garageContainer/DailyIcon").GetComponent<UnityEngine.UI.Image>(), 80f);
@@ -322,7 +322,7 @@ namespace Tests
 				Driver.Wait(1.5f);
 				Assert.InRange(mask.current, 79f, 81f);
 				mask.Hide();
-				Assert.False(Job8.On("UI/MENU/GameTutorialContainer/Hand"));
+				Assert.False(StoryMenu.On("UI/MENU/GameTutorialContainer/Hand"));
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
 		}
@@ -333,13 +333,13 @@ namespace Tests
 		[Fact]
 		public void MessagesReachTheStoryControllerUntilItIsDestroyed()
 		{
-			using (new Session("mainmenu", Job8.Seen))
+			using (new Session("mainmenu", StoryMenu.Seen))
 			{
 				Driver.Wait(0.1f);
-				Assert.Contains("back", Job8.Output(() => MsgFacade.sendMsg(MsgType.backToNormalGarage)));
-				UnityEngine.Object.Destroy(Job8.Story.gameObject);
+				Assert.Contains("back", StoryMenu.Output(() => MsgFacade.sendMsg(MsgType.backToNormalGarage)));
+				UnityEngine.Object.Destroy(StoryMenu.Story.gameObject);
 				Driver.Wait(0.1f);
-				Assert.DoesNotContain("back", Job8.Output(() => MsgFacade.sendMsg(MsgType.backToNormalGarage)));
+				Assert.DoesNotContain("back", StoryMenu.Output(() => MsgFacade.sendMsg(MsgType.backToNormalGarage)));
 			}
 		}
 	}
@@ -350,26 +350,26 @@ namespace Tests
 		[Fact]
 		public void FiveStarPromptShowsOnceWhenNothingElseIsOpen()
 		{
-			using (Session s = new Session("mainmenu", () => { Job8.Seen(); PlayerPrefs.SetInt("lockNum", 3); ApplicationController.isChapterPanel = true; }))
+			using (Session s = new Session("mainmenu", () => { StoryMenu.Seen(); PlayerPrefs.SetInt("lockNum", 3); ApplicationController.isChapterPanel = true; }))
 			{
 				Driver.Wait(0.5f);
-				Assert.True(Job8.On("UI/MENU/FiveStar/Panel"));
-				Assert.Contains("[ads] Rate", Job8.Output(() => Job8.Click("UI/MENU/FiveStar/Panel/RateBtn")));
-				Assert.False(Job8.On("UI/MENU/FiveStar/Panel"));
+				Assert.True(StoryMenu.On("UI/MENU/FiveStar/Panel"));
+				Assert.Contains("[ads] Rate", StoryMenu.Output(() => StoryMenu.Click("UI/MENU/FiveStar/Panel/RateBtn")));
+				Assert.False(StoryMenu.On("UI/MENU/FiveStar/Panel"));
 				Assert.Equal(PopupState.None, GarageController.popupState);
 
 				ApplicationController.isChapterPanel = true;
 				s.Restart("mainmenu");
 				Driver.Wait(0.5f);
-				Assert.False(Job8.On("UI/MENU/FiveStar/Panel"));
+				Assert.False(StoryMenu.On("UI/MENU/FiveStar/Panel"));
 				FiveStarReviews five = MenuController.instance.fiveStarReviews;
 				PlayerPrefs.DeleteKey("fiveStar");
 				GarageController.popupState = PopupState.DailyBonus;
 				Assert.False(five.CheckFiveStarState());
 				GarageController.popupState = PopupState.None;
 				Assert.True(five.CheckFiveStarState());
-				Job8.Click("UI/MENU/FiveStar/Panel/CloseBtn");
-				Assert.False(Job8.On("UI/MENU/FiveStar/Panel"));
+				StoryMenu.Click("UI/MENU/FiveStar/Panel/CloseBtn");
+				Assert.False(StoryMenu.On("UI/MENU/FiveStar/Panel"));
 				Assert.Equal(PopupState.None, GarageController.popupState);
 
 				PlayerPrefs.DeleteKey("fiveStar");
@@ -377,7 +377,7 @@ namespace Tests
 				s.Restart("mainmenu");
 				Driver.Wait(1f);
 				GarageController.popupState = PopupState.None;
-				Assert.True(Job8.Story.isPlayingGarageTutorial);
+				Assert.True(StoryMenu.Story.isPlayingGarageTutorial);
 				Assert.False(MenuController.instance.fiveStarReviews.CheckFiveStarState());
 			}
 		}
@@ -385,17 +385,17 @@ namespace Tests
 		[Fact]
 		public void ExitPopupStartsHiddenNoHidesYesQuits()
 		{
-			using (new Session("mainmenu", Job8.Seen))
+			using (new Session("mainmenu", StoryMenu.Seen))
 			{
 				Driver.Wait(0.1f);
-				Assert.False(Job8.On("UI/MENU/ExitPopup/Popup"));
-				Job8.Click("UI/MENU/garageContainer/Top/QuitBtn");
-				Assert.True(Job8.On("UI/MENU/ExitPopup/Popup"));
-				Job8.Click("UI/MENU/ExitPopup/Popup/NoBtn");
-				Assert.False(Job8.On("UI/MENU/ExitPopup/Popup"));
+				Assert.False(StoryMenu.On("UI/MENU/ExitPopup/Popup"));
+				StoryMenu.Click("UI/MENU/garageContainer/Top/QuitBtn");
+				Assert.True(StoryMenu.On("UI/MENU/ExitPopup/Popup"));
+				StoryMenu.Click("UI/MENU/ExitPopup/Popup/NoBtn");
+				Assert.False(StoryMenu.On("UI/MENU/ExitPopup/Popup"));
 				Assert.False(Application.quitRequested);
-				Job8.Click("UI/MENU/garageContainer/Top/QuitBtn");
-				Job8.Click("UI/MENU/ExitPopup/Popup/YesBtn");
+				StoryMenu.Click("UI/MENU/garageContainer/Top/QuitBtn");
+				StoryMenu.Click("UI/MENU/ExitPopup/Popup/YesBtn");
 				Assert.True(Application.quitRequested);
 			}
 		}

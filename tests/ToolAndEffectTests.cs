@@ -12,14 +12,14 @@ using Xunit;
 namespace Tests
 {
 	// A run in an empty temporary working directory (the tools write there), with its console output kept.
-	sealed class Job11Dir : IDisposable
+	sealed class TempDir : IDisposable
 	{
 		readonly string old = Directory.GetCurrentDirectory();
 		readonly TextWriter oldOut = Console.Out;
-		public readonly string path = Path.Combine(Path.GetTempPath(), "job11-" + Guid.NewGuid().ToString("N"));
+		public readonly string path = Path.Combine(Path.GetTempPath(), "tools-" + Guid.NewGuid().ToString("N"));
 		public readonly StringWriter output = new StringWriter();
 
-		public Job11Dir()
+		public TempDir()
 		{
 			Directory.CreateDirectory(path);
 			Directory.SetCurrentDirectory(path);
@@ -74,16 +74,16 @@ namespace Tests
 		[Fact]
 		public void StudioWritesTheBikesPngAndWraps()
 		{
-			using (new Job11Dir())
+			using (new TempDir())
 			using (new Session("studio"))
 			{
 				Driver.Wait(0.1f);
 				Assert.Equal("Rookie(Clone)", Shown());
-				Job11Dir.Press(KeyCode.Space);
+				TempDir.Press(KeyCode.Space);
 				AssertPng("Rookie.png", 3840, 2160);
 				foreach (string bike in new[] { "Street", "Comet", "Rookie" })
 				{
-					Job11Dir.Press(KeyCode.RightArrow);
+					TempDir.Press(KeyCode.RightArrow);
 					Assert.Equal(bike + "(Clone)", Shown());
 				}
 				Assert.Equal(0, EngineLoop.exceptions);
@@ -93,20 +93,20 @@ namespace Tests
 		[Fact]
 		public void TireStudioWritesEachTireIconAndWraps()
 		{
-			using (new Job11Dir())
+			using (new TempDir())
 			using (new Session("tirestudio"))
 			{
 				Driver.Wait(0.1f);
 				TireStudio studio = Driver.Find("Main Camera").GetComponent<TireStudio>();
 				Assert.Equal("model(Clone)", Shown());
-				Job11Dir.Press(KeyCode.Space);
+				TempDir.Press(KeyCode.Space);
 				AssertPng("Assets/Resources/Tires/0/icon.png", 3840, 2160);
-				Job11Dir.Press(KeyCode.RightArrow);
+				TempDir.Press(KeyCode.RightArrow);
 				Assert.Equal(1, studio.current);
 				Assert.Equal("model(Clone)", Shown());
-				Job11Dir.Press(KeyCode.Space);
+				TempDir.Press(KeyCode.Space);
 				AssertPng("Assets/Resources/Tires/1/icon.png", 3840, 2160);
-				Job11Dir.Press(KeyCode.RightArrow);
+				TempDir.Press(KeyCode.RightArrow);
 				Assert.Equal(0, studio.current);
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
@@ -115,19 +115,19 @@ namespace Tests
 		[Fact]
 		public void DecalTesterPutsTheFilesImageOnTheGarageBike()
 		{
-			using (new Job11Dir())
+			using (new TempDir())
 			using (new Session("mainmenu"))
 			{
 				File.WriteAllBytes("d:\\decal.png", new Texture2D(7, 5).EncodeToPNG());
 				Driver.Wait(1f);
-				Job11Dir.Add<DecalTester>("UI/MENU/garageContainer");
+				TempDir.Add<DecalTester>("UI/MENU/garageContainer");
 				Driver.Wait(0.1f);
 				Func<Texture> decal = () => GarageController.instance.currentCar.GetComponent<Renderer>().sharedMaterial.GetTexture("_DecalTex");
 				Assert.Equal(7, decal().width);
 				Assert.Equal(5, decal().height);
 				// A file that is not an image gives the same placeholder as a missing one, with no exception.
 				File.WriteAllText("d:\\decal.png", "not an image");
-				Job11Dir.Add<DecalTester>("UI/MENU/garageContainer");
+				TempDir.Add<DecalTester>("UI/MENU/garageContainer");
 				Driver.Wait(0.1f);
 				Assert.Equal(2, decal().width);
 				Assert.Equal(0, EngineLoop.exceptions);
@@ -137,20 +137,20 @@ namespace Tests
 		[Fact]
 		public void EffectsWorkWhenAddedInAScene()
 		{
-			using (Job11Dir dir = new Job11Dir())
+			using (TempDir dir = new TempDir())
 			using (new Session("studio"))
 			{
 				Driver.Wait(0.1f);
 				// SetTreeColor, given its values with set and seen with get: the climate's colour, green for any other, on
 				// the tree's shared material.
-				Job11Dir.Root("Tree").AddComponent<MeshRenderer>().sharedMaterial = new Material();
+				TempDir.Root("Tree").AddComponent<MeshRenderer>().sharedMaterial = new Material();
 				string[] colors = { "1 0.5 0 1", "0.5 0.5 0.5 1", "1 1 1 1" };
 				string[] climates = { "sun", "rain", "snow", "fog" };
 				for (int i = 0; i < climates.Length; i++)
 				{
 					ApplicationController.selectedClimate = climates[i];
-					Job11Dir.Root("Trees" + i);
-					Job11Dir.Add<SetTreeColor>("Trees" + i);
+					TempDir.Root("Trees" + i);
+					TempDir.Add<SetTreeColor>("Trees" + i);
 					Assert.Equal("", Driver.Command("set Trees" + i + " SetTreeColor treeList Tree"));
 					foreach (string color in colors) Assert.Equal("", Driver.Command("set Trees" + i + " SetTreeColor colorList " + color));
 					Driver.Wait(0.15f);
@@ -158,36 +158,36 @@ namespace Tests
 				}
 
 				// UIDepth: a canvas's override sorting, or the sorting order of the active renderers under it.
-				Job11Dir.Root("Panel");
-				UIDepth panel = Job11Dir.Add<UIDepth>("Panel");
+				TempDir.Root("Panel");
+				UIDepth panel = TempDir.Add<UIDepth>("Panel");
 				panel.order = 7;
-				GameObject model = Job11Dir.Root("Model");
+				GameObject model = TempDir.Root("Model");
 				Renderer shown = new GameObject("Shown").AddComponent<MeshRenderer>();
 				Renderer hidden = new GameObject("Hidden").AddComponent<MeshRenderer>();
 				shown.transform.SetParent(model.transform);
 				hidden.transform.SetParent(model.transform);
 				hidden.gameObject.SetActive(false);
-				UIDepth depth = Job11Dir.Add<UIDepth>("Model");
+				UIDepth depth = TempDir.Add<UIDepth>("Model");
 				depth.isUI = false;
 				depth.order = 4;
 
 				// ChangeFont: every Text under the root, inactive ones too, once.
-				GameObject labels = Job11Dir.Root("Labels");
+				GameObject labels = TempDir.Root("Labels");
 				Text a = Build.Text("A", labels.transform, "a");
 				Text b = Build.Text("B", a.transform, "b", false);
 				b.fontStyle = FontStyle.Bold;
 				Font font = new Font();
-				ChangeFont change = Job11Dir.Add<ChangeFont>("Labels");
+				ChangeFont change = TempDir.Add<ChangeFont>("Labels");
 				change.changeFontRoot = labels.transform;
 				change.newFont = font;
 
 				// The rotators and Example.
-				Job11Dir.Root("Spinner");
-				Job11Dir.Add<RotateGameObject>("Spinner");
-				Job11Dir.Root("Rotator");
-				Job11Dir.Add<ActRotatorExample>("Rotator").speed = 10f;
-				Job11Dir.Root("Scanner", new Vector3(1f, 2f, 3f));
-				Job11Dir.Add<Example>("Scanner");
+				TempDir.Root("Spinner");
+				TempDir.Add<RotateGameObject>("Spinner");
+				TempDir.Root("Rotator");
+				TempDir.Add<ActRotatorExample>("Rotator").speed = 10f;
+				TempDir.Root("Scanner", new Vector3(1f, 2f, 3f));
+				TempDir.Add<Example>("Scanner");
 				Driver.Touch(100f, 100f);
 				Driver.Wait(1f);
 				Driver.Untouch();
@@ -212,7 +212,7 @@ namespace Tests
 		[Fact]
 		public void HelpersWorkAcrossTheGarageAndARace()
 		{
-			using (Job11Dir dir = new Job11Dir())
+			using (TempDir dir = new TempDir())
 			using (new Session("mainmenu"))
 			{
 				Driver.Wait(1f);
@@ -224,11 +224,11 @@ namespace Tests
 				Assert.Equal(new[] { "real" }, ran);
 				Time.timeScale = 1f;
 
-				Job11Dir.Root("Shop");
-				GameDataCenterNewOrder first = Job11Dir.Add<GameDataCenterNewOrder>("Shop");
-				Job11Dir.Root("Checks");
-				DetectorsUsageExample detectors = Job11Dir.Add<DetectorsUsageExample>("Checks");
-				Job11Dir.Add<Test>("Checks");
+				TempDir.Root("Shop");
+				GameDataCenterNewOrder first = TempDir.Add<GameDataCenterNewOrder>("Shop");
+				TempDir.Root("Checks");
+				DetectorsUsageExample detectors = TempDir.Add<DetectorsUsageExample>("Checks");
+				TempDir.Add<Test>("Checks");
 				Driver.Find("Checks").SendMessage("OnInjectionDetected", null, SendMessageOptions.RequireReceiver);
 				Assert.True(detectors.injectionDetected);
 				Assert.False(detectors.speedHackDetected);
@@ -243,7 +243,7 @@ namespace Tests
 				Assert.Equal(new[] { "real", "later", "scaled" }, ran);
 				Assert.Same(first, GameDataCenterNewOrder.Instance);
 				Assert.NotNull(Driver.Find("Shop"));
-				Job11Dir.Root("Shop2");
+				TempDir.Root("Shop2");
 				Assert.StartsWith("added", Driver.AddComponent("Shop2", "GameDataCenterNewOrder"));
 				Assert.Null(Driver.Find("Shop2").GetComponent<GameDataCenterNewOrder>());
 				Assert.Same(first, GameDataCenterNewOrder.Instance);
@@ -262,13 +262,13 @@ namespace Tests
 		[Fact]
 		public void FlaresFadeByDistanceAndFaceTheCamera()
 		{
-			using (new Job11Dir())
+			using (new TempDir())
 			using (new Session("game"))
 			{
 				Driver.Wait(0.5f);
-				GameObject lamp = Job11Dir.Root("Lamp");
-				LensFlare lens = Job11Dir.Add<LensFlare>("Lamp");
-				FlareHelper helper = Job11Dir.Add<FlareHelper>("Lamp");
+				GameObject lamp = TempDir.Root("Lamp");
+				LensFlare lens = TempDir.Add<LensFlare>("Lamp");
+				FlareHelper helper = TempDir.Add<FlareHelper>("Lamp");
 				helper.maxDistance = 100f;
 				helper.decayCurve = AnimationCurve.Linear(-1f, 1f, 1f, 0f);
 				// Ahead in range: on, brightness by the curve; up to 10 behind: on; further behind or past the range: off.
@@ -285,9 +285,9 @@ namespace Tests
 
 				// GameFlareController: one flare per container, shown or hidden, 0.45 toward the camera at its angles.
 				GameObject prefab = EngineLoop.Prefab("Flare", root => root.AddComponent<MeshRenderer>());
-				Job11Dir.Root("Flares");
-				GameObject container = Job11Dir.Root("Light", new Vector3(3f, 1f, 40f));
-				GameFlareController flares = Job11Dir.Add<GameFlareController>("Flares");
+				TempDir.Root("Flares");
+				GameObject container = TempDir.Root("Light", new Vector3(3f, 1f, 40f));
+				GameFlareController flares = TempDir.Add<GameFlareController>("Flares");
 				flares.flarePrefab = prefab;
 				flares.flares = new[] { new GameStopFlare { container = container.transform } };
 				flares.prepare();
@@ -309,13 +309,13 @@ namespace Tests
 		[Fact]
 		public void InspectorCommandsSayWhyTheyCannot()
 		{
-			using (new Job11Dir())
+			using (new TempDir())
 			using (new Session("studio"))
 			{
-				Job11Dir.Root("Lamp");
-				Job11Dir.Add<FlareHelper>("Lamp");
-				Job11Dir.Add<SetTreeColor>("Lamp");
-				Job11Dir.Add<GameFlareController>("Lamp");
+				TempDir.Root("Lamp");
+				TempDir.Add<FlareHelper>("Lamp");
+				TempDir.Add<SetTreeColor>("Lamp");
+				TempDir.Add<GameFlareController>("Lamp");
 				string[][] cases =
 				{
 					new[] { "set Lamp", "usage: set PATH COMPONENT FIELD VALUE..." },
@@ -346,11 +346,11 @@ namespace Tests
 		[Fact]
 		public void PrefabLightmapsGoAfterTheScenesOwn()
 		{
-			using (new Job11Dir())
+			using (new TempDir())
 			using (new Session("studio"))
 			{
 				Texture2D scene0 = new Texture2D(1, 1), scene1 = new Texture2D(1, 1), scene2 = new Texture2D(1, 1);
-				GameObject prefab = Job11Dir.Root("Prefab");
+				GameObject prefab = TempDir.Root("Prefab");
 				MeshRenderer baked = prefab.AddComponent<MeshRenderer>();
 				baked.lightmapIndex = 1;
 				baked.lightmapScaleOffset = new Vector4(0.5f, 0.5f, 0.25f, 0f);
@@ -373,12 +373,12 @@ namespace Tests
 
 				// Nothing baked: the scene's lightmaps stay as they are.
 				PrefabLightmapData none = new PrefabLightmapData();
-				PrefabLightmapData.GenerateLightmapInfo(none, Job11Dir.Root("Unlit"));
+				PrefabLightmapData.GenerateLightmapInfo(none, TempDir.Root("Unlit"));
 				PrefabLightmapData.SetLightMap(none, prefab);
 				Assert.Same(maps, LightmapSettings.lightmaps);
 
 				// An unlit renderer ahead of the baked one keeps no lightmap; the baked one gets its own.
-				GameObject lamp = Job11Dir.Root("Lamp");
+				GameObject lamp = TempDir.Root("Lamp");
 				MeshRenderer unlit = lamp.AddComponent<MeshRenderer>();
 				MeshRenderer bulb = new GameObject("Bulb").AddComponent<MeshRenderer>();
 				bulb.transform.SetParent(lamp.transform);
@@ -396,7 +396,7 @@ namespace Tests
 		[Fact]
 		public void UtilitiesHashRateParentAndTime()
 		{
-			using (new Job11Dir())
+			using (new TempDir())
 			using (new Session("studio"))
 			{
 				Assert.Equal("d41d8cd98f00b204e9800998ecf8427e", Utilities.md5(""));
@@ -411,7 +411,7 @@ namespace Tests
 				Screen.SetResolution(1920, 1080, true);
 				Assert.Equal(1, low);
 
-				GameObject parent = Job11Dir.Root("Parent", new Vector3(5f, 0f, 0f));
+				GameObject parent = TempDir.Root("Parent", new Vector3(5f, 0f, 0f));
 				parent.layer = 5;
 				parent.transform.localScale = new Vector3(2f, 2f, 2f);
 				GameObject prefab = EngineLoop.Prefab("Child", root => { root.transform.position = new Vector3(1f, 1f, 1f); root.transform.localScale = new Vector3(3f, 3f, 3f); });

@@ -1,4 +1,4 @@
-// Issue 5.1: the wallet and saved progress (DataController) and the balance in the garage; Job5 holds the shared seeds and paths.
+// Issue 5.1: the wallet and saved progress (DataController) and the balance in the garage; Menu holds the shared seeds and paths.
 using System;
 using Start;
 using UnityEngine;
@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-	static class Job5
+	static class Menu
 	{
 		public const string Coins = "UI/MENU/garageContainer/Top/Coins", Diamonds = "UI/MENU/garageContainer/Top/Diamonds";
 		public const string Hint = "UI/MENU/Hint/Container/Text", DailyClose = "UI/MENU/DailyBonus/Content/Bg/CloseBtn";
@@ -50,23 +50,23 @@ namespace Tests
 		[Fact]
 		public void TheGarageShowsTheBalanceAsRewardsComeAndTheNextRunKeepsIt()
 		{
-			using (Session s = new Session("mainmenu", () => { Job5.Quiet(); PlayerPrefs.SetInt("isGetRewardCollector", 0); PlayerPrefs.SetInt("lastRewardID", 2); PlayerPrefs.SetString("lastGetRewardDay", DateTime.Now.AddDays(-1).ToString()); }))
+			using (Session s = new Session("mainmenu", () => { Menu.Quiet(); PlayerPrefs.SetInt("isGetRewardCollector", 0); PlayerPrefs.SetInt("lastRewardID", 2); PlayerPrefs.SetString("lastGetRewardDay", DateTime.Now.AddDays(-1).ToString()); }))
 			{
 				Driver.Wait(0.5f);
-				Assert.Equal("2018", Driver.Text(Job5.Coins));
-				Assert.Equal("0", Driver.Text(Job5.Diamonds));
+				Assert.Equal("2018", Driver.Text(Menu.Coins));
+				Assert.Equal("0", Driver.Text(Menu.Diamonds));
 				Assert.Equal("", Driver.Click("UI/MENU/DailyBonus/Content/Bg/Panel/ClaimBtn"));
-				Assert.Equal("5", Driver.Text(Job5.Diamonds));
+				Assert.Equal("5", Driver.Text(Menu.Diamonds));
 				Driver.Wait(1.1f);
-				Assert.Equal("", Driver.Click(Job5.Tasks));
-				Assert.Equal("", Driver.Click(Job5.Picker + "/Tabs/Achievement"));
-				Assert.Equal("", Driver.Click(Job5.AchievementList + "/AchievementItem(Clone)/GetBtn"));
-				Assert.Equal("2218", Driver.Text(Job5.Coins));
+				Assert.Equal("", Driver.Click(Menu.Tasks));
+				Assert.Equal("", Driver.Click(Menu.Picker + "/Tabs/Achievement"));
+				Assert.Equal("", Driver.Click(Menu.AchievementList + "/AchievementItem(Clone)/GetBtn"));
+				Assert.Equal("2218", Driver.Text(Menu.Coins));
 
 				s.Restart("mainmenu");
 				Driver.Wait(0.5f);
-				Assert.Equal("2218", Driver.Text(Job5.Coins));
-				Assert.Equal("5", Driver.Text(Job5.Diamonds));
+				Assert.Equal("2218", Driver.Text(Menu.Coins));
+				Assert.Equal("5", Driver.Text(Menu.Diamonds));
 				Assert.Equal(0, EngineLoop.exceptions);
 			}
 		}
@@ -74,12 +74,12 @@ namespace Tests
 		[Fact]
 		public void PurchasesRemoveHighScoresKeepTheLargerAndClearAllKeepsTheOffersAndBonusDay()
 		{
-			using (new Session("mainmenu", Job5.Quiet))
+			using (new Session("mainmenu", Menu.Quiet))
 			{
 				Driver.Wait(0.1f);
 				DataController d = DataController.instance;
 				Assert.Equal(1718, d.removeCoins(300));
-				Assert.Equal("1718", Driver.Text(Job5.Coins));
+				Assert.Equal("1718", Driver.Text(Menu.Coins));
 				d.HighScoreOfEndless = 500;
 				d.HighScoreOfEndless = 200;
 				Assert.Equal(500, d.HighScoreOfEndless);
@@ -91,7 +91,7 @@ namespace Tests
 				int install = d.installTimeStamp;
 				d.addDiamonds(5);
 				d.clearAll();
-				Assert.Equal("2018", Driver.Text(Job5.Coins));
+				Assert.Equal("2018", Driver.Text(Menu.Coins));
 				Assert.Equal(0, d.diamonds);
 				Assert.Equal(0, d.HighScoreOfEndless);
 				Assert.Equal(next, d.nextBonusDate);
