@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Job5AchievementTests
+	public class AchievementTests
 	{
 		const string L = Menu.AchievementList;
 
@@ -92,7 +92,7 @@ namespace Tests
 		}
 	}
 
-	public class Job5TaskPanelTests
+	public class TaskPanelTests
 	{
 		static void OpenAndClose(string toggle, string hidden)
 		{

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Job10ChapterRaceTests
+	public class ChapterRaceTests
 	{
 		// The race set up as Selected.passOneLevelIDToDetermineGameTypeAndLaneType does for a chapter of the content
 		// (changed first when asked), booted, with the statics a trip home resets (GameController.resetProperties).

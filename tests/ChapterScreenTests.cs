@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Job7ChapterScreenTests
+	public class ChapterScreenTests
 	{
 		const string S = "UI/MENU/ChapterScreen/", Play = "UI/MENU/garageContainer/BottomButtons/Play", Bike = "UI/MENU/garageContainer/CarData/Name";
 		const string Reward = S + "SectionReward/bg/Content/", NoCar = S + "NoCar/Bg/", Low = S + "LowSpeed/Bg/", Go = S + "DetailPage/StartBtn";

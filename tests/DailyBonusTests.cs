@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Job5DailyTests
+	public class DailyBonusTests
 	{
 		const string P = "UI/MENU/DailyBonus/Content", Claim = P + "/Bg/Panel/ClaimBtn", Double = P + "/Bg/Panel/DoubleBtn";
 		const string Dot = "UI/MENU/garageContainer/DailyIcon/RedPoint";

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Job9RaceTests
+	public class EndlessRaceTests
 	{
 		static CarController Car { get { return CarController.instance; } }
 		static CarMotor Motor { get { return CarController.instance.carMotor; } }

@@ -47,7 +47,7 @@ namespace Tests
 		public static void Near(Vector3 expected, Vector3 actual, float eps = 0.01f) { Assert.True(Vector3.Distance(expected, actual) < eps, expected + " vs " + actual); }
 	}
 
-	public class Job6GarageTests
+	public class GarageTests
 	{
 		[Fact]
 		public void GarageShowsSavedBikeInItsColourAndSwitches()
@@ -140,7 +140,7 @@ namespace Tests
 		}
 	}
 
-	public class Job6RepairTests
+	public class RepairTests
 	{
 		[Fact]
 		public void PaidRepairCountsDownLocksAndUnlocks()
@@ -239,7 +239,7 @@ namespace Tests
 		}
 	}
 
-	public class Job6CameraTests
+	public class GarageCameraTests
 	{
 		static float Yaw(Transform t) { return Mathf.DeltaAngle(0f, t.eulerAngles.y); }
 
@@ -391,7 +391,7 @@ namespace Tests
 		}
 	}
 
-	public class Job6EndlessTests
+	public class EndlessPanelTests
 	{
 		[Fact]
 		public void EndlessPanelShowsBestsBuysPropsAndStarts()
@@ -483,7 +483,7 @@ namespace Tests
 	}
 
 	// Issue 14: the shown bike's health locks, the upgrade panel and the colour panel.
-	public class Job14UpgradeAndPaintTests
+	public class UpgradeAndPaintTests
 	{
 		const string U = G + "Upgrade/", P = G + "ColorPanel/Panel/", NoMoney = "UI/MENU/NoMoney/Panel";
 

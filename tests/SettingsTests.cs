@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Job5SettingsTests
+	public class SettingsTests
 	{
 		const string S = "UI/MENU/Settings/";
 

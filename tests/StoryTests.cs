@@ -33,7 +33,7 @@ namespace Tests
 		}
 	}
 
-	public class Job8GarageTutorialTests
+	public class GarageTutorialTests
 	{
 		[Fact]
 		public void FirstLaunchPlaysTheFirstOpenTutorialOnce()
@@ -173,7 +173,7 @@ namespace Tests
 		}
 	}
 
-	public class Job8StoryTests
+	public class StoryTests
 	{
 		// The first garage story plays on launch (its welcome keeps time stopped through the click, until the next line);
 		// quitting half way replays it; the index is saved after its last step.
@@ -277,7 +277,7 @@ namespace Tests
 		}
 	}
 
-	public class Job8DialogueTests
+	public class DialogueTests
 	{
 		// Issue 27: the repair icon tapped as the tutorial's first line ends: that line's auto-hide, still pending,
 		// no longer hides the next line.
@@ -328,7 +328,7 @@ namespace Tests
 		}
 	}
 
-	public class Job8MessageTests
+	public class MessageTests
 	{
 		[Fact]
 		public void MessagesReachTheStoryControllerUntilItIsDestroyed()
@@ -344,7 +344,7 @@ namespace Tests
 		}
 	}
 
-	public class Job8PromptTests
+	public class PromptTests
 	{
 		// Back from a chapter race after three chapters: the rating prompt shows once; never over a popup or a tutorial.
 		[Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Job5TaskTests
+	public class TaskTests
 	{
 		const string TaskDot = Menu.Picker + "/Tabs/Task/RedPoint", First = Menu.TaskList + "/TaskItem(Clone)";
 

@@ -55,7 +55,7 @@ namespace Tests
 		}
 	}
 
-	public class Job11Jobs
+	public class ToolAndEffectTests
 	{
 		static void AssertPng(string file, int width, int height)
 		{
@@ -257,7 +257,7 @@ namespace Tests
 		}
 	}
 
-	public class Job11Rules
+	public class ToolAndEffectRuleTests
 	{
 		[Fact]
 		public void FlaresFadeByDistanceAndFaceTheCamera()

@@ -45,7 +45,7 @@ namespace Tests
 		public static string Count(string list, string name) { return Item(list, name).Find("Count").GetComponent<Text>().text; }
 	}
 
-	public class Job5WalletTests
+	public class WalletTests
 	{
 		[Fact]
 		public void TheGarageShowsTheBalanceAsRewardsComeAndTheNextRunKeepsIt()
