@@ -70,7 +70,7 @@ namespace Tests
 
 		// Job 1, through the scenes: panel, race scene, countdown, gas through the gears, tilt, brake.
 		[Fact]
-		public void Job9EndlessRaceFromThePanel()
+		public void EndlessRaceFromThePanel()
 		{
 			using (new Session("mainmenu", () => {
 				Garage();
@@ -119,7 +119,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job9NearPassesScoreWithAGrowingMultiplierThatLapses()
+		public void NearPassesScoreWithAGrowingMultiplierThatLapses()
 		{
 			using (Race())
 			{
@@ -153,7 +153,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job9FuelDrainsAndStationsRefuelFurtherAhead()
+		public void FuelDrainsAndStationsRefuelFurtherAhead()
 		{
 			using (Race())
 			{
@@ -191,7 +191,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job9TimerCountsDownGrowsInExtraTimeAndEndsTheRace()
+		public void TimerCountsDownGrowsInExtraTimeAndEndsTheRace()
 		{
 			using (Race())
 			{
@@ -225,7 +225,7 @@ namespace Tests
 
 		// The result of a low-scoring race keeps the best score and overtakes saved above it.
 		[Fact]
-		public void Job9ALowResultKeepsTheHigherBests()
+		public void ALowResultKeepsTheHigherBests()
 		{
 			using (Race(() => { PlayerPrefs.SetInt("HighScore", 5000); PlayerPrefs.SetInt("HighOverTake", 50); }))
 			{
@@ -240,7 +240,7 @@ namespace Tests
 
 		// Job 2, through the scene: props spent at the start, shield after 3 s, start boost, turbo by swipe.
 		[Fact]
-		public void Job9PropsAreSpentAtTheStartOfAnEndlessRace()
+		public void PropsAreSpentAtTheStartOfAnEndlessRace()
 		{
 			using (Race(() => {
 				foreach (string p in new[] { "Prop_MaxSpeed", "Prop_ExtraFuel", "Prop_Shield" }) PlayerPrefs.SetInt(p, 1);
@@ -276,7 +276,7 @@ namespace Tests
 
 		// A revive after a crash stops the drain that still runs and starts it again: the tank drains as before the crash.
 		[Fact]
-		public void Job9ARevivedTankDrainsAsBeforeTheCrash()
+		public void ARevivedTankDrainsAsBeforeTheCrash()
 		{
 			using (Race())
 			{
@@ -297,7 +297,7 @@ namespace Tests
 
 		// On a desktop the mouse alone swipes the turbo up (no touch there).
 		[Fact]
-		public void Job9AMouseSwipeUpStartsTheTurbo()
+		public void AMouseSwipeUpStartsTheTurbo()
 		{
 			using (Race(() => PlayerPrefs.SetInt("Prop_TurboUP", 1)))
 			{
@@ -327,7 +327,7 @@ namespace Tests
 
 		// A crash or a restart in the middle of a turbo ends it: the top speed is the bike's own again.
 		[Fact]
-		public void Job9ACrashOrRestartEndsTheTurbo()
+		public void ACrashOrRestartEndsTheTurbo()
 		{
 			using (Race(() => PlayerPrefs.SetInt("Prop_TurboUP", 2)))
 			{
@@ -357,7 +357,7 @@ namespace Tests
 
 		// Job 3, through the scene: crash, revive by video, crash again, result paid and saved, home.
 		[Fact]
-		public void Job9CrashReviveAndGameOver()
+		public void CrashReviveAndGameOver()
 		{
 			using (Race(() => PlayerPrefs.SetInt("coins", 1000)))
 			{
@@ -397,7 +397,7 @@ namespace Tests
 
 		// Job 4, through the scene: pause, settings, resume, slow motion, restart, home.
 		[Fact]
-		public void Job9RaceControls()
+		public void RaceControls()
 		{
 			using (Race())
 			{
@@ -466,7 +466,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job9TutorialsShowOnceAndResumeTheRace()
+		public void TutorialsShowOnceAndResumeTheRace()
 		{
 			using (Race(() => PlayerPrefs.SetInt("tutorialControls", 1)))
 			{
@@ -497,7 +497,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job9LevelAndUpgradeButtonsReturnToTheGarage()
+		public void LevelAndUpgradeButtonsReturnToTheGarage()
 		{
 			foreach (string button in new[] { "LevelsBtn", "UpgradeBtn", "broken" })
 			{
