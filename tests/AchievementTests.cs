@@ -1,4 +1,4 @@
-// Issues 5.5 and 5.6: achievements (AchievementController, AchievementItem) and the task/achievement panel over the garage, chapters and endless.
+// Achievements (AchievementController, AchievementItem) and the task/achievement panel over the garage, chapters and endless.
 using System;
 using Start;
 using UnityEngine;

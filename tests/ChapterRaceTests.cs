@@ -1,4 +1,4 @@
-// Issue 10: chapter races of the eight pass types (win, lose, revive, saved result), traffic, rival riders, a story step in a chapter.
+// Chapter races of the eight pass types (win, lose, revive, saved result), traffic, rival riders, a story step in a chapter.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 7: the chapter screen (Selected): stars and unlocks, section and chapter, starting a chapter, section reward, coming back from a race.
+// The chapter screen (Selected): stars and unlocks, section and chapter, starting a chapter, section reward, coming back from a race.
 using System;
 using Start;
 using UnityEngine;
@@ -123,7 +123,7 @@ namespace Tests
 			}
 		}
 
-		// Issue 27: back while the sections still slide closes the section for good.
+		// Back while the sections still slide closes the section for good.
 		[Fact]
 		public void BackDuringTheSlideLeavesTheSectionsShown()
 		{
@@ -210,7 +210,7 @@ namespace Tests
 			}
 		}
 
-		// Issue 27: a designated bike priced in both coins and diamonds is sold for the diamonds its panel shows.
+		// A designated bike priced in both coins and diamonds is sold for the diamonds its panel shows.
 		[Fact]
 		public void ABikePricedInBothIsSoldForTheDiamondsShown()
 		{
@@ -367,7 +367,7 @@ namespace Tests
 			}
 		}
 
-		// Issue 27: a config of two sections leaves the other star slots empty; they open no reward.
+		// A config of two sections leaves the other star slots empty; they open no reward.
 		[Fact]
 		public void TwoSectionsOpenNoRewardForTheEmptySlots()
 		{

@@ -1,4 +1,4 @@
-// Issue 5.3: the daily bonus (DailyBonusController): claim once a day, the next day, the week over, the double claim by video.
+// The daily bonus (DailyBonusController): claim once a day, the next day, the week over, the double claim by video.
 using System;
 using System.Globalization;
 using Start;

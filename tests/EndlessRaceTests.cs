@@ -1,4 +1,4 @@
-// Issue 9: the endless race, its props, crash/revive/game over, and the race controls.
+// The endless race, its props, crash/revive/game over, and the race controls.
 using System;
 using Start;
 using UnityEngine;
@@ -68,7 +68,7 @@ namespace Tests
 			Driver.Wait(seconds);
 		}
 
-		// Job 1, through the scenes: panel, race scene, countdown, gas through the gears, tilt, brake.
+		// Through the scenes: panel, race scene, countdown, gas through the gears, tilt, brake.
 		[Fact]
 		public void EndlessRaceFromThePanel()
 		{
@@ -238,7 +238,7 @@ namespace Tests
 			}
 		}
 
-		// Job 2, through the scene: props spent at the start, shield after 3 s, start boost, turbo by swipe.
+		// Through the scene: props spent at the start, shield after 3 s, start boost, turbo by swipe.
 		[Fact]
 		public void PropsAreSpentAtTheStartOfAnEndlessRace()
 		{
@@ -355,7 +355,7 @@ namespace Tests
 			}
 		}
 
-		// Job 3, through the scene: crash, revive by video, crash again, result paid and saved, home.
+		// Through the scene: crash, revive by video, crash again, result paid and saved, home.
 		[Fact]
 		public void CrashReviveAndGameOver()
 		{
@@ -395,7 +395,7 @@ namespace Tests
 			}
 		}
 
-		// Job 4, through the scene: pause, settings, resume, slow motion, restart, home.
+		// Through the scene: pause, settings, resume, slow motion, restart, home.
 		[Fact]
 		public void RaceControls()
 		{

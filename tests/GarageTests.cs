@@ -1,4 +1,4 @@
-// Issues 6 and 14: garage bikes, repair, the garage camera, the endless panel, the upgrade and colour panels, through the main menu scene.
+// Garage bikes, repair, the garage camera, the endless panel, the upgrade and colour panels, through the main menu scene.
 using System;
 using System.Linq;
 using Start;
@@ -232,7 +232,7 @@ namespace Tests
 				Assert.Equal(100f, Car.CurrentHealthValue);
 				Assert.False(Car.isReparing);
 				Assert.True(On(R + "Bg/BackBtn"));
-				// Issue 21: the repair that ended while away unlocks Play and Endless.
+				// The repair that ended while away unlocks Play and Endless.
 				Assert.True(Live(G + "BottomButtons/Play"));
 				Assert.True(Live(G + "BottomButtons/EndlessMode"));
 			}
@@ -482,7 +482,7 @@ namespace Tests
 		}
 	}
 
-	// Issue 14: the shown bike's health locks, the upgrade panel and the colour panel.
+	// The shown bike's health locks, the upgrade panel and the colour panel.
 	public class UpgradeAndPaintTests
 	{
 		const string U = G + "Upgrade/", P = G + "ColorPanel/Panel/", NoMoney = "UI/MENU/NoMoney/Panel";

@@ -1,4 +1,4 @@
-// Issue 5.2: settings (SettingController2018): the first-launch device check, the saved volumes the sounds follow, the quality arrow.
+// Settings (SettingController2018): the first-launch device check, the saved volumes the sounds follow, the quality arrow.
 using Start;
 using UnityEngine;
 using Xunit;

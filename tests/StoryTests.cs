@@ -1,4 +1,4 @@
-// Issue 8: garage tutorials, story in the garage and in a race, dialogue and mask, messages, the five-star and exit prompts.
+// Garage tutorials, story in the garage and in a race, dialogue and mask, messages, the five-star and exit prompts.
 using System;
 using System.IO;
 using Start;
@@ -117,7 +117,7 @@ namespace Tests
 			}
 		}
 
-		// Issue 27: the upgrade tutorial that next-click chains into keeps the garage's input mask.
+		// The upgrade tutorial that next-click chains into keeps the garage's input mask.
 		[Fact]
 		public void TheChainedUpgradeTutorialKeepsTheMask()
 		{
@@ -132,7 +132,7 @@ namespace Tests
 			}
 		}
 
-		// Issue 27: a tutorial asked during a garage story waits for it; one more asked meanwhile is dropped.
+		// A tutorial asked during a garage story waits for it; one more asked meanwhile is dropped.
 		[Fact]
 		public void ATutorialWaitingForAStoryDropsTheNextRequest()
 		{
@@ -279,7 +279,7 @@ namespace Tests
 
 	public class DialogueTests
 	{
-		// Issue 27: the repair icon tapped as the tutorial's first line ends: that line's auto-hide, still pending,
+		// The repair icon tapped as the tutorial's first line ends: that line's auto-hide, still pending,
 		// no longer hides the next line.
 		[Fact]
 		public void ANewLineCancelsTheLastLinesAutoHide()

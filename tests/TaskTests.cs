@@ -1,4 +1,4 @@
-// Issue 5.4: daily tasks (TaskController, TaskItem): a repair finishes one, a race counts, the day resets, the all-complete task.
+// Daily tasks (TaskController, TaskItem): a repair finishes one, a race counts, the day resets, the all-complete task.
 using System;
 using Start;
 using UnityEngine;

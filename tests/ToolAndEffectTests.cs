@@ -1,4 +1,4 @@
-// Issue 11's jobs through the scenes (studio tools, DecalTester, effects, helpers), then the rules they rest on.
+// Studio tools, DecalTester, effects and helpers through the scenes, then the rules they rest on.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 5.1: the wallet and saved progress (DataController) and the balance in the garage; Menu holds the shared seeds and paths.
+// The wallet and saved progress (DataController) and the balance in the garage; Menu holds the shared seeds and paths.
 using System;
 using Start;
 using UnityEngine;
