@@ -1,15 +1,15 @@
-// Issues 6 and 14: garage bikes, repair, the garage camera, the endless panel, the upgrade and colour panels, through the main menu scene.
+// Garage bikes, repair, the garage camera, the endless panel, the upgrade and colour panels, through the main menu scene.
 using System;
 using System.Linq;
 using Start;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static Tests.Job6;
+using static Tests.GarageMenu;
 
 namespace Tests
 {
-	static class Job6
+	static class GarageMenu
 	{
 		public const string G = "UI/MENU/garageContainer/", R = G + "MaintainPicker/RepairPanel/", E = "UI/MENU/EndlessMode/";
 		public const string HintText = "UI/MENU/Hint/Container/Text", NoVideo = "No video available, please check the network";
@@ -47,7 +47,7 @@ namespace Tests
 		public static void Near(Vector3 expected, Vector3 actual, float eps = 0.01f) { Assert.True(Vector3.Distance(expected, actual) < eps, expected + " vs " + actual); }
 	}
 
-	public class Job6GarageTests
+	public class GarageTests
 	{
 		[Fact]
 		public void GarageShowsSavedBikeInItsColourAndSwitches()
@@ -140,7 +140,7 @@ namespace Tests
 		}
 	}
 
-	public class Job6RepairTests
+	public class RepairTests
 	{
 		[Fact]
 		public void PaidRepairCountsDownLocksAndUnlocks()
@@ -232,14 +232,14 @@ namespace Tests
 				Assert.Equal(100f, Car.CurrentHealthValue);
 				Assert.False(Car.isReparing);
 				Assert.True(On(R + "Bg/BackBtn"));
-				// Issue 21: the repair that ended while away unlocks Play and Endless.
+				// The repair that ended while away unlocks Play and Endless.
 				Assert.True(Live(G + "BottomButtons/Play"));
 				Assert.True(Live(G + "BottomButtons/EndlessMode"));
 			}
 		}
 	}
 
-	public class Job6CameraTests
+	public class GarageCameraTests
 	{
 		static float Yaw(Transform t) { return Mathf.DeltaAngle(0f, t.eulerAngles.y); }
 
@@ -391,7 +391,7 @@ namespace Tests
 		}
 	}
 
-	public class Job6EndlessTests
+	public class EndlessPanelTests
 	{
 		[Fact]
 		public void EndlessPanelShowsBestsBuysPropsAndStarts()
@@ -482,8 +482,8 @@ namespace Tests
 		}
 	}
 
-	// Issue 14: the shown bike's health locks, the upgrade panel and the colour panel.
-	public class Job14UpgradeAndPaintTests
+	// The shown bike's health locks, the upgrade panel and the colour panel.
+	public class UpgradeAndPaintTests
 	{
 		const string U = G + "Upgrade/", P = G + "ColorPanel/Panel/", NoMoney = "UI/MENU/NoMoney/Panel";
 

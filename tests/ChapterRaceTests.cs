@@ -1,4 +1,4 @@
-// Issue 10: chapter races of the eight pass types (win, lose, revive, saved result), traffic, rival riders, a story step in a chapter.
+// Chapter races of the eight pass types (win, lose, revive, saved result), traffic, rival riders, a story step in a chapter.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	public class Job10ChapterRaceTests
+	public class ChapterRaceTests
 	{
 		// The race set up as Selected.passOneLevelIDToDetermineGameTypeAndLaneType does for a chapter of the content
 		// (changed first when asked), booted, with the statics a trip home resets (GameController.resetProperties).
