@@ -123,7 +123,7 @@ public class AIMotorController : MonoBehaviour
     private Transform frontCar;
     private AIMotorController frontMotor;
     /// <summary>
-    /// 最远AI对象数组
+    /// 最近AI对象数组
     /// </summary>
     private AIMotorController[] nearestAheadPerLane = new AIMotorController[4];
     /// <summary>

@@ -275,7 +275,7 @@ public class GameController : MonoBehaviour
 		return finalHighspeedDuration.ToString ("0.0");
 	}
 
-	static public float getFinalHighSpeed1 ()
+	static public float getFinalHighSpeedDuration ()
 	{
 		return finalHighspeedDuration;
 	}

@@ -91,7 +91,7 @@ public class GameOverController : MonoBehaviour
 		case StarGoalType.NoCollision:
 			return GameController.collisionCount == 0;
 		case StarGoalType.HighSpeedTime:
-			return Mathf.Max(GameController.getFinalHighSpeed1(), GameController.currentHighSpeedDuration) >= goal.highSpeedTime;
+			return Mathf.Max(GameController.getFinalHighSpeedDuration(), GameController.currentHighSpeedDuration) >= goal.highSpeedTime;
 		case StarGoalType.DesignatedCar:
 			return CarController.instance.carData.name == goal.designatedCarName;
 		case StarGoalType.TimeLeft:

@@ -262,7 +262,7 @@ namespace Tests
 				Assert.Equal("", Driver.Click("UI/HUD/PauseBtn"));
 				Assert.Equal("", Driver.Click("UI/Pause/Container/RestartBtn"));
 				Driver.Wait(5f);
-				Assert.Equal(0f, GameController.getFinalHighSpeed1());
+				Assert.Equal(0f, GameController.getFinalHighSpeedDuration());
 				Speed();
 				Driver.Wait(1f);
 				NearPass();
