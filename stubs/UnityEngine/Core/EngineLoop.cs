@@ -69,12 +69,6 @@ namespace UnityEngine
 			catch (Exception e) { Report(e); }
 		}
 
-		public static void RunFor(float realSeconds)
-		{
-			double end = Time.realNow + realSeconds;
-			while (Time.realNow < end - 1e-9) Frame();
-		}
-
 		public static void Frame()
 		{
 			Time.frameCount++;
@@ -168,11 +162,6 @@ namespace UnityEngine
 			prefabDepth = 0;
 			exceptions = 0;
 			Time.Reset();
-		}
-
-		public static void SendMessageTo(GameObject go, string method, object arg)
-		{
-			SendMessage(go, method, arg);
 		}
 
 		internal static bool SendMessage(GameObject go, string method, object arg)
