@@ -44,7 +44,6 @@ public class Studio : MonoBehaviour
         // The name is a path under Resources/Cars; the new car is placed at the origin of the
         // object named carPos with no rotation.
         carGO = Instantiate(Resources.Load("Cars/" + cars[current]) as GameObject);
-        CarController cc = carGO.GetComponent<CarController>();
         carGO.transform.parent = GameObject.Find("carPos").transform;
         carGO.transform.localPosition = Vector3.zero;
         carGO.transform.localEulerAngles = Vector3.zero;
